@@ -1,0 +1,8 @@
+using System.Windows.Forms;
+
+namespace EMLConverterWizard
+{
+    public partial class MainWindow : Form
+    {
+    }
+}
