@@ -7,6 +7,7 @@ using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using App.Text;
 using AEC = Aspose.Email.Clients;
+using Resources = App.Text;
 
 namespace EMLConverterWizard
 {
