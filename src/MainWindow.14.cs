@@ -14,6 +14,7 @@ using System.Security.Cryptography;
 using System.Windows.Forms;
 using static System.Windows.Forms.VisualStyles.VisualStyleElement;
 using App.Text;
+using A;
 
 namespace EMLConverterWizard
 {

@@ -955,7 +955,7 @@ namespace EMLConverterWizard
 		/// reader and writer sees the same values, so the order of sign-in and refresh calls
 		/// decides what is stored here.
 		/// </summary>
-		public class Constants
+		public partial class Constants
 		{
 			public static GraphTokenProvider tokenProviderSource;
 			public static GraphTokenProviderTarget tokenProviderTarget;

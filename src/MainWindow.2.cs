@@ -1161,7 +1161,7 @@ namespace EMLConverterWizard
                 if (hintLabel.InvokeRequired)
                 {
                     StatusTextHandler labelHandler = new StatusTextHandler(this.SetStatusMessage);
-                    object[] labelArgs = new object[] { message };
+                    object[] labelArgs = new object[] { message, hide };
                     this.Invoke(labelHandler, labelArgs);
                 }
                 else

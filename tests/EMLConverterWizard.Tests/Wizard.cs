@@ -1,0 +1,193 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using EMLConverterWizard;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace EMLConverterWizard.Tests
+{
+    /// <summary>
+    /// Drives the real MainWindow the way a user does: the window is shown, its handlers are
+    /// called as the controls would call them, and every message box it opens is answered with
+    /// <see cref="Answer"/> and counted.
+    /// </summary>
+    internal sealed class Wizard : IDisposable
+    {
+        private const BindingFlags Members = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+        private static readonly object BoxLock = new object();
+        private static Thread closer;
+
+        /// <summary>The answer given to the next message boxes.</summary>
+        public static DialogResult Answer = DialogResult.No;
+        /// <summary>How many message boxes were answered.</summary>
+        public static int BoxesAnswered;
+
+        public readonly MainWindow Window;
+
+        public Wizard()
+        {
+            StartDialogCloser();
+            Answer = DialogResult.No;
+            Window = new MainWindow();
+            Window.Show();
+            Pump(() => Get<int>("wizardStep") == 1);
+        }
+
+        /// <summary>Answers every open dialog other than the program's main windows.</summary>
+        public static void StartDialogCloser()
+        {
+            lock (BoxLock)
+            {
+                if (closer != null) return;
+                closer = new Thread(() =>
+                {
+                    while (true)
+                    {
+                        Thread.Sleep(100);
+                        try
+                        {
+                            foreach (Form form in new List<Form>(Application.OpenForms.Count > 0 ? CopyOpenForms() : new List<Form>()))
+                            {
+                                if (form is MainWindow || !form.Modal) continue;
+                                Interlocked.Increment(ref BoxesAnswered);
+                                DialogResult answer = Answer;
+                                form.BeginInvoke(new Action(() => form.DialogResult = answer));
+                            }
+                        }
+                        catch
+                        {
+                        }
+                    }
+                }) { IsBackground = true };
+                closer.Start();
+            }
+        }
+
+        private static List<Form> CopyOpenForms()
+        {
+            List<Form> forms = new List<Form>();
+            foreach (Form form in Application.OpenForms) forms.Add(form);
+            return forms;
+        }
+
+        public T Get<T>(string name) => (T)Field(name).GetValue(Window);
+
+        public void Set(string name, object value) => Field(name).SetValue(Window, value);
+
+        public T Control<T>(string name) where T : System.Windows.Forms.Control => Get<T>(name);
+
+        public object Call(string name, params object[] args)
+        {
+            try
+            {
+                return typeof(MainWindow).GetMethod(name, Members).Invoke(Window, args);
+            }
+            catch (TargetInvocationException e)
+            {
+                throw e.InnerException;
+            }
+        }
+
+        /// <summary>Clicks a control through its Click handlers.</summary>
+        public void Click(string buttonName) => Control<Button>(buttonName).PerformClick();
+
+        private static FieldInfo Field(string name)
+        {
+            for (Type type = typeof(MainWindow); type != null; type = type.BaseType)
+            {
+                FieldInfo field = type.GetField(name, Members);
+                if (field != null) return field;
+            }
+            throw new MissingFieldException(typeof(MainWindow).Name, name);
+        }
+
+        /// <summary>Runs the message loop until the condition holds, failing after the timeout.</summary>
+        public static void Pump(Func<bool> until, int timeoutMs = 60000)
+        {
+            Stopwatch watch = Stopwatch.StartNew();
+            while (!until())
+            {
+                Application.DoEvents();
+                Thread.Sleep(10);
+                if (watch.ElapsedMilliseconds > timeoutMs) throw new TimeoutException("The window did not get there in time.");
+            }
+            Application.DoEvents();
+        }
+
+        /// <summary>
+        /// Walks the wizard from step 1 to step 4 with the given source folder, ticking every
+        /// folder of the scanned tree.
+        /// </summary>
+        public void GoToOptions(string sourceFolder)
+        {
+            Click("startButton");
+            Control<TextBox>("folderTextBox").Text = sourceFolder;
+            Click("startButton");
+            Pump(() => !Control<GroupBox>("loadingGroup").Visible && Control<TreeView>("folderTree").Nodes.Count > 0);
+            foreach (TreeNode node in Control<TreeView>("folderTree").Nodes) CheckAll(node);
+            Click("startButton");
+            Assert.Equal(4, Get<int>("wizardStep"));
+        }
+
+        private static void CheckAll(TreeNode node)
+        {
+            node.Checked = true;
+            foreach (TreeNode child in node.Nodes) CheckAll(child);
+        }
+
+        /// <summary>Selects an output format, sets the output folder and starts the run, then waits for its end.</summary>
+        public void Run(int format, string outputFolder, Action<Wizard> options = null)
+        {
+            Control<ComboBox>("formatComboBox").SelectedIndex = format;
+            Control<TextBox>("outputPathTextBox").Text = outputFolder;
+            options?.Invoke(this);
+            Click("startButton");
+            Pump(() => { Thread worker = Get<Thread>("workerThread"); return worker != null && !worker.IsAlive; }, 300000);
+        }
+
+        public void Dispose()
+        {
+            Window.Dispose();
+            Application.DoEvents();
+        }
+    }
+
+    /// <summary>Source folders of mail files for the tests.</summary>
+    internal static class Mail
+    {
+        /// <summary>
+        /// The blank string-table placeholder makes the mail file endings four, five and seven
+        /// spaces, so the test files end with four spaces.
+        /// </summary>
+        public const string Ending = "    ";
+
+        public static string NewFolder()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "emlwiz-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(path);
+            return path;
+        }
+
+        public static string Message(string subject, string from = "Ann Sender <ann@example.test>", string to = "Bob <bob@example.test>", string body = "Hello there.", string date = "Tue, 02 Jan 2024 10:00:00 +0000")
+        {
+            return "From: " + from + "\r\nTo: " + to + "\r\nSubject: " + subject + "\r\nDate: " + date
+                + "\r\nMessage-ID: <" + Guid.NewGuid().ToString("N") + "@example.test>\r\nMIME-Version: 1.0\r\nContent-Type: text/plain; charset=utf-8\r\n\r\n" + body + "\r\n";
+        }
+
+        /// <summary>Writes a source tree: a root folder with one subfolder holding the given messages.</summary>
+        public static string Source(params string[] messages)
+        {
+            string root = NewFolder();
+            string inbox = Path.Combine(root, "Inbox");
+            Directory.CreateDirectory(inbox);
+            for (int i = 0; i < messages.Length; i++) File.WriteAllText(Path.Combine(inbox, "m" + i + Ending), messages[i]);
+            return root;
+        }
+    }
+}
