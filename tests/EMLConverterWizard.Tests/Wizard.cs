@@ -25,8 +25,10 @@ namespace EMLConverterWizard.Tests
 
         /// <summary>The answer given to the next message boxes.</summary>
         public static DialogResult Answer = DialogResult.No;
-        /// <summary>How many message boxes were answered.</summary>
+        /// <summary>How many times an open dialog was answered.</summary>
         public static int BoxesAnswered;
+        /// <summary>The file names a file dialog is given, in the folder it opens in; null cancels it.</summary>
+        public static string[] FilesToPick;
 
         public readonly MainWindow Window;
 
@@ -57,7 +59,12 @@ namespace EMLConverterWizard.Tests
                                 if (form is MainWindow || !form.Modal) continue;
                                 Interlocked.Increment(ref BoxesAnswered);
                                 DialogResult answer = Answer;
-                                form.BeginInvoke(new Action(() => form.DialogResult = answer));
+                                string[] files = FilesToPick;
+                                form.BeginInvoke(new Action(() =>
+                                {
+                                    if (!(form.GetType().DeclaringType == typeof(CommonDialog)) || files == null) form.DialogResult = answer;
+                                    else PickInFileDialog(form, files);
+                                }));
                             }
                         }
                         catch
@@ -66,6 +73,27 @@ namespace EMLConverterWizard.Tests
                     }
                 }) { IsBackground = true };
                 closer.Start();
+            }
+        }
+
+        /// <summary>Types the names into the file dialog's name box and presses its open button.</summary>
+        private static void PickInFileDialog(Form dialog, string[] names)
+        {
+            List<System.Windows.Forms.Control> controls = new List<System.Windows.Forms.Control>();
+            Collect(dialog, controls);
+            ComboBox nameBox = controls.Find(c => c is ComboBox box && box.DropDownStyle == ComboBoxStyle.DropDown && box.GetType() == typeof(ComboBox)) as ComboBox;
+            nameBox.Text = names.Length == 1 ? names[0] : "\"" + string.Join("\" \"", names) + "\"";
+            // Mono's file dialog holds its cancel button first and its open button second.
+            Button open = (Button)controls.FindAll(c => c is Button)[1];
+            open.PerformClick();
+        }
+
+        private static void Collect(System.Windows.Forms.Control parent, List<System.Windows.Forms.Control> all)
+        {
+            foreach (System.Windows.Forms.Control child in parent.Controls)
+            {
+                all.Add(child);
+                Collect(child, all);
             }
         }
 
@@ -122,11 +150,26 @@ namespace EMLConverterWizard.Tests
 
         /// <summary>
         /// Walks the wizard from step 1 to step 4 with the given source folder, ticking every
-        /// folder of the scanned tree.
+        /// node of the scanned tree. With file names, they are picked in that folder through the
+        /// pick-files button first, and the folder is typed into the source box, as the code
+        /// finds no folder in a path without backslashes.
         /// </summary>
-        public void GoToOptions(string sourceFolder)
+        public void GoToOptions(string sourceFolder, params string[] pickedFiles)
         {
             Click("startButton");
+            if (pickedFiles.Length > 0)
+            {
+                Get<OpenFileDialog>("openMboxDialog").InitialDirectory = sourceFolder;
+                FilesToPick = pickedFiles;
+                try
+                {
+                    Click("browseFilesButton");
+                }
+                finally
+                {
+                    FilesToPick = null;
+                }
+            }
             Control<TextBox>("folderTextBox").Text = sourceFolder;
             Click("startButton");
             Pump(() => !Control<GroupBox>("loadingGroup").Visible && Control<TreeView>("folderTree").Nodes.Count > 0);
@@ -147,8 +190,12 @@ namespace EMLConverterWizard.Tests
             Control<ComboBox>("formatComboBox").SelectedIndex = format;
             Control<TextBox>("outputPathTextBox").Text = outputFolder;
             options?.Invoke(this);
+            string idle = Control<Button>("startButton").Text;
             Click("startButton");
-            Pump(() => { Thread worker = Get<Thread>("workerThread"); return worker != null && !worker.IsAlive; }, 300000);
+            // The start button shows the running caption until the run resets the controls.
+            string running = Control<Button>("startButton").Text;
+            Pump(() => Get<Thread>("workerThread") == null && !Get<System.ComponentModel.BackgroundWorker>("scanWorker").IsBusy
+                && (running == idle || Control<Button>("startButton").Text != running), 300000);
         }
 
         public void Dispose()
@@ -180,14 +227,19 @@ namespace EMLConverterWizard.Tests
                 + "\r\nMessage-ID: <" + Guid.NewGuid().ToString("N") + "@example.test>\r\nMIME-Version: 1.0\r\nContent-Type: text/plain; charset=utf-8\r\n\r\n" + body + "\r\n";
         }
 
-        /// <summary>Writes a source tree: a root folder with one subfolder holding the given messages.</summary>
+        /// <summary>
+        /// Writes the messages into a new source folder and returns the path to type into the
+        /// source box. The scan tags the folder with the path plus the separator entry, which the
+        /// blank placeholder makes a space, so the messages lie in the folder of that name.
+        /// </summary>
         public static string Source(params string[] messages)
         {
-            string root = NewFolder();
-            string inbox = Path.Combine(root, "Inbox");
-            Directory.CreateDirectory(inbox);
-            for (int i = 0; i < messages.Length; i++) File.WriteAllText(Path.Combine(inbox, "m" + i + Ending), messages[i]);
-            return root;
+            string typed = NewFolder();
+            Directory.Delete(typed);
+            string folder = typed + " ";
+            Directory.CreateDirectory(folder);
+            for (int i = 0; i < messages.Length; i++) File.WriteAllText(Path.Combine(folder, "m" + i + Ending), messages[i]);
+            return typed;
         }
     }
 }
