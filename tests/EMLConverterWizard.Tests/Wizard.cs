@@ -17,7 +17,7 @@ namespace EMLConverterWizard.Tests
     /// called as the controls would call them, and every message box it opens is answered with
     /// <see cref="Answer"/> and counted.
     /// </summary>
-    internal sealed class Wizard : IDisposable
+    internal sealed partial class Wizard : IDisposable
     {
         private const BindingFlags Members = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
         private static readonly object BoxLock = new object();
@@ -163,7 +163,10 @@ namespace EMLConverterWizard.Tests
                 FilesToPick = pickedFiles;
                 try
                 {
-                    Click("browseFilesButton");
+                    // The dialog is answered from another thread; a pick that its set-up overtook
+                    // is made again.
+                    for (int attempt = 0; attempt < 3 && Get<OpenFileDialog>("openMboxDialog").FileNames.Length != pickedFiles.Length; attempt++)
+                        Click("browseFilesButton");
                 }
                 finally
                 {
@@ -206,7 +209,7 @@ namespace EMLConverterWizard.Tests
     }
 
     /// <summary>Source folders of mail files for the tests.</summary>
-    internal static class Mail
+    internal static partial class Mail
     {
         /// <summary>
         /// The blank string-table placeholder makes the mail file endings four, five and seven
