@@ -1,6 +1,5 @@
 using System;
 using System.Reflection;
-using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 
@@ -13,32 +12,29 @@ namespace EMLConverterWizard.Tests
         {
             Wizard.StartDialogCloser();
             MainWindow window = null;
-            Thread ui = new Thread(() => typeof(MainWindow).Assembly.EntryPoint.Invoke(null, null)) { IsBackground = true };
-            ui.SetApartmentState(ApartmentState.STA);
-            ui.Start();
             int step = 0, formats = 0;
-            Wizard.Pump(() => (window = FindWindow()) != null && window.IsHandleCreated
-                && (int)window.Invoke(new Func<int>(() => (int)typeof(MainWindow).GetField("wizardStep", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(window))) == 1);
             bool firstShown = false, backEnabled = true;
-            window.Invoke(new Action(() =>
+            // The program's own start runs on this thread; a timer in its message loop looks at
+            // the window once it is on a step, then ends the loop.
+            Timer look = new Timer { Interval = 50 };
+            look.Tick += (sender, e) =>
             {
-                step = (int)typeof(MainWindow).GetField("wizardStep", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(window);
+                foreach (Form form in Application.OpenForms) if (form is MainWindow main) window = main;
+                if (window == null || (step = Find<int>(window, "wizardStep")) == 0) return;
                 firstShown = Find<Panel>(window, "stepPanel1").Visible && !Find<Panel>(window, "stepPanel2").Visible;
                 backEnabled = Find<Button>(window, "backButton").Enabled;
                 formats = Find<ComboBox>(window, "formatComboBox").Items.Count;
-            }));
+                look.Stop();
+                Application.ExitThread();
+            };
+            look.Start();
+            typeof(MainWindow).Assembly.EntryPoint.Invoke(null, null);
+            window.Dispose();
             Assert.Equal(1, step);
             Assert.True(firstShown);
             Assert.False(backEnabled);
             // No edition flag is set, so the list keeps formats 0 to 20.
             Assert.Equal(21, formats);
-            window.Invoke(new Action(window.Dispose));
-        }
-
-        private static MainWindow FindWindow()
-        {
-            foreach (Form form in Application.OpenForms) if (form is MainWindow main) return main;
-            return null;
         }
 
         private static T Find<T>(MainWindow window, string name) => (T)typeof(MainWindow).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(window);

@@ -193,12 +193,12 @@ namespace EMLConverterWizard.Tests
             Control<ComboBox>("formatComboBox").SelectedIndex = format;
             Control<TextBox>("outputPathTextBox").Text = outputFolder;
             options?.Invoke(this);
-            string idle = Control<Button>("startButton").Text;
             Click("startButton");
-            // The start button shows the running caption until the run resets the controls.
-            string running = Control<Button>("startButton").Text;
-            Pump(() => Get<Thread>("workerThread") == null && !Get<System.ComponentModel.BackgroundWorker>("scanWorker").IsBusy
-                && (running == idle || Control<Button>("startButton").Text != running), 300000);
+            // The worker clears its field before its closing message boxes, so the thread itself
+            // is waited for; online formats run on scanWorker, which starts the thread later.
+            Thread worker = Get<Thread>("workerThread");
+            Pump(() => (worker = Get<Thread>("workerThread") ?? worker) == null ? !Get<System.ComponentModel.BackgroundWorker>("scanWorker").IsBusy
+                : !worker.IsAlive && !Get<System.ComponentModel.BackgroundWorker>("scanWorker").IsBusy, 300000);
         }
 
         public void Dispose()
