@@ -157,49 +157,9 @@ namespace EMLConverterWizard.Tests
             }
         }
     }
-
     internal sealed partial class Wizard
     {
         /// <summary>Picks naming pattern 10 (the item number), which names outputs despite the blank table.</summary>
         public void NameByNumber() => Control<ComboBox>("formatCombo").SelectedIndex = 10;
-
-        /// <summary>
-        /// For a format the edition list removed: does what the forward button does before it
-        /// starts a worker (MainWindow.cs), then runs the program's worker for the format on its
-        /// own thread and waits for its end.
-        /// </summary>
-        public void RunWorker(int format, string worker, string outputFolder, Action<Wizard> options = null)
-        {
-            Set("ConversionMode", format);
-            Control<TextBox>("outputPathTextBox").Text = outputFolder;
-            options?.Invoke(this);
-            Set("rootPrefix", Get<string>("strSourceDirectory"));
-            Call("ResetSemaphores");
-            Set("maxCount", (int)Control<NumericUpDown>("limitNumeric").Value);
-            Set("collectEveryCount", (int)Control<NumericUpDown>("limitNumeric").Value);
-            Directory.CreateDirectory(Control<TextBox>("outputPathTextBox").Text);
-            Set("cancelRequested", false);
-            Set("cancellationSource", new CancellationTokenSource());
-            Thread thread = new Thread(() => Call(worker));
-            Set("workerThread", thread);
-            thread.Start();
-            Pump(() => !thread.IsAlive, 120000);
-        }
-
-        /// <summary>The value of a string-table accessor, as the program gets it.</summary>
-        public static string Text(string accessor) => (string)typeof(MainWindow).Assembly.GetType("App.Text.StringTable").GetMethod(accessor).Invoke(null, null);
-    }
-
-    internal static partial class Mail
-    {
-        /// <summary>A message with a text body and one attached file.</summary>
-        public static string WithAttachment(string subject, string fileName, string content)
-        {
-            return "From: Ann Sender <ann@example.test>\r\nTo: Bob <bob@example.test>\r\nSubject: " + subject
-                + "\r\nDate: Tue, 02 Jan 2024 10:00:00 +0000\r\nMIME-Version: 1.0\r\nContent-Type: multipart/mixed; boundary=\"b1\"\r\n\r\n"
-                + "--b1\r\nContent-Type: text/plain; charset=utf-8\r\n\r\nHello there.\r\n"
-                + "--b1\r\nContent-Type: text/plain; name=\"" + fileName + "\"\r\nContent-Disposition: attachment; filename=\"" + fileName
-                + "\"\r\nContent-Transfer-Encoding: base64\r\n\r\n" + Convert.ToBase64String(Encoding.UTF8.GetBytes(content)) + "\r\n--b1--\r\n";
-        }
     }
 }

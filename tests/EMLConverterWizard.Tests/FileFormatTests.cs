@@ -59,7 +59,7 @@ namespace EMLConverterWizard.Tests
                 foreach (int format in new[] { 2, 11, 3 })
                 {
                     string outDir = Mail.NewFolder();
-                    RunToEnd(wizard, format, outDir, Pattern(1));
+                    wizard.Run(format, outDir, Pattern(1));
                     string[] subjects = Directory.GetFiles(outDir).Select(f => MimeMessage.Load(f).Subject).OrderBy(s => s).ToArray();
                     Assert.Equal(new[] { "First", "Second" }, subjects);
                 }
@@ -70,7 +70,7 @@ namespace EMLConverterWizard.Tests
         [Fact]
         public void Format_4_writes_text_files_and_saves_attachments()
         {
-            string outDir = Convert(4, null, Pattern(1), WithAttachment("Report", "notes.txt", "attached text"));
+            string outDir = Convert(4, null, Pattern(1), Mail.WithAttachment("Report", "notes.txt", "attached text"));
             string text = File.ReadAllText(Assert.Single(Directory.GetFiles(outDir)));
             Assert.Contains("Report", text);
             Assert.Contains("ann@example.test", text);
@@ -122,7 +122,10 @@ namespace EMLConverterWizard.Tests
             using (Wizard wizard = new Wizard())
             {
                 wizard.GoToOptions(source, Picked(source));
-                RunWorker(wizard, 25, "ExportMailboxesTypeSixteen", outDir);
+                // Format 25's run set-up is format 2's page with a naming pattern.
+                wizard.Control<ComboBox>("formatComboBox").SelectedIndex = 2;
+                Pattern(1)(wizard);
+                wizard.RunWorker(25, "ExportMailboxesTypeSixteen", outDir);
             }
             string[] copies = Beside(outDir).ToArray();
             Assert.Equal(2, copies.Length);
@@ -155,7 +158,7 @@ namespace EMLConverterWizard.Tests
                 foreach (KeyValuePair<int, string> pattern in expected)
                 {
                     string outDir = Mail.NewFolder();
-                    RunToEnd(wizard, 2, outDir, Pattern(pattern.Key));
+                    wizard.Run(2, outDir, Pattern(pattern.Key));
                     string name = Path.GetFileName(Assert.Single(Directory.GetFiles(outDir)));
                     Assert.Equal(pattern.Value, string.Join(" ", name.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)));
                 }
@@ -199,7 +202,7 @@ namespace EMLConverterWizard.Tests
             using (Wizard wizard = new Wizard())
             {
                 wizard.GoToOptions(source, Picked(source));
-                RunToEnd(wizard, 2, outDir, Pattern(1));
+                wizard.Run(2, outDir, Pattern(1));
                 logFolder = wizard.Get<string>("outputDirectory");
             }
             Assert.Equal("Good", MimeMessage.Load(Assert.Single(Directory.GetFiles(outDir))).Subject);
@@ -220,44 +223,9 @@ namespace EMLConverterWizard.Tests
             using (Wizard wizard = new Wizard())
             {
                 wizard.GoToOptions(source, Picked(source));
-                RunToEnd(wizard, format, output, options);
+                wizard.Run(format, output, options);
             }
             return output;
-        }
-
-        /// <summary>
-        /// As <see cref="Wizard.Run"/>, but waits for the worker thread itself, which still shows
-        /// its closing notices after the controls were reset.
-        /// </summary>
-        private static void RunToEnd(Wizard wizard, int format, string output, Action<Wizard> options)
-        {
-            wizard.Control<ComboBox>("formatComboBox").SelectedIndex = format;
-            wizard.Control<TextBox>("outputPathTextBox").Text = output;
-            options?.Invoke(wizard);
-            wizard.Click("startButton");
-            Thread worker = wizard.Get<Thread>("workerThread");
-            Wizard.Pump(() => !worker.IsAlive, 120000);
-        }
-
-        /// <summary>
-        /// Runs the worker of a format the edition list removed, after the set-up the forward
-        /// button does for a folder-group format (format 2's page, MainWindow.cs:130-300).
-        /// </summary>
-        private static void RunWorker(Wizard wizard, int mode, string worker, string outputFolder)
-        {
-            wizard.Control<ComboBox>("formatComboBox").SelectedIndex = 2;
-            Pattern(1)(wizard);
-            wizard.Set("ConversionMode", mode);
-            wizard.Control<TextBox>("outputPathTextBox").Text = outputFolder;
-            wizard.Set("rootPrefix", wizard.Get<string>("strSourceDirectory"));
-            wizard.Call("ResetSemaphores");
-            wizard.Set("maxCount", (int)wizard.Control<NumericUpDown>("limitNumeric").Value);
-            wizard.Set("collectEveryCount", wizard.Get<int>("maxCount"));
-            wizard.Set("cancelRequested", false);
-            wizard.Set("cancellationSource", new CancellationTokenSource());
-            Thread thread = new Thread(() => wizard.Call(worker));
-            thread.Start();
-            Wizard.Pump(() => !thread.IsAlive, 120000);
         }
 
         /// <summary>Writes the messages as m0, m1 … with the mail ending into a new folder.</summary>
@@ -273,18 +241,5 @@ namespace EMLConverterWizard.Tests
         /// <summary>What was written beside the folder: paths that start with its path.</summary>
         private static IEnumerable<string> Beside(string folder) =>
             Directory.GetFileSystemEntries(Path.GetDirectoryName(folder), Path.GetFileName(folder) + "*").Where(p => p != folder);
-
-        private static string WithAttachment(string subject, string fileName, string content)
-        {
-            var message = new MimeMessage();
-            message.From.Add(MailboxAddress.Parse("Ann Sender <ann@example.test>"));
-            message.To.Add(MailboxAddress.Parse("Bob <bob@example.test>"));
-            message.Subject = subject;
-            message.Date = new DateTimeOffset(2024, 1, 2, 10, 0, 0, TimeSpan.Zero);
-            var body = new BodyBuilder { TextBody = "Hello there." };
-            body.Attachments.Add(fileName, System.Text.Encoding.UTF8.GetBytes(content), new ContentType("text", "plain"));
-            message.Body = body.ToMessageBody();
-            return message.ToString();
-        }
     }
 }

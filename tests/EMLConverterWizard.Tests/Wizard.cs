@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Reflection;
+using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using EMLConverterWizard;
@@ -201,6 +202,32 @@ namespace EMLConverterWizard.Tests
                 : !worker.IsAlive && !Get<System.ComponentModel.BackgroundWorker>("scanWorker").IsBusy, 300000);
         }
 
+        /// <summary>
+        /// For a format the edition list removed: does what the forward button does before it
+        /// starts a worker (MainWindow.cs), then runs the program's worker for the format on its
+        /// own thread and waits for its end.
+        /// </summary>
+        public void RunWorker(int format, string worker, string outputFolder, Action<Wizard> options = null)
+        {
+            Set("ConversionMode", format);
+            Control<TextBox>("outputPathTextBox").Text = outputFolder;
+            options?.Invoke(this);
+            Set("rootPrefix", Get<string>("strSourceDirectory"));
+            Call("ResetSemaphores");
+            Set("maxCount", (int)Control<NumericUpDown>("limitNumeric").Value);
+            Set("collectEveryCount", (int)Control<NumericUpDown>("limitNumeric").Value);
+            Directory.CreateDirectory(Control<TextBox>("outputPathTextBox").Text);
+            Set("cancelRequested", false);
+            Set("cancellationSource", new CancellationTokenSource());
+            Thread thread = new Thread(() => Call(worker));
+            Set("workerThread", thread);
+            thread.Start();
+            Pump(() => !thread.IsAlive, 120000);
+        }
+
+        /// <summary>The value of a string-table accessor, as the program gets it.</summary>
+        public static string Text(string accessor) => (string)typeof(MainWindow).Assembly.GetType("App.Text.StringTable").GetMethod(accessor).Invoke(null, null);
+
         public void Dispose()
         {
             Window.Dispose();
@@ -230,19 +257,14 @@ namespace EMLConverterWizard.Tests
                 + "\r\nMessage-ID: <" + Guid.NewGuid().ToString("N") + "@example.test>\r\nMIME-Version: 1.0\r\nContent-Type: text/plain; charset=utf-8\r\n\r\n" + body + "\r\n";
         }
 
-        /// <summary>
-        /// Writes the messages into a new source folder and returns the path to type into the
-        /// source box. The scan tags the folder with the path plus the separator entry, which the
-        /// blank placeholder makes a space, so the messages lie in the folder of that name.
-        /// </summary>
-        public static string Source(params string[] messages)
+        /// <summary>A message with a text body and one attached file.</summary>
+        public static string WithAttachment(string subject, string fileName, string content)
         {
-            string typed = NewFolder();
-            Directory.Delete(typed);
-            string folder = typed + " ";
-            Directory.CreateDirectory(folder);
-            for (int i = 0; i < messages.Length; i++) File.WriteAllText(Path.Combine(folder, "m" + i + Ending), messages[i]);
-            return typed;
+            return "From: Ann Sender <ann@example.test>\r\nTo: Bob <bob@example.test>\r\nSubject: " + subject
+                + "\r\nDate: Tue, 02 Jan 2024 10:00:00 +0000\r\nMIME-Version: 1.0\r\nContent-Type: multipart/mixed; boundary=\"b1\"\r\n\r\n"
+                + "--b1\r\nContent-Type: text/plain; charset=utf-8\r\n\r\nHello there.\r\n"
+                + "--b1\r\nContent-Type: text/plain; name=\"" + fileName + "\"\r\nContent-Disposition: attachment; filename=\"" + fileName
+                + "\"\r\nContent-Transfer-Encoding: base64\r\n\r\n" + Convert.ToBase64String(Encoding.UTF8.GetBytes(content)) + "\r\n--b1--\r\n";
         }
     }
 }
