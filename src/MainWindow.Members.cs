@@ -293,23 +293,31 @@ namespace EMLConverterWizard
             }
         }
 
+        /// <summary>
+        /// Takes the token silently for the app's cached account, or signs in when MSAL needs the
+        /// user.
+        /// </summary>
+        private static async Task<AuthenticationResult> AcquireGraphTokenAsync(IPublicClientApplication app, string[] scopes)
+        {
+            IEnumerable<IAccount> accounts = await app.GetAccountsAsync();
+            try
+            {
+                return await app.AcquireTokenSilent(scopes, accounts.FirstOrDefault()).ExecuteAsync();
+            }
+            catch (MsalUiRequiredException)
+            {
+                return await app.AcquireTokenInteractive(scopes).ExecuteAsync();
+            }
+        }
+
         public partial class GraphTokenProviderTarget
         {
             /// <summary>
-            /// Takes the token silently for the cached account, or signs in when MSAL needs the
-            /// user; the result is kept in Constants.resultTarget for the forced refresh.
+            /// The result is kept in Constants.resultTarget for the forced refresh.
             /// </summary>
             private async Task<string> AcquireTokenAsync()
             {
-                IEnumerable<IAccount> accounts = await targetClientApp.GetAccountsAsync();
-                try
-                {
-                    Constants.resultTarget = await targetClientApp.AcquireTokenSilent(targetApiUrls, accounts.FirstOrDefault()).ExecuteAsync();
-                }
-                catch (MsalUiRequiredException)
-                {
-                    Constants.resultTarget = await targetClientApp.AcquireTokenInteractive(targetApiUrls).ExecuteAsync();
-                }
+                Constants.resultTarget = await AcquireGraphTokenAsync(targetClientApp, targetApiUrls);
                 return Constants.resultTarget.AccessToken;
             }
         }
@@ -317,19 +325,11 @@ namespace EMLConverterWizard
         public partial class GraphTokenProvider
         {
             /// <summary>
-            /// As GraphTokenProviderTarget.AcquireTokenAsync, keeping the result in Constants.result.
+            /// The result is kept in Constants.result.
             /// </summary>
             private async Task<string> AcquireTokenAsync()
             {
-                IEnumerable<IAccount> accounts = await clientApp.GetAccountsAsync();
-                try
-                {
-                    Constants.result = await clientApp.AcquireTokenSilent(apiUrls, accounts.FirstOrDefault()).ExecuteAsync();
-                }
-                catch (MsalUiRequiredException)
-                {
-                    Constants.result = await clientApp.AcquireTokenInteractive(apiUrls).ExecuteAsync();
-                }
+                Constants.result = await AcquireGraphTokenAsync(clientApp, apiUrls);
                 return Constants.result.AccessToken;
             }
         }

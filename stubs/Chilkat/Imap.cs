@@ -5,8 +5,8 @@ using System.Collections.Generic;
 using System.Text;
 using System.Text.RegularExpressions;
 using MailKit;
-using MailKit.Net.Imap;
 using MailKit.Security;
+using ImapSession = Aspose.Email.Clients.Imap.ImapSession;
 
 namespace Chilkat;
 
@@ -14,7 +14,7 @@ namespace Chilkat;
 public class Imap : IDisposable
 {
     private readonly object sync = new object();
-    private ImapClient client;
+    private ImapSession session;
 
     /// <summary>True: TLS from the start of the connection; false: a plain connection.</summary>
     public bool Ssl { get; set; }
@@ -28,7 +28,7 @@ public class Imap : IDisposable
         {
             lock (sync)
             {
-                return client != null && client.PersonalNamespaces.Count > 0 ? client.PersonalNamespaces[0].DirectorySeparator.ToString() : null;
+                return session != null && session.IsAuthenticated ? session.Delimiter : null;
             }
         }
     }
@@ -44,17 +44,9 @@ public class Imap : IDisposable
     {
         lock (sync)
         {
-            client?.Dispose();
-            client = new ImapClient();
-            try
-            {
-                client.Connect(hostname, Port, Ssl ? SecureSocketOptions.SslOnConnect : SecureSocketOptions.None);
-                return true;
-            }
-            catch
-            {
-                return false;
-            }
+            session?.Dispose();
+            session = new ImapSession(null);
+            return Try(() => session.Connect(hostname, Port, Ssl ? SecureSocketOptions.SslOnConnect : SecureSocketOptions.None));
         }
     }
 
@@ -62,15 +54,7 @@ public class Imap : IDisposable
     {
         lock (sync)
         {
-            try
-            {
-                client.Authenticate(login, password);
-                return true;
-            }
-            catch
-            {
-                return false;
-            }
+            return Try(() => session.Login(login, password));
         }
     }
 
@@ -78,7 +62,7 @@ public class Imap : IDisposable
     {
         lock (sync)
         {
-            return client != null && client.IsConnected;
+            return session != null && session.IsConnected;
         }
     }
 
@@ -86,15 +70,7 @@ public class Imap : IDisposable
     {
         lock (sync)
         {
-            try
-            {
-                client.Disconnect(true);
-                return true;
-            }
-            catch
-            {
-                return false;
-            }
+            return Try(() => session.Disconnect());
         }
     }
 
@@ -107,18 +83,17 @@ public class Imap : IDisposable
         var names = new List<string>();
         lock (sync)
         {
-            try
+            Try(() =>
             {
                 if (wildcardedMailbox.Length > 0)
                 {
-                    FolderNamespace personal = client.PersonalNamespaces[0];
                     var pattern = new StringBuilder("^");
                     foreach (char c in reference + wildcardedMailbox)
                     {
-                        pattern.Append(c == '*' ? ".*" : c == '%' ? "[^" + Regex.Escape(personal.DirectorySeparator.ToString()) + "]*" : Regex.Escape(c.ToString()));
+                        pattern.Append(c == '*' ? ".*" : c == '%' ? "[^" + Regex.Escape(session.Delimiter) + "]*" : Regex.Escape(c.ToString()));
                     }
                     var match = new Regex(pattern.Append('$').ToString(), RegexOptions.Singleline);
-                    foreach (IMailFolder folder in client.GetFolders(personal))
+                    foreach (IMailFolder folder in session.Folders())
                     {
                         if (match.IsMatch(folder.FullName))
                         {
@@ -126,10 +101,7 @@ public class Imap : IDisposable
                         }
                     }
                 }
-            }
-            catch
-            {
-            }
+            });
         }
         return new Mailboxes(names);
     }
@@ -142,38 +114,8 @@ public class Imap : IDisposable
     {
         lock (sync)
         {
-            try
-            {
-                Create(mailbox, client.PersonalNamespaces[0]);
-                return true;
-            }
-            catch
-            {
-                return false;
-            }
+            return Try(() => session.Create(mailbox));
         }
-    }
-
-    private IMailFolder Create(string path, FolderNamespace personal)
-    {
-        int cut = path.LastIndexOf(personal.DirectorySeparator);
-        IMailFolder parent;
-        if (cut < 0)
-        {
-            parent = client.GetFolder(personal);
-        }
-        else
-        {
-            try
-            {
-                parent = client.GetFolder(path.Substring(0, cut));
-            }
-            catch (FolderNotFoundException)
-            {
-                parent = Create(path.Substring(0, cut), personal);
-            }
-        }
-        return parent.Create(path.Substring(cut + 1), true);
     }
 
     /// <summary>Appends the message to the folder, marked \Seen; the server sets the internal date.</summary>
@@ -181,15 +123,7 @@ public class Imap : IDisposable
     {
         lock (sync)
         {
-            try
-            {
-                client.GetFolder(mailbox).Append(new AppendRequest(email.Message, MessageFlags.Seen));
-                return true;
-            }
-            catch
-            {
-                return false;
-            }
+            return Try(() => session.Append(mailbox, email.Message, MessageFlags.Seen, Array.Empty<string>(), null));
         }
     }
 
@@ -197,8 +131,22 @@ public class Imap : IDisposable
     {
         lock (sync)
         {
-            client?.Dispose();
-            client = null;
+            session?.Dispose();
+            session = null;
+        }
+    }
+
+    /// <summary>Runs the call; false when it throws, as Chilkat reports failure.</summary>
+    private static bool Try(Action call)
+    {
+        try
+        {
+            call();
+            return true;
+        }
+        catch
+        {
+            return false;
         }
     }
 }

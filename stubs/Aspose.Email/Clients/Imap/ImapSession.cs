@@ -1,4 +1,4 @@
-// Shared by the IMAP client replacements (Aspose.Email ImapClient, MailBee Imap): one MailKit
+// Shared by the IMAP client replacements (Aspose.Email ImapClient, MailBee Imap, Chilkat Imap): one MailKit
 // ImapClient whose calls from several threads run one at a time.
 using System;
 using System.Collections.Generic;
@@ -93,6 +93,15 @@ internal sealed class ImapSession : IDisposable
             int cut = path.LastIndexOf(Personal.DirectorySeparator);
             IMailFolder parent = cut < 0 ? client.GetFolder(Personal) : Find(path.Substring(0, cut)) ?? Create(path.Substring(0, cut));
             return parent.Create(path.Substring(cut + 1), true);
+        }
+    }
+
+    /// <summary>Every folder of the personal namespace.</summary>
+    public IList<IMailFolder> Folders()
+    {
+        lock (sync)
+        {
+            return client.GetFolders(Personal);
         }
     }
 
