@@ -59,14 +59,13 @@ namespace EMLConverterWizard.Tests
         [Fact]
         public void Format_24_keeps_the_eml_files_when_the_tar_component_refuses_its_key()
         {
-            string source = Mail.NewFolder();
-            File.WriteAllText(Path.Combine(source, "m0" + Mail.Ending), Mail.Message("First"));
+            string source = Mail.Pick(Mail.Message("First"));
             string outDir = Path.Combine(Mail.NewFolder(), "out");
             Environment.CurrentDirectory = Mail.NewFolder();
             string archive = null, work = null;
             using (Wizard wizard = new Wizard())
             {
-                wizard.GoToOptions(source, "m0" + Mail.Ending);
+                wizard.GoToOptions(source, Mail.Picked(source));
                 wizard.RunWorker(24, "ExportMboxToTarGz", outDir, w =>
                 {
                     w.NameByNumber();
@@ -88,15 +87,13 @@ namespace EMLConverterWizard.Tests
         [Fact]
         public void Format_28_builds_the_package_folder_and_keeps_it_when_the_zip_component_refuses_its_key()
         {
-            string source = Mail.NewFolder();
-            File.WriteAllText(Path.Combine(source, "m0" + Mail.Ending), Mail.Message("First"));
-            File.WriteAllText(Path.Combine(source, "m1" + Mail.Ending), Mail.Message("Second"));
+            string source = Mail.Pick(Mail.Message("First"), Mail.Message("Second"));
             string parent = Mail.NewFolder();
             string outDir = Path.Combine(parent, "out");
             Environment.CurrentDirectory = Mail.NewFolder();
             using (Wizard wizard = new Wizard())
             {
-                wizard.GoToOptions(source, "m0" + Mail.Ending, "m1" + Mail.Ending);
+                wizard.GoToOptions(source, Mail.Picked(source));
                 wizard.RunWorker(28, "ExportMailboxesToZip", outDir);
             }
             // The record lists the package's items in the order they were made (the mbox once per
@@ -119,13 +116,12 @@ namespace EMLConverterWizard.Tests
         /// <summary>Runs format 22 over one message with an attached file; returns the PDF's path.</summary>
         private static string RunPdf(Action<Wizard> options)
         {
-            string source = Mail.NewFolder();
-            File.WriteAllText(Path.Combine(source, "m0" + Mail.Ending), Mail.WithAttachment("First", "notes.txt", "attached text"));
+            string source = Mail.Pick(Mail.WithAttachment("First", "notes.txt", "attached text"));
             string outDir = Path.Combine(Mail.NewFolder(), "out");
             Environment.CurrentDirectory = Mail.NewFolder();
             using (Wizard wizard = new Wizard())
             {
-                wizard.GoToOptions(source, "m0" + Mail.Ending);
+                wizard.GoToOptions(source, Mail.Picked(source));
                 string temp = wizard.Get<string>("tempFolder");
                 Directory.CreateDirectory(temp);
                 try

@@ -52,10 +52,10 @@ namespace EMLConverterWizard.Tests
         [Fact]
         public void Formats_2_11_and_3_write_one_eml_per_message()
         {
-            string source = Pick(Mail.Message("First"), Mail.Message("Second"));
+            string source = Mail.Pick(Mail.Message("First"), Mail.Message("Second"));
             using (Wizard wizard = new Wizard())
             {
-                wizard.GoToOptions(source, Picked(source));
+                wizard.GoToOptions(source, Mail.Picked(source));
                 foreach (int format in new[] { 2, 11, 3 })
                 {
                     string outDir = Mail.NewFolder();
@@ -117,11 +117,11 @@ namespace EMLConverterWizard.Tests
         [Fact]
         public void Format_25_writes_eml_copies_named_by_number_pattern_and_size()
         {
-            string source = Pick(Mail.Message("First"), Mail.Message("Second"));
+            string source = Mail.Pick(Mail.Message("First"), Mail.Message("Second"));
             string outDir = Mail.NewFolder();
             using (Wizard wizard = new Wizard())
             {
-                wizard.GoToOptions(source, Picked(source));
+                wizard.GoToOptions(source, Mail.Picked(source));
                 // Format 25's run set-up is format 2's page with a naming pattern.
                 wizard.Control<ComboBox>("formatComboBox").SelectedIndex = 2;
                 Pattern(1)(wizard);
@@ -143,7 +143,7 @@ namespace EMLConverterWizard.Tests
         [Fact]
         public void The_naming_patterns_build_the_file_names_from_subject_sender_date_and_number()
         {
-            string source = Pick(Mail.Message("Budget"));
+            string source = Mail.Pick(Mail.Message("Budget"));
             var expected = new Dictionary<int, string>
             {
                 { 1, "Budget 2 1 2024" },
@@ -154,7 +154,7 @@ namespace EMLConverterWizard.Tests
             };
             using (Wizard wizard = new Wizard())
             {
-                wizard.GoToOptions(source, Picked(source));
+                wizard.GoToOptions(source, Mail.Picked(source));
                 foreach (KeyValuePair<int, string> pattern in expected)
                 {
                     string outDir = Mail.NewFolder();
@@ -195,13 +195,13 @@ namespace EMLConverterWizard.Tests
         [Fact]
         public void A_failing_message_is_retried_on_two_more_passes()
         {
-            string source = Pick(Mail.Message("Good"), string.Empty);
-            string bad = Path.Combine(source, Picked(source)[1]);
+            string source = Mail.Pick(Mail.Message("Good"), string.Empty);
+            string bad = Path.Combine(source, Mail.Picked(source)[1]);
             string outDir = Mail.NewFolder();
             string logFolder;
             using (Wizard wizard = new Wizard())
             {
-                wizard.GoToOptions(source, Picked(source));
+                wizard.GoToOptions(source, Mail.Picked(source));
                 wizard.Run(2, outDir, Pattern(1));
                 logFolder = wizard.Get<string>("outputDirectory");
             }
@@ -218,25 +218,16 @@ namespace EMLConverterWizard.Tests
         /// <summary>Picks the messages as files, runs the format into a new folder (or the given path) and returns the output path.</summary>
         private static string Convert(int format, string output, Action<Wizard> options, params string[] messages)
         {
-            string source = Pick(messages);
+            string source = Mail.Pick(messages);
             output = output ?? Mail.NewFolder();
             using (Wizard wizard = new Wizard())
             {
-                wizard.GoToOptions(source, Picked(source));
+                wizard.GoToOptions(source, Mail.Picked(source));
                 wizard.Run(format, output, options);
             }
             return output;
         }
 
-        /// <summary>Writes the messages as m0, m1 … with the mail ending into a new folder.</summary>
-        private static string Pick(params string[] messages)
-        {
-            string folder = Mail.NewFolder();
-            for (int i = 0; i < messages.Length; i++) File.WriteAllText(Path.Combine(folder, "m" + i + Mail.Ending), messages[i]);
-            return folder;
-        }
-
-        private static string[] Picked(string folder) => Directory.GetFiles(folder).Select(Path.GetFileName).OrderBy(n => n).ToArray();
 
         /// <summary>What was written beside the folder: paths that start with its path.</summary>
         private static IEnumerable<string> Beside(string folder) =>

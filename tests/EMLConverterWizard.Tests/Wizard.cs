@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Text;
 using System.Threading;
@@ -256,6 +257,17 @@ namespace EMLConverterWizard.Tests
             return "From: " + from + "\r\nTo: " + to + "\r\nSubject: " + subject + "\r\nDate: " + date
                 + "\r\nMessage-ID: <" + Guid.NewGuid().ToString("N") + "@example.test>\r\nMIME-Version: 1.0\r\nContent-Type: text/plain; charset=utf-8\r\n\r\n" + body + "\r\n";
         }
+
+        /// <summary>Writes the messages as m0, m1 … with the mail ending into a new folder.</summary>
+        public static string Pick(params string[] messages)
+        {
+            string folder = NewFolder();
+            for (int i = 0; i < messages.Length; i++) File.WriteAllText(Path.Combine(folder, "m" + i + Ending), messages[i]);
+            return folder;
+        }
+
+        /// <summary>The file names in the folder, in name order.</summary>
+        public static string[] Picked(string folder) => Directory.GetFiles(folder).Select(Path.GetFileName).OrderBy(n => n).ToArray();
 
         /// <summary>A message with a text body and one attached file.</summary>
         public static string WithAttachment(string subject, string fileName, string content)
