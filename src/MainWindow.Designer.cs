@@ -280,6 +280,7 @@ namespace EMLConverterWizard
             this.folderTextBox.Name = "folderTextBox";
             this.folderTextBox.Size = new System.Drawing.Size(620, 20);
             this.folderTextBox.TabIndex = 0;
+            this.folderTextBox.DataBindings.Add("Text", global::A.SourceSettings.Instance(), "SourcePath", false, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged);
             this.folderTextBox.DragDrop += new System.Windows.Forms.DragEventHandler(this.HandleFileDrop);
             this.folderTextBox.DragEnter += new System.Windows.Forms.DragEventHandler(this.HandleDragEnter);
             // 

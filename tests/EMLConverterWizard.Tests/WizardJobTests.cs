@@ -499,10 +499,15 @@ namespace EMLConverterWizard.Tests
 
                 Wizard.Raise(box, "OnDragDrop", Drop(new DataObject(DataFormats.FileDrop, new[] { folder + "  " })));
                 Assert.Equal(folder, global::A.SourceSettings.Instance().SourcePath);
+                Assert.Equal(folder, box.Text);
 
                 List<string> boxes = Wizard.Watch(() => Wizard.Raise(box, "OnDragDrop", Drop(new DataObject(DataFormats.FileDrop, new[] { folder, folder + "2" }))));
                 Assert.Single(boxes);
                 Assert.Equal(folder, global::A.SourceSettings.Instance().SourcePath);
+                Assert.Equal(folder, box.Text);
+                // Next goes on with the dropped folder.
+                wizard.Click("startButton");
+                Assert.Equal(3, wizard.Get<int>("wizardStep"));
             }
         }
 
