@@ -1,45 +1,31 @@
-// Replaces the data classes of Google.Apis.Gmail.v1 (Gmail API client, not served): the JSON bodies of the
-// Gmail REST calls the program makes, read and written by Google.Apis' Newtonsoft serializer.
+// Replaces the data classes of Google.Apis.Gmail.v1 (Gmail API client, not served) that the program fills and reads.
 using System.Collections.Generic;
-using Newtonsoft.Json;
 
 namespace Google.Apis.Gmail.v1.Data;
 
 /// <summary>A Gmail label (users.labels resource).</summary>
-public class Label : Google.Apis.Requests.IDirectResponseSchema
+public class Label
 {
-    [JsonProperty("id")]
     public virtual string Id { get; set; }
 
-    [JsonProperty("name")]
     public virtual string Name { get; set; }
-
-    public virtual string ETag { get; set; }
 }
 
 /// <summary>Answer of users.labels.list.</summary>
-public class ListLabelsResponse : Google.Apis.Requests.IDirectResponseSchema
+public class ListLabelsResponse
 {
-    [JsonProperty("labels")]
     public virtual IList<Label> Labels { get; set; }
-
-    public virtual string ETag { get; set; }
 }
 
 /// <summary>A Gmail message; the program sends the whole RFC 822 message in base64url as <see cref="Raw"/>.</summary>
-public class Message : Google.Apis.Requests.IDirectResponseSchema
+public class Message
 {
-    [JsonProperty("raw")]
     public virtual string Raw { get; set; }
 
-    [JsonProperty("labelIds")]
     public virtual IList<string> LabelIds { get; set; }
-
-    public virtual string ETag { get; set; }
 }
 
 /// <summary>Answer of users.messages.list (the program does not read it).</summary>
-public class ListMessagesResponse : Google.Apis.Requests.IDirectResponseSchema
+public class ListMessagesResponse
 {
-    public virtual string ETag { get; set; }
 }

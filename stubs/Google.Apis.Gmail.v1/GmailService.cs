@@ -1,200 +1,160 @@
-// Replaces the client classes of Google.Apis.Gmail.v1 (Gmail API client, not served): the Gmail REST calls the
-// program makes, sent through Google.Apis' own request machinery to the initializer's BaseUri (default Google's).
+// Stand-in for the client classes of Google.Apis.Gmail.v1 (Gmail API client, not served): no Gmail API server can
+// be had here, so each mailbox is a folder on this machine, under the folder that the environment variable
+// GMAIL_STANDIN_ROOT names (default: GmailStandIn in the temp folder). A label is a subfolder named by its escaped
+// name, which is also its id; an imported message is an .eml file in the folder of each of its labels (in the
+// mailbox folder when it has none), dated from its Date header when InternalDateSource is DateHeader.
+using System;
 using System.Collections.Generic;
-using Google.Apis.Discovery;
+using System.IO;
+using System.Linq;
+using System.Net;
 using Google.Apis.Gmail.v1.Data;
-using Google.Apis.Requests;
 using Google.Apis.Services;
 using Google.Apis.Util;
+using MimeKit;
 
 namespace Google.Apis.Gmail.v1;
 
-/// <summary>The Gmail API service (v1).</summary>
-public class GmailService : BaseClientService
+/// <summary>The Gmail API service (v1). The initializer's credential is not checked: the sign-in is the broker's.</summary>
+public class GmailService
 {
-    public GmailService(Initializer initializer) : base(initializer)
+    private static readonly string Root = string.IsNullOrEmpty(Environment.GetEnvironmentVariable("GMAIL_STANDIN_ROOT"))
+        ? Path.Combine(Path.GetTempPath(), "GmailStandIn")
+        : Environment.GetEnvironmentVariable("GMAIL_STANDIN_ROOT");
+
+    public GmailService(BaseClientService.Initializer initializer)
     {
-        Users = new UsersResource(this);
+        Users = new UsersResource();
     }
 
-    public override string Name => "gmail";
-
-    public override string BaseUri => GetEffectiveUri(BaseUriOverride, "https://gmail.googleapis.com/");
-
-    public override string BasePath => "";
-
-    public override IList<string> Features => new string[0];
-
     public virtual UsersResource Users { get; }
+
+    /// <summary>The folder of the user's mailbox, made on first use.</summary>
+    internal static string Mailbox(string userId)
+    {
+        return Directory.CreateDirectory(Path.Combine(Root, Uri.EscapeDataString(userId))).FullName;
+    }
 }
 
 /// <summary>The "users" collection.</summary>
 public class UsersResource
 {
-    public UsersResource(IClientService service)
-    {
-        Labels = new LabelsResource(service);
-        Messages = new MessagesResource(service);
-    }
+    public virtual LabelsResource Labels { get; } = new LabelsResource();
 
-    public virtual LabelsResource Labels { get; }
-
-    public virtual MessagesResource Messages { get; }
-
-    /// <summary>A request on one mailbox: the path parameter userId ("me" for the signed-in user).</summary>
-    public abstract class UserRequest<TResponse> : ClientServiceRequest<TResponse>
-    {
-        protected UserRequest(IClientService service, string userId) : base(service)
-        {
-            UserId = userId;
-            InitParameters();
-        }
-
-        [RequestParameter("userId", RequestParameterType.Path)]
-        public virtual string UserId { get; private set; }
-
-        protected void AddParameter(string name, string type)
-        {
-            RequestParameters.Add(name, new Parameter { Name = name, IsRequired = type == "path", ParameterType = type });
-        }
-
-        protected override void InitParameters()
-        {
-            base.InitParameters();
-            AddParameter("userId", "path");
-        }
-    }
+    public virtual MessagesResource Messages { get; } = new MessagesResource();
 
     /// <summary>The "users.labels" collection.</summary>
     public class LabelsResource
     {
-        private readonly IClientService service;
+        public virtual CreateRequest Create(Label body, string userId) => new CreateRequest(body, userId);
 
-        public LabelsResource(IClientService service)
-        {
-            this.service = service;
-        }
+        public virtual ListRequest List(string userId) => new ListRequest(userId);
 
-        /// <summary>users.labels.create: POST gmail/v1/users/{userId}/labels.</summary>
-        public virtual CreateRequest Create(Label body, string userId) => new CreateRequest(service, body, userId);
-
-        /// <summary>users.labels.list: GET gmail/v1/users/{userId}/labels.</summary>
-        public virtual ListRequest List(string userId) => new ListRequest(service, userId);
-
-        public class CreateRequest : UserRequest<Label>
+        public class CreateRequest
         {
             private readonly Label body;
+            private readonly string userId;
 
-            public CreateRequest(IClientService service, Label body, string userId) : base(service, userId)
+            public CreateRequest(Label body, string userId)
             {
                 this.body = body;
+                this.userId = userId;
             }
 
-            public override string MethodName => "create";
-
-            public override string HttpMethod => "POST";
-
-            public override string RestPath => "gmail/v1/users/{userId}/labels";
-
-            protected override object GetBody() => body;
+            public Label Execute()
+            {
+                string id = Uri.EscapeDataString(body.Name);
+                Directory.CreateDirectory(Path.Combine(GmailService.Mailbox(userId), id));
+                return new Label { Id = id, Name = body.Name };
+            }
         }
 
-        public class ListRequest : UserRequest<ListLabelsResponse>
+        public class ListRequest
         {
-            public ListRequest(IClientService service, string userId) : base(service, userId)
+            private readonly string userId;
+
+            public ListRequest(string userId)
             {
+                this.userId = userId;
             }
 
-            public override string MethodName => "list";
-
-            public override string HttpMethod => "GET";
-
-            public override string RestPath => "gmail/v1/users/{userId}/labels";
+            public ListLabelsResponse Execute()
+            {
+                return new ListLabelsResponse
+                {
+                    Labels = Directory.GetDirectories(GmailService.Mailbox(userId)).Select(Path.GetFileName)
+                        .Select(id => new Label { Id = id, Name = Uri.UnescapeDataString(id) }).ToList()
+                };
+            }
         }
     }
 
     /// <summary>The "users.messages" collection.</summary>
     public class MessagesResource
     {
-        private readonly IClientService service;
+        public virtual ImportRequest Import(Message body, string userId) => new ImportRequest(body, userId);
 
-        public MessagesResource(IClientService service)
-        {
-            this.service = service;
-        }
+        public virtual ListRequest List(string userId) => new ListRequest(userId);
 
-        /// <summary>users.messages.import (simple, non-media form): POST gmail/v1/users/{userId}/messages/import with the message as JSON.</summary>
-        public virtual ImportRequest Import(Message body, string userId) => new ImportRequest(service, body, userId);
-
-        /// <summary>users.messages.list: GET gmail/v1/users/{userId}/messages.</summary>
-        public virtual ListRequest List(string userId) => new ListRequest(service, userId);
-
-        public class ImportRequest : UserRequest<Message>
+        public class ImportRequest
         {
             private readonly Message body;
+            private readonly string userId;
 
-            public ImportRequest(IClientService service, Message body, string userId) : base(service, userId)
+            public ImportRequest(Message body, string userId)
             {
                 this.body = body;
+                this.userId = userId;
             }
 
             /// <summary>Where the imported message's internal date comes from.</summary>
             public enum InternalDateSourceEnum
             {
-                [StringValue("dateHeader")]
                 DateHeader,
             }
 
-            [RequestParameter("internalDateSource", RequestParameterType.Query)]
             public virtual InternalDateSourceEnum? InternalDateSource { get; set; }
 
-            [RequestParameter("neverMarkSpam", RequestParameterType.Query)]
             public virtual bool? NeverMarkSpam { get; set; }
 
-            [RequestParameter("deleted", RequestParameterType.Query)]
             public virtual bool? Deleted { get; set; }
 
-            public override string MethodName => "import";
-
-            public override string HttpMethod => "POST";
-
-            public override string RestPath => "gmail/v1/users/{userId}/messages/import";
-
-            protected override object GetBody() => body;
-
-            protected override void InitParameters()
+            /// <summary>Stores the base64url raw message; a label id that the mailbox lacks is refused as the API does (400).</summary>
+            public Message Execute()
             {
-                base.InitParameters();
-                AddParameter("internalDateSource", "query");
-                AddParameter("neverMarkSpam", "query");
-                AddParameter("deleted", "query");
+                string mailbox = GmailService.Mailbox(userId);
+                string base64 = body.Raw.Replace('-', '+').Replace('_', '/');
+                byte[] raw = Convert.FromBase64String(base64.PadRight(base64.Length + (4 - base64.Length % 4) % 4, '='));
+                IList<string> labels = body.LabelIds ?? new List<string>();
+                string[] folders = labels.Count == 0 ? new[] { mailbox } : labels.Select(id => Path.Combine(mailbox, id)).ToArray();
+                foreach (string folder in folders.Where(folder => !Directory.Exists(folder)))
+                    throw new GoogleApiException("gmail", "Invalid label: " + Path.GetFileName(folder)) { HttpStatusCode = HttpStatusCode.BadRequest };
+                string name = Guid.NewGuid().ToString("N") + ".eml";
+                foreach (string folder in folders)
+                {
+                    string path = Path.Combine(folder, name);
+                    File.WriteAllBytes(path, raw);
+                    if (InternalDateSource == InternalDateSourceEnum.DateHeader)
+                        File.SetLastWriteTimeUtc(path, MimeMessage.Load(new MemoryStream(raw)).Date.UtcDateTime);
+                }
+                return body;
             }
         }
 
-        public class ListRequest : UserRequest<ListMessagesResponse>
+        public class ListRequest
         {
-            public ListRequest(IClientService service, string userId) : base(service, userId)
+            public ListRequest(string userId)
             {
+                UserId = userId;
             }
 
-            [RequestParameter("labelIds", RequestParameterType.Query)]
+            public virtual string UserId { get; }
+
             public virtual Repeatable<string> LabelIds { get; set; }
 
-            [RequestParameter("includeSpamTrash", RequestParameterType.Query)]
             public virtual bool? IncludeSpamTrash { get; set; }
 
-            public override string MethodName => "list";
-
-            public override string HttpMethod => "GET";
-
-            public override string RestPath => "gmail/v1/users/{userId}/messages";
-
-            protected override void InitParameters()
-            {
-                base.InitParameters();
-                AddParameter("labelIds", "query");
-                AddParameter("includeSpamTrash", "query");
-            }
+            public ListMessagesResponse Execute() => new ListMessagesResponse();
         }
     }
 }

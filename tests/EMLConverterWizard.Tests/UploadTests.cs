@@ -18,7 +18,8 @@ namespace EMLConverterWizard.Tests
     /// </summary>
     public class UploadTests : IClassFixture<Dovecot>
     {
-        private static readonly string EwsRoot = EwsStandIn();
+        private static readonly string EwsRoot = StandIn("EWS_STANDIN_ROOT");
+        private static readonly string GmailRoot = StandIn("GMAIL_STANDIN_ROOT");
         private readonly Dovecot server;
 
         public UploadTests(Dovecot server)
@@ -27,11 +28,11 @@ namespace EMLConverterWizard.Tests
             Environment.CurrentDirectory = Mail.NewFolder();
         }
 
-        /// <summary>The Exchange stand-in keeps its mailboxes in the folder EWS_STANDIN_ROOT names (read once per process).</summary>
-        private static string EwsStandIn()
+        /// <summary>The Exchange and Gmail stand-ins keep their mailboxes in the folder that their variable names (read once per process).</summary>
+        private static string StandIn(string variable)
         {
             string root = Mail.NewFolder();
-            Environment.SetEnvironmentVariable("EWS_STANDIN_ROOT", root);
+            Environment.SetEnvironmentVariable(variable, root);
             return root;
         }
 
@@ -123,27 +124,47 @@ namespace EMLConverterWizard.Tests
         }
 
         [Fact]
-        public void Gmail_api_upload_without_a_Google_sign_in_imports_nothing_and_ends_the_run()
+        public void Gmail_api_import_signs_in_with_the_stored_token_and_imports_the_messages_under_the_output_label()
         {
-            string source = Source("m0");
+            const string user = "gina@example.test";
+            string source = Source("m0", "m1");
             using (Wizard wizard = new Wizard())
             {
-                wizard.GoToOptions(source, "m0" + Mail.Ending);
-                wizard.SignIn("someone", "");
+                wizard.GoToOptions(source, "m0" + Mail.Ending, "m1" + Mail.Ending);
+                wizard.SignIn(user, "");
                 wizard.Control<CheckBox>("anonymousCheckBox").Checked = true;
+                // Without a stored token the sign-in fails; that is swallowed and the worker starts
+                // anyway (4.cs:64-70), ending the run with its notice, no service and no account.
                 int boxes = Wizard.BoxesAnswered;
-                wizard.StartOnline(34, "Upload");
-                // The failure of the token folder or the sign-in is swallowed and the worker starts
-                // anyway (4.cs:64-70).
+                wizard.StartOnline(34, "Refused");
                 Assert.NotNull(wizard.Get<Thread>("workerThread"));
                 wizard.WaitForWorker();
-                // The run ends with its completion notice, having no service and no account.
                 Assert.True(Wizard.BoxesAnswered > boxes);
                 Assert.Null(wizard.Get<object>("gmailService"));
                 Assert.Empty(wizard.Get<System.Collections.IList>("addedAccounts"));
                 Assert.True(wizard.Control<TextBox>("userNameBox").Enabled);
                 Assert.True(wizard.Control<Button>("startButton").Enabled);
+
+                // The token that a sign-in leaves in the program's token folder: the broker hands
+                // the credential back without a browser.
+                string token = Path.Combine(wizard.Get<string>("outputDirectory") + Wizard.Text("CachedText572"), "Google.Apis.Auth.OAuth2.Responses.TokenResponse-" + user);
+                File.WriteAllText(token, "{\"access_token\":\"a\",\"refresh_token\":\"r\",\"token_type\":\"Bearer\",\"expires_in\":3600}");
+                try
+                {
+                    wizard.StartOnline(34, "Upload");
+                    wizard.WaitForWorker();
+                }
+                finally
+                {
+                    File.Delete(token);
+                }
+                Assert.Equal(new[] { user }, wizard.Get<System.Collections.Generic.List<string>>("addedAccounts"));
             }
+            string mailbox = Path.Combine(GmailRoot, Uri.EscapeDataString(user));
+            Assert.Equal(new[] { "Upload" }, Directory.GetDirectories(mailbox).Select(l => Uri.UnescapeDataString(Path.GetFileName(l))));
+            string[] imported = Directory.GetFiles(Directory.GetDirectories(mailbox)[0]);
+            Assert.Equal(new[] { "Subject m0", "Subject m1" }, imported.Select(m => MimeKit.MimeMessage.Load(m).Subject).OrderBy(x => x));
+            Assert.All(imported, m => Assert.Equal(new DateTime(2024, 1, 2, 10, 0, 0), File.GetLastWriteTimeUtc(m)));
         }
 
         [Fact]
