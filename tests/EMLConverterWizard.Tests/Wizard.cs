@@ -231,6 +231,8 @@ namespace EMLConverterWizard.Tests
 
         public void Dispose()
         {
+            // The shared source setting outlives the window; Mono keeps a disposed box's binding.
+            Control<TextBox>("folderTextBox").DataBindings.Clear();
             Window.Dispose();
             Application.DoEvents();
         }
