@@ -127,15 +127,17 @@ public class UsersResource
                 byte[] raw = Convert.FromBase64String(base64.PadRight(base64.Length + (4 - base64.Length % 4) % 4, '='));
                 IList<string> labels = body.LabelIds ?? new List<string>();
                 string[] folders = labels.Count == 0 ? new[] { mailbox } : labels.Select(id => Path.Combine(mailbox, id)).ToArray();
-                foreach (string folder in folders.Where(folder => !Directory.Exists(folder)))
-                    throw new GoogleApiException("gmail", "Invalid label: " + Path.GetFileName(folder)) { HttpStatusCode = HttpStatusCode.BadRequest };
+                string missing = folders.FirstOrDefault(folder => !Directory.Exists(folder));
+                if (missing != null)
+                    throw new GoogleApiException("gmail", "Invalid label: " + Path.GetFileName(missing)) { HttpStatusCode = HttpStatusCode.BadRequest };
+                DateTime? date = InternalDateSource == InternalDateSourceEnum.DateHeader ? MimeMessage.Load(new MemoryStream(raw)).Date.UtcDateTime : null;
                 string name = Guid.NewGuid().ToString("N") + ".eml";
                 foreach (string folder in folders)
                 {
                     string path = Path.Combine(folder, name);
                     File.WriteAllBytes(path, raw);
-                    if (InternalDateSource == InternalDateSourceEnum.DateHeader)
-                        File.SetLastWriteTimeUtc(path, MimeMessage.Load(new MemoryStream(raw)).Date.UtcDateTime);
+                    if (date.HasValue)
+                        File.SetLastWriteTimeUtc(path, date.Value);
                 }
                 return body;
             }

@@ -161,8 +161,9 @@ namespace EMLConverterWizard.Tests
                 Assert.Equal(new[] { user }, wizard.Get<System.Collections.Generic.List<string>>("addedAccounts"));
             }
             string mailbox = Path.Combine(GmailRoot, Uri.EscapeDataString(user));
-            Assert.Equal(new[] { "Upload" }, Directory.GetDirectories(mailbox).Select(l => Uri.UnescapeDataString(Path.GetFileName(l))));
-            string[] imported = Directory.GetFiles(Directory.GetDirectories(mailbox)[0]);
+            string label = Assert.Single(Directory.GetDirectories(mailbox));
+            Assert.Equal("Upload", Uri.UnescapeDataString(Path.GetFileName(label)));
+            string[] imported = Directory.GetFiles(label);
             Assert.Equal(new[] { "Subject m0", "Subject m1" }, imported.Select(m => MimeKit.MimeMessage.Load(m).Subject).OrderBy(x => x));
             Assert.All(imported, m => Assert.Equal(new DateTime(2024, 1, 2, 10, 0, 0), File.GetLastWriteTimeUtc(m)));
         }
