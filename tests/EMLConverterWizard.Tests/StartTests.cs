@@ -10,7 +10,6 @@ namespace EMLConverterWizard.Tests
         [Fact]
         public void The_start_opens_the_wizard_on_its_first_step_with_the_edition_format_list()
         {
-            Wizard.StartDialogCloser();
             MainWindow window = null;
             int step = 0, formats = 0;
             bool firstShown = false, backEnabled = true;
@@ -28,7 +27,7 @@ namespace EMLConverterWizard.Tests
                 Application.ExitThread();
             };
             look.Start();
-            typeof(MainWindow).Assembly.EntryPoint.Invoke(null, null);
+            using (Wizard.AnswerDialogs()) typeof(MainWindow).Assembly.EntryPoint.Invoke(null, null);
             window.Dispose();
             Assert.Equal(1, step);
             Assert.True(firstShown);

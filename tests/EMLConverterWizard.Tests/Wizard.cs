@@ -22,59 +22,89 @@ namespace EMLConverterWizard.Tests
     internal sealed partial class Wizard : IDisposable
     {
         private const BindingFlags Members = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
-        private static readonly object BoxLock = new object();
-        private static Thread closer;
+        /// <summary>The dialogs whose answer is queued and not yet given.</summary>
+        private static readonly HashSet<Form> answering = new HashSet<Form>();
+        /// <summary>While <see cref="Watch"/> runs: the captions of the dialogs answered, and its handler.</summary>
+        private static List<string> watchSeen;
+        private static Action<Form> watchHandle;
 
         /// <summary>The answer given to the next message boxes.</summary>
         public static DialogResult Answer = DialogResult.No;
-        /// <summary>How many times an open dialog was answered.</summary>
+        /// <summary>How many dialogs were answered.</summary>
         public static int BoxesAnswered;
         /// <summary>The file names a file dialog is given, in the folder it opens in; null cancels it.</summary>
         public static string[] FilesToPick;
 
         public readonly MainWindow Window;
+        private readonly System.Windows.Forms.Timer answerer;
 
         public Wizard()
         {
-            StartDialogCloser();
+            answerer = AnswerDialogs();
             Answer = DialogResult.No;
             Window = new MainWindow();
             Window.Show();
             Pump(() => Get<int>("wizardStep") == 1);
         }
 
-        /// <summary>Answers every open dialog other than the program's main windows.</summary>
-        public static void StartDialogCloser()
+        /// <summary>
+        /// Starts a timer in this thread's message loop that answers the open dialogs
+        /// (<see cref="AnswerOpenDialogs"/>). Disposing the timer stops it.
+        /// </summary>
+        public static System.Windows.Forms.Timer AnswerDialogs()
         {
-            lock (BoxLock)
+            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 10 };
+            timer.Tick += (sender, e) => AnswerOpenDialogs();
+            timer.Start();
+            return timer;
+        }
+
+        /// <summary>
+        /// Answers each modal dialog other than the program's main windows once, on the dialog's own
+        /// thread: a file dialog with <see cref="FilesToPick"/> when set, any other with
+        /// <see cref="Answer"/>, both as they are when the dialog is first seen.
+        /// </summary>
+        private static void AnswerOpenDialogs()
+        {
+            List<Form> forms;
+            try
             {
-                if (closer != null) return;
-                closer = new Thread(() =>
+                forms = CopyOpenForms();
+            }
+            catch (InvalidOperationException)
+            {
+                // A worker's message box opened meanwhile; the next call sees it.
+                return;
+            }
+            foreach (Form form in forms)
+            {
+                if (form is MainWindow || !form.Modal || form.DialogResult != DialogResult.None) continue;
+                lock (answering) if (!answering.Add(form)) continue;
+                Interlocked.Increment(ref BoxesAnswered);
+                List<System.Windows.Forms.Control> all = new List<System.Windows.Forms.Control>();
+                Collect(form, all);
+                watchSeen?.Add(string.Join("|", all.OfType<Button>().Select(b => b.Text)));
+                DialogResult answer = Answer;
+                string[] files = FilesToPick;
+                Action<Form> handle = watchHandle;
+                // Queued, so that a dialog the answer opens is answered by a later call.
+                form.BeginInvoke(new Action(() =>
                 {
-                    while (true)
+                    try
                     {
-                        Thread.Sleep(100);
-                        try
-                        {
-                            foreach (Form form in new List<Form>(Application.OpenForms.Count > 0 ? CopyOpenForms() : new List<Form>()))
-                            {
-                                if (form is MainWindow || !form.Modal) continue;
-                                Interlocked.Increment(ref BoxesAnswered);
-                                DialogResult answer = Answer;
-                                string[] files = FilesToPick;
-                                form.BeginInvoke(new Action(() =>
-                                {
-                                    if (!(form.GetType().DeclaringType == typeof(CommonDialog)) || files == null) form.DialogResult = answer;
-                                    else PickInFileDialog(form, files);
-                                }));
-                            }
-                        }
-                        catch
-                        {
-                        }
+                        if (handle != null) handle(form);
+                        else if (files != null && form.GetType().DeclaringType == typeof(CommonDialog)) PickInFileDialog(form, files);
+                        else form.DialogResult = answer;
                     }
-                }) { IsBackground = true };
-                closer.Start();
+                    catch
+                    {
+                        form.DialogResult = answer;
+                    }
+                    finally
+                    {
+                        lock (answering) answering.Remove(form);
+                    }
+                }));
             }
         }
 
@@ -88,6 +118,8 @@ namespace EMLConverterWizard.Tests
             // Mono's file dialog holds its cancel button first and its open button second.
             Button open = (Button)controls.FindAll(c => c is Button)[1];
             open.PerformClick();
+            // A name the dialog refused leaves it open: it is cancelled rather than left waiting.
+            if (dialog.DialogResult == DialogResult.None) dialog.DialogResult = DialogResult.Cancel;
         }
 
         private static void Collect(System.Windows.Forms.Control parent, List<System.Windows.Forms.Control> all)
@@ -96,6 +128,20 @@ namespace EMLConverterWizard.Tests
             {
                 all.Add(child);
                 Collect(child, all);
+            }
+        }
+
+        /// <summary>Whether a window that another thread made is open.</summary>
+        private static bool WorkerWindowOpen()
+        {
+            try
+            {
+                return CopyOpenForms().Any(form => form.InvokeRequired);
+            }
+            catch (InvalidOperationException)
+            {
+                // The list changed meanwhile: a worker's window opened or closed.
+                return true;
             }
         }
 
@@ -137,13 +183,19 @@ namespace EMLConverterWizard.Tests
             throw new MissingFieldException(typeof(MainWindow).Name, name);
         }
 
-        /// <summary>Runs the message loop until the condition holds, failing after the timeout.</summary>
+        /// <summary>
+        /// Runs the message loop until the condition holds, failing after the timeout. While a
+        /// worker thread has a window of its own open (the program's closing notices), this thread
+        /// only answers its dialogs: Mono's WinForms is not thread-safe, and the worker's modal loop
+        /// makes this thread's windows repaint while it works on them, which corrupts the heap.
+        /// </summary>
         public static void Pump(Func<bool> until, int timeoutMs = 60000)
         {
             Stopwatch watch = Stopwatch.StartNew();
             while (!until())
             {
-                Application.DoEvents();
+                if (WorkerWindowOpen()) AnswerOpenDialogs();
+                else Application.DoEvents();
                 Thread.Sleep(10);
                 if (watch.ElapsedMilliseconds > timeoutMs) throw new TimeoutException("The window did not get there in time.");
             }
@@ -165,10 +217,7 @@ namespace EMLConverterWizard.Tests
                 FilesToPick = pickedFiles;
                 try
                 {
-                    // The dialog is answered from another thread; a pick that its set-up overtook
-                    // is made again.
-                    for (int attempt = 0; attempt < 3 && Get<OpenFileDialog>("openMboxDialog").FileNames.Length != pickedFiles.Length; attempt++)
-                        Click("browseFilesButton");
+                    Click("browseFilesButton");
                 }
                 finally
                 {
@@ -235,6 +284,7 @@ namespace EMLConverterWizard.Tests
             Control<TextBox>("folderTextBox").DataBindings.Clear();
             Window.Dispose();
             Application.DoEvents();
+            answerer.Dispose();
         }
     }
 

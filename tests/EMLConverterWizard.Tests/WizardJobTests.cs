@@ -40,9 +40,9 @@ namespace EMLConverterWizard.Tests
             wizard.Control<TextBox>("outputPathTextBox").Text = outputFolder;
             wizard.Click("startButton");
             Thread worker = wizard.Get<Thread>("workerThread");
-            // Without the message loop the worker soon waits on its first call to the window;
-            // suspending it there (cancel, back, close) holds no lock the window needs.
-            SpinWait.SpinUntil(() => (worker.ThreadState & ThreadState.WaitSleepJoin) != 0, 5000);
+            // The worker soon waits, on its conversion tasks or on the window, which pumps no
+            // messages now; suspending it there (cancel, back, close) holds no lock the window needs.
+            Assert.True(SpinWait.SpinUntil(() => (worker.ThreadState & ThreadState.WaitSleepJoin) != 0, 60000));
             return worker;
         }
 
@@ -546,57 +546,24 @@ namespace EMLConverterWizard.Tests
 
     internal sealed partial class Wizard
     {
-        private static bool watching;
-
         /// <summary>
-        /// Runs the action while a UI-thread timer notes each modal dialog that opens (its button
-        /// captions joined by '|') and hands it to handle, or else (or if handle fails) answers it
-        /// with <see cref="Answer"/>. The closer meanwhile answers None, which leaves it open.
+        /// Runs the action and returns the button captions, joined by '|', of each dialog answered
+        /// meanwhile. Each is handed to handle, or else (or if handle fails) answered with
+        /// <see cref="Answer"/>.
         /// </summary>
         public static List<string> Watch(Action action, Action<Form> handle = null)
         {
             List<string> seen = new List<string>();
-            HashSet<Form> done = new HashSet<Form>();
-            DialogResult answer = Answer;
-            Answer = DialogResult.None;
-            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 10 };
-            timer.Tick += (s, e) =>
-            {
-                if (watching) return;
-                watching = true;
-                try
-                {
-                    foreach (Form form in CopyOpenForms())
-                    {
-                        if (form is MainWindow || !form.Modal || !done.Add(form)) continue;
-                        List<System.Windows.Forms.Control> all = new List<System.Windows.Forms.Control>();
-                        Collect(form, all);
-                        seen.Add(string.Join("|", all.OfType<Button>().Select(b => b.Text)));
-                        try
-                        {
-                            if (handle == null) throw new InvalidOperationException();
-                            handle(form);
-                        }
-                        catch
-                        {
-                            form.BeginInvoke(new Action(() => form.DialogResult = answer));
-                        }
-                    }
-                }
-                finally
-                {
-                    watching = false;
-                }
-            };
-            timer.Start();
+            watchSeen = seen;
+            watchHandle = handle;
             try
             {
                 action();
             }
             finally
             {
-                timer.Dispose();
-                Answer = answer;
+                watchSeen = null;
+                watchHandle = null;
             }
             return seen;
         }
