@@ -66,16 +66,9 @@ namespace EMLConverterWizard.Tests
         /// </summary>
         private static void AnswerOpenDialogs()
         {
-            List<Form> forms;
-            try
-            {
-                forms = CopyOpenForms();
-            }
-            catch (InvalidOperationException)
-            {
-                // A worker's message box opened meanwhile; the next call sees it.
-                return;
-            }
+            List<Form> forms = CopyOpenForms();
+            // A worker's window opened or closed meanwhile; the next call sees it.
+            if (forms == null) return;
             foreach (Form form in forms)
             {
                 if (form is MainWindow || !form.Modal || form.DialogResult != DialogResult.None) continue;
@@ -131,24 +124,21 @@ namespace EMLConverterWizard.Tests
             }
         }
 
-        /// <summary>Whether a window that another thread made is open.</summary>
-        private static bool WorkerWindowOpen()
-        {
-            try
-            {
-                return CopyOpenForms().Any(form => form.InvokeRequired);
-            }
-            catch (InvalidOperationException)
-            {
-                // The list changed meanwhile: a worker's window opened or closed.
-                return true;
-            }
-        }
+        /// <summary>Whether a window that another thread made is open, or the list changed as it was read.</summary>
+        private static bool WorkerWindowOpen() => CopyOpenForms()?.Any(form => form.InvokeRequired) ?? true;
 
+        /// <summary>The open forms, or null when a worker's window opened or closed while they were read.</summary>
         private static List<Form> CopyOpenForms()
         {
             List<Form> forms = new List<Form>();
-            foreach (Form form in Application.OpenForms) forms.Add(form);
+            try
+            {
+                foreach (Form form in Application.OpenForms) forms.Add(form);
+            }
+            catch (InvalidOperationException)
+            {
+                return null;
+            }
             return forms;
         }
 
