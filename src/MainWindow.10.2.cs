@@ -200,7 +200,7 @@ namespace EMLConverterWizard
                                         if (!RefreshAdminTargetTok()) // could be a token issue; refresh and try again
                                         {
                                             AppendLineToFile(StringTable.GetString754(), strReportPath);
-                                            return sIdParent;
+                                            return string.Empty;
                                         }
                                     }
                                     else
@@ -208,7 +208,7 @@ namespace EMLConverterWizard
                                         if (!RefreshOTar(strUserEmailAdd))
                                         {
                                             AppendLineToFile(StringTable.GetString754(), strReportPath);
-                                            return sIdParent;
+                                            return string.Empty;
                                         }
                                     }
                                     try
@@ -238,15 +238,21 @@ namespace EMLConverterWizard
                         {
                             string strException = string.Format(MainWindow.Constants.SIX, ex);
                             AppendLineToFile(MainWindow.Constants.ERRMSG_SEEN + strException + MainWindow.Constants.ERRMSG_CORR, strReportPath);
+                            string sIdLevel = string.Empty;
                             if (strException.Contains("The specified object was not found in the store"))
                             {
                                 try
                                 {
-                                    sIdParent = GetFolderID(parent, sIdParent, strReportPath, id);
+                                    sIdLevel = GetFolderID(parent, sIdParent, strReportPath, id);
                                 }
                                 catch
                                 { }
                             }
+                            if (string.IsNullOrEmpty(sIdLevel))
+                            {
+                                return string.Empty;
+                            }
+                            sIdParent = sIdLevel;
                         }
                     }
 
@@ -304,7 +310,7 @@ namespace EMLConverterWizard
                                     if (!RefreshAdminTargetTok()) // could be a token issue; refresh and try again
                                     {
                                         AppendLineToFile(StringTable.GetString756(), strReportPath);
-                                        return sIdParent;
+                                        return string.Empty;
                                     }
                                 }
                                 else
@@ -312,7 +318,7 @@ namespace EMLConverterWizard
                                     if (!RefreshOTar(strUserEmailAdd))
                                     {
                                         AppendLineToFile(StringTable.GetString756(), strReportPath);
-                                        return sIdParent;
+                                        return string.Empty;
                                     }
                                 }
                                 try
@@ -399,7 +405,7 @@ namespace EMLConverterWizard
                                     if (!RefreshAdminTargetTok()) // could be a token issue; refresh and try again
                                     {
                                         AppendLineToFile(StringTable.GetString758(), strReportPath);
-                                        return sIdParent;
+                                        return string.Empty;
                                     }
                                 }
                                 else
@@ -407,7 +413,7 @@ namespace EMLConverterWizard
                                     if (!RefreshOTar(strUserEmailAdd))
                                     {
                                         AppendLineToFile(StringTable.GetString758(), strReportPath);
-                                        return sIdParent;
+                                        return string.Empty;
                                     }
                                 }
                                 try
@@ -437,15 +443,17 @@ namespace EMLConverterWizard
                     {
                         string strException = string.Format(MainWindow.Constants.SIX, ex);
                         AppendLineToFile(MainWindow.Constants.ERRMSG_SEEN + strException + StringTable.GetString759(), strReportPath);
+                        string sIdLevel = string.Empty;
                         if (strException.Contains("The specified object was not found in the store"))
                         {
                             try
                             {
-                                sIdParent = GetFolderID(parent, sIdParent, strReportPath, id);
+                                sIdLevel = GetFolderID(parent, sIdParent, strReportPath, id);
                             }
                             catch
                             { }
                         }
+                        sIdParent = sIdLevel;
                     }
                 }
             }
