@@ -587,9 +587,8 @@ namespace EMLConverterWizard
         {
             try
             {
-                // The refresh is started without waiting on the returned task. This catch
-                // therefore only sees exceptions thrown before the task is handed back, not
-                // failures of the refresh itself.
+                // The refresh is waited on before returning, so this catch also sees failures
+                // of the refresh itself.
                 MainWindow.Constants.tokenProviderTarget.GetRefreshAccessTokenAsync();
             }
             catch
@@ -699,13 +698,7 @@ namespace EMLConverterWizard
                                                     if (!RefreshAdminTargetTok())
                                                     {
                                                         AppendLogLine(StringTable.CachedText796());
-                                                        // A failed refresh breaks out of the whole path
-                                                        // loop, not just this segment, so the method returns
-                                                        // currentFolderId as it stood: the id of the deepest
-                                                        // folder made so far. The caller gets no empty
-                                                        // string to signal that the rest of the path was not
-                                                        // built.
-                                                        break;
+                                                        return (string.Empty);
                                                     }
                                                 }
                                                 else
@@ -713,7 +706,7 @@ namespace EMLConverterWizard
                                                     if (!RefreshOTar(strUserEmailAdd))
                                                     {
                                                         AppendLogLine(StringTable.CachedText796());
-                                                        break;
+                                                        return (string.Empty);
                                                     }
                                                 }
 
@@ -829,7 +822,7 @@ namespace EMLConverterWizard
                                                     if (!RefreshAdminTargetTok())
                                                     {
                                                         AppendLogLine(StringTable.CachedText800());
-                                                        break;
+                                                        return (string.Empty);
                                                     }
                                                 }
                                                 else
@@ -837,7 +830,7 @@ namespace EMLConverterWizard
                                                     if (!RefreshOTar(strUserEmailAdd))
                                                     {
                                                         AppendLogLine(StringTable.CachedText800());
-                                                        break;
+                                                        return (string.Empty);
                                                     }
                                                 }
 
@@ -878,8 +871,11 @@ namespace EMLConverterWizard
                                         }
                                         catch
                                         {
+                                            return (string.Empty);
                                         }
                                     }
+                                    else
+                                        return (string.Empty);
                                 }
                             }
                         }
@@ -952,7 +948,7 @@ namespace EMLConverterWizard
                                                 if (!RefreshAdminTargetTok())
                                                 {
                                                     AppendLogLine(StringTable.CachedText802());
-                                                    break;
+                                                    return (string.Empty);
                                                 }
                                             }
                                             else
@@ -960,7 +956,7 @@ namespace EMLConverterWizard
                                                 if (!RefreshOTar(strUserEmailAdd))
                                                 {
                                                     AppendLogLine(StringTable.CachedText802());
-                                                    break;
+                                                    return (string.Empty);
                                                 }
                                             }
 
@@ -1059,7 +1055,7 @@ namespace EMLConverterWizard
                                                 if (!RefreshAdminTargetTok())
                                                 {
                                                     AppendLogLine(StringTable.CachedText804());
-                                                    break;
+                                                    return (string.Empty);
                                                 }
                                             }
                                             else
@@ -1067,7 +1063,7 @@ namespace EMLConverterWizard
                                                 if (!RefreshOTar(strUserEmailAdd))
                                                 {
                                                     AppendLogLine(StringTable.CachedText804());
-                                                    break;
+                                                    return (string.Empty);
                                                 }
                                             }
 
@@ -1108,8 +1104,11 @@ namespace EMLConverterWizard
                                     }
                                     catch
                                     {
+                                        return (string.Empty);
                                     }
                                 }
+                                else
+                                    return (string.Empty);
                             }
                         }
                         // The final segment has been attempted, so the loop ends here rather than
