@@ -168,8 +168,8 @@ namespace EMLConverterWizard
                                 }
 
                             }
-
-                            break;
+                            else
+                                break;
                         }
                     }
                     else
@@ -317,7 +317,8 @@ namespace EMLConverterWizard
                                 }
 
                             }
-                            break;
+                            else
+                                break;
                         }
                     }
                     else
@@ -610,7 +611,7 @@ namespace EMLConverterWizard
                 Microsoft.Graph.Models.AttachmentCollectionResponse attachments = new Microsoft.Graph.Models.AttachmentCollectionResponse();
                 try
                 {
-                    var req = graphClientTarget.Users[id].MailFolders[folderID].Messages.PostAsync(Constants.GraphMessage(mailMessage));
+                    var req = graphClientTarget.Users[id].MailFolders[folderID].Messages.PostAsync(message);
                     return await req;
                 }
                 catch (Exception exg2)
