@@ -458,7 +458,7 @@ namespace EMLConverterWizard
 				}
 
 
-				// This flag is set only when the folder was appended to the zip. It decides
+				// This flag is set only when the folder was appended to the zip and the zip was written. It decides
 				// whether the output folder is deleted and which folder is reported and opened
 				// afterwards.
 				bool gmailZipped = false;
@@ -487,8 +487,9 @@ namespace EMLConverterWizard
 						}
 
 						// The zip is written and closed even when appending failed, but deletion
-						// runs only after a successful append.
+						// runs only after a successful append and a successful write.
 						success = zip.WriteZipAndClose();
+						gmailZipped = gmailZipped && success;
 						if (gmailZipped == true)
 						{
 							ShowConversionX(-2);
