@@ -295,7 +295,6 @@ namespace EMLConverterWizard
                             // A GUID gives a name that differs from the existing file's name.
                             tempPath = System.IO.Path.Combine(parentFrom, string.Format(StringTable.CachedText832(), name, Guid.NewGuid(), ext));
                         }
-                        tempPath = StringTable.CachedText833();
                         // Overwrites any file already at the destination.
                         File.Copy(original, tempPath, true);
                         AppendLogLine(string.Format(StringTable.CachedText834(), original.Length) + StringTable.CachedText835() + original + StringTable.CachedText836() + tempPath);
