@@ -25,8 +25,8 @@ namespace EMLConverterWizard
                 int folderCount = 0;
                 for (int i = 0; i < srcMboxFiles.Count; i++)
                 {
-                    // Any failure for one file is swallowed and the loop moves on to the next
-                    // file. This method writes nothing to the log or the screen for that file.
+                    // A failure for one file is written to the log and the loop moves on to the
+                    // next file. Nothing is shown on the screen for that file.
                     try
                     {
                         // Cancellation is checked only between files, so a file already handed to
@@ -188,7 +188,14 @@ namespace EMLConverterWizard
                         // recreated output folder for this file.
                         ReadFolderStructure(folderCount, 1, null, strNewFolderPath, srcMboxFiles[i].ToString(), StringTable.CachedString1(), null, null, null, null);
                     }
-                    catch { }
+                    catch (Exception oFileExc)
+                    {
+                        try
+                        {
+                            AppendLineToLog(srcMboxFiles[i].ToString() + ": " + oFileExc.Message);
+                        }
+                        catch { }
+                    }
                 }
 
                 string strBuffer;
@@ -364,7 +371,14 @@ namespace EMLConverterWizard
                         // methods.
                         ReadFolderStructure(folderCount, 26, null, strNewFolderPath, srcMboxFiles[i].ToString(), StringTable.CachedString1(), null, null, null, null);
                     }
-                    catch { }
+                    catch (Exception oFileExc)
+                    {
+                        try
+                        {
+                            AppendLineToLog(srcMboxFiles[i].ToString() + ": " + oFileExc.Message);
+                        }
+                        catch { }
+                    }
                 }
 
                 string strBuffer;
@@ -525,7 +539,14 @@ namespace EMLConverterWizard
                         // methods.
                         ReadFolderStructure(folderCount, 5, null, strNewFolderPath, srcMboxFiles[i].ToString(), StringTable.CachedString1(), null, null, null, null);
                     }
-                    catch { }
+                    catch (Exception oFileExc)
+                    {
+                        try
+                        {
+                            AppendLineToLog(srcMboxFiles[i].ToString() + ": " + oFileExc.Message);
+                        }
+                        catch { }
+                    }
                 }
 
                 string strBuffer;
@@ -686,7 +707,14 @@ namespace EMLConverterWizard
                         // methods.
                         ReadFolderStructure(folderCount, 6, null, strNewFolderPath, srcMboxFiles[i].ToString(), StringTable.CachedString1(), null, null, null, null);
                     }
-                    catch { }
+                    catch (Exception oFileExc)
+                    {
+                        try
+                        {
+                            AppendLineToLog(srcMboxFiles[i].ToString() + ": " + oFileExc.Message);
+                        }
+                        catch { }
+                    }
                 }
 
                 string strBuffer;
@@ -847,7 +875,14 @@ namespace EMLConverterWizard
                         // methods.
                         ReadFolderStructure(folderCount, 7, null, strNewFolderPath, srcMboxFiles[i].ToString(), StringTable.CachedString1(), null, null, null, null);
                     }
-                    catch { }
+                    catch (Exception oFileExc)
+                    {
+                        try
+                        {
+                            AppendLineToLog(srcMboxFiles[i].ToString() + ": " + oFileExc.Message);
+                        }
+                        catch { }
+                    }
                 }
 
                 string strBuffer;
@@ -1008,7 +1043,14 @@ namespace EMLConverterWizard
                         // methods.
                         ReadFolderStructure(folderCount, 8, null, strNewFolderPath, srcMboxFiles[i].ToString(), StringTable.CachedString1(), null, null, null, null);
                     }
-                    catch { }
+                    catch (Exception oFileExc)
+                    {
+                        try
+                        {
+                            AppendLineToLog(srcMboxFiles[i].ToString() + ": " + oFileExc.Message);
+                        }
+                        catch { }
+                    }
                 }
 
                 string strBuffer;
@@ -1169,7 +1211,14 @@ namespace EMLConverterWizard
                         // methods.
                         ReadFolderStructure(folderCount, 20, null, strNewFolderPath, srcMboxFiles[i].ToString(), StringTable.CachedString1(), null, null, null, null);
                     }
-                    catch { }
+                    catch (Exception oFileExc)
+                    {
+                        try
+                        {
+                            AppendLineToLog(srcMboxFiles[i].ToString() + ": " + oFileExc.Message);
+                        }
+                        catch { }
+                    }
                 }
 
                 string strBuffer;
