@@ -1173,18 +1173,21 @@ public partial class MainWindow : Form
                 else
                 {
                     string text26 = folderPath + StringTable.CachedString16() + text25 + StringTable.CachedText853();
+                    // Any previous writer is disposed first. A new mboxrd writer is opened on a new
+                    // file, or appends to the file when it already exists.
+                    if (mboxWriter != null)
+                    {
+                        mboxWriter.Dispose();
+                        mboxWriter = null;
+                    }
+
                     if (!File.Exists(text26))
                     {
-                        // A new mboxrd writer is opened only when the file does not exist yet, and
-                        // any previous writer is disposed first. If the file already exists, the
-                        // current writer is kept.
-                        if (mboxWriter != null)
-                        {
-                            mboxWriter.Dispose();
-                            mboxWriter = null;
-                        }
-
                         mboxWriter = new MboxrdStorageWriter(text26, false);
+                    }
+                    else
+                    {
+                        mboxWriter = new MboxrdStorageWriter(new FileStream(text26, FileMode.Append, FileAccess.Write), false);
                     }
                 }
             }

@@ -18,6 +18,11 @@ public class MboxStorageWriter : IDisposable
         stream = File.Create(fileName);
     }
 
+    internal MboxStorageWriter(Stream stream)
+    {
+        this.stream = stream;
+    }
+
     /// <summary>Appends the message and returns its byte offset in the file, as text.</summary>
     public string WriteMessage(MailMessage message)
     {
@@ -63,6 +68,12 @@ public class MboxrdStorageWriter : MboxStorageWriter
     /// <summary>Creates (or overwrites) the mbox file at <paramref name="fileName"/>; the file is closed on Dispose.</summary>
     public MboxrdStorageWriter(string fileName, bool leaveOpen)
         : base(fileName)
+    {
+    }
+
+    /// <summary>Writes into <paramref name="stream"/> from its current position (e.g. a file opened to append); the stream is closed on Dispose.</summary>
+    public MboxrdStorageWriter(Stream stream, bool leaveOpen)
+        : base(stream)
     {
     }
 }
