@@ -160,9 +160,10 @@ namespace EMLConverterWizard
                                             string mboxPath = targetFolder + StringTable.CachedString15() + segment;
                                             targetFolder    = targetFolder + StringTable.CachedString15() + segment + StringTable.CachedString98();
                                             Directory.CreateDirectory(targetFolder);
+                                            string writerPath = exportFolder;
                                             exportFolder = mboxPath;
-                                            // An existing file at this path is never reopened, and
-                                            // the current writer stays on the earlier level.
+                                            // An existing file at this path is reopened for appending
+                                            // unless the current writer already writes to it.
                                             if (!File.Exists(exportFolder))
                                             {
                                                 if (currentWriter != null)
@@ -171,6 +172,15 @@ namespace EMLConverterWizard
                                                     currentWriter = null;
                                                 }
                                                 currentWriter = new MboxrdStorageWriter(exportFolder, false);
+                                            }
+                                            else if (currentWriter == null || writerPath != exportFolder)
+                                            {
+                                                if (currentWriter != null)
+                                                {
+                                                    currentWriter.Dispose();
+                                                    currentWriter = null;
+                                                }
+                                                currentWriter = new MboxrdStorageWriter(new FileStream(exportFolder, FileMode.Append, FileAccess.Write), false);
                                             }
                                         }
                                         else targetFolder = targetFolder + StringTable.CachedString15() + segment;
