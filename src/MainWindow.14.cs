@@ -543,8 +543,8 @@ namespace EMLConverterWizard
                     catch { }
                 }
 
-                // This stays false unless AppendFiles succeeds. It alone decides whether the
-                // output folder is deleted and where the results folder points.
+                // This stays false unless AppendFiles and the archive write both succeed. It alone
+                // decides whether the output folder is deleted and where the results folder points.
                 bool bIsZipped = false;
 
                 string strZippedName = outputPathTextBox.Text + StringTable.CachedText871();
@@ -584,6 +584,8 @@ namespace EMLConverterWizard
                         // The archive is written and closed whenever the unlock succeeded, before
                         // the output folder is removed.
                         success = zip.WriteZipAndClose();
+
+                        bIsZipped = bIsZipped && success;
 
                         if (bIsZipped)
                         {
@@ -1076,6 +1078,7 @@ namespace EMLConverterWizard
                     catch { }
                 }
 
+                bool blnZipped = false;
                 try
                 {
                     // The archive name holds the local time at the end of the loop, formatted with
@@ -1087,23 +1090,26 @@ namespace EMLConverterWizard
                     string strParentFolderPathName = outputPathTextBox.Text.ToString() + StringTable.CachedString16() + strNewDestination; ;
 
 
-                    this.CreateZipArchive(outputPathTextBox.Text.ToString(), strParentFolderPathName);
+                    blnZipped = this.CreateZipArchive(outputPathTextBox.Text.ToString(), strParentFolderPathName);
                 }
                 catch { }
 
 
                 #region delete original folder
-                // Archiving comes first so the folder content is packed before it is removed.
-                // Exceptions from the archive step are swallowed, so this step is always reached.
+                // Archiving comes first so the folder content is packed before it is removed. A
+                // failed archive leaves the folder in place.
                 try
                 {
-                    string strPathName = outputPathTextBox.Text.ToString() + StringTable.CachedString16() + StringTable.GetString877();
+                    if (blnZipped)
+                    {
+                        string strPathName = outputPathTextBox.Text.ToString() + StringTable.CachedString16() + StringTable.GetString877();
 
-                    this.UpdateProgressStatus(-2);
+                        this.UpdateProgressStatus(-2);
 
-                    // Only the GetString877 folder under the output path is deleted. The output
-                    // path itself remains and is still opened below.
-                    Directory.Delete(strPathName, true);
+                        // Only the GetString877 folder under the output path is deleted. The
+                        // output path itself remains and is still opened below.
+                        Directory.Delete(strPathName, true);
+                    }
 
                 }
                 catch

@@ -468,7 +468,7 @@ namespace EMLConverterWizard
         /// content for each entry. Next comes a central directory record per entry, and finally the
         /// end records that point back to the central directory.
         /// </summary>
-        private void CreateZipArchive(string dirPath, string zipPath)
+        private bool CreateZipArchive(string dirPath, string zipPath)
         {
             try
             {
@@ -956,12 +956,11 @@ namespace EMLConverterWizard
 
                 // The stream is closed only when every step above completes.
                 fileStream.Close();
-
-
+                return true;
             }
             catch
             {
-
+                return false;
             }
         }
 
