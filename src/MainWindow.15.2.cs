@@ -83,7 +83,7 @@ namespace EMLConverterWizard {
             /// </summary>
             public string GetRefreshAccessTokenAsync() {
                 try {
-                    MainWindow.Constants.resultTarget = publicClient.AcquireTokenSilent(scope1, MainWindow.Constants.resultTarget.Account).WithForceRefresh(true).ExecuteAsync().Result;
+                    MainWindow.Constants.resultTarget = publicClient.AcquireTokenSilent(scope1, MainWindow.Constants.resultTarget.Account).WithForceRefresh(true).ExecuteAsync().GetAwaiter().GetResult();
                     Console.WriteLine(StringTable.LookupString1008());
                     
                 }
@@ -125,7 +125,7 @@ namespace EMLConverterWizard {
             }
             public string GetRefreshAccessTokenAsync() {
                 try {
-                    MainWindow.Constants.result = publicClient.AcquireTokenSilent(scope1, MainWindow.Constants.result.Account).WithForceRefresh(true).ExecuteAsync().Result;
+                    MainWindow.Constants.result = publicClient.AcquireTokenSilent(scope1, MainWindow.Constants.result.Account).WithForceRefresh(true).ExecuteAsync().GetAwaiter().GetResult();
                     Console.WriteLine(StringTable.LookupString1008());
                 }
                 catch (Microsoft.Identity.Client.MsalServiceException ex) when (ex.Message.Contains(StringTable.LookupString1009())) {
@@ -565,7 +565,9 @@ namespace EMLConverterWizard {
                         strResults = Convert.ToBase64String(arraySaveData);
                         File.WriteAllBytes(strInFile, System.Text.Encoding.UTF8.GetBytes(strResults));
                     }
-                    catch {
+                    catch (Exception ex) {
+                        MessageBox.Show(ex.Message, dialogTitle, MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                        return;
 
                     }
 
