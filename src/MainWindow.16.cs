@@ -9,6 +9,9 @@ namespace EMLConverterWizard
             try
             {
                 int rootLength = this.strSourceDirectory.Length;
+                string writerFile = string.Empty;
+                string writerTarget = string.Empty;
+                System.Collections.Generic.List<string> openedFiles = new System.Collections.Generic.List<string>();
                 string previousFolder = string.Empty;
                 int folderIndex = 0;
                 for (int fileIndex = 0; fileIndex < this.srcMboxFiles.Count; fileIndex++)
@@ -78,6 +81,7 @@ namespace EMLConverterWizard
                                 // in this run, so later files from the same root reuse the writer
                                 // already open.
                                 targetFolder = this.outputPathTextBox.Text + StringTable.CachedString16() + targetFolder + StringTable.CachedString99();
+                                writerTarget = this.outputPathTextBox.Text + StringTable.CachedString16() + rootName;
                                 if (!System.IO.Directory.Exists(targetFolder))
                                 {
                                     System.IO.Directory.CreateDirectory(targetFolder);
@@ -90,6 +94,8 @@ namespace EMLConverterWizard
                                             this.mboxWriter = null;
                                         }
                                         this.mboxWriter = new Aspose.Email.Storage.Mbox.MboxrdStorageWriter(this.currentOutputFile, false);
+                                        openedFiles.Add(this.currentOutputFile);
+                                        writerFile = this.currentOutputFile;
                                     }
                                 }
                             }
@@ -135,12 +141,13 @@ namespace EMLConverterWizard
                                             // writer file takes the unsuffixed name in the parent
                                             // folder, so each folder created in this run gets its
                                             // own file beside it. When the folder already exists,
-                                            // no suffix is added and no writer is opened, so
-                                            // mboxWriter stays on the file it last opened.
+                                            // no suffix is added and no writer is opened for
+                                            // that folder.
                                             string mboxPath = targetFolder + StringTable.CachedString16() + subFolder;
                                             targetFolder = targetFolder + StringTable.CachedString16() + subFolder + StringTable.CachedString99();
                                             System.IO.Directory.CreateDirectory(targetFolder);
                                             this.currentOutputFile = mboxPath;
+                                            writerTarget = mboxPath;
                                             if (!System.IO.File.Exists(this.currentOutputFile))
                                             {
                                                 // Only one writer is open at a time, so the previous
@@ -152,6 +159,8 @@ namespace EMLConverterWizard
                                                     this.mboxWriter = null;
                                                 }
                                                 this.mboxWriter = new Aspose.Email.Storage.Mbox.MboxrdStorageWriter(this.currentOutputFile, false);
+                                                openedFiles.Add(this.currentOutputFile);
+                                                writerFile = this.currentOutputFile;
                                             }
                                         }
                                         else
@@ -184,6 +193,16 @@ namespace EMLConverterWizard
                             folderIndex = fileIndex;
                         // The three Convert methods differ in the second argument passed here (12,
                         // 4 or 3) and in how they handle mboxWriter.
+                        if (writerTarget != writerFile && openedFiles.Contains(writerTarget))
+                        {
+                            if (this.mboxWriter != null)
+                            {
+                                this.mboxWriter.Dispose();
+                                this.mboxWriter = null;
+                            }
+                            this.mboxWriter = new Aspose.Email.Storage.Mbox.MboxrdStorageWriter(new System.IO.FileStream(writerTarget, System.IO.FileMode.Append), false);
+                            writerFile = writerTarget;
+                        }
                         this.ReadFolderStructure(folderIndex, 12, null, targetFolder, this.srcMboxFiles[fileIndex].ToString(), StringTable.CachedString1(), null, null, null, null);
                     }
                     catch
