@@ -90,6 +90,8 @@ namespace EMLConverterWizard
                     if (maxFolderLength < 0)
                         maxFolderLength = 0;    // If file name is longer than the max path, folder path will be set to a very short path.
                     string shortenedFolderPath = TruncatePathToLength(normalizedFolderPath, maxFolderLength);
+                    if (shortenedFolderPath.EndsWith(Path.VolumeSeparatorChar.ToString()))
+                        shortenedFolderPath += Path.DirectorySeparatorChar;
                     // Calculate the maximum allowed file name length based on the shortened folder path.
                     int maxFileNameLength = MAX_PATH_LENGTH - 1 - shortenedFolderPath.Length;
                     if (maxFileNameLength < 1)
@@ -109,7 +111,7 @@ namespace EMLConverterWizard
                         if (finalPath.Length > MAX_PATH_LENGTH)
                         {
                             // Get the root of the folder path (for example, C:\).
-                            string root = Path.GetPathRoot(shortenedFolderPath)?.TrimEnd('\\') ?? @"\";
+                            string root = Path.GetPathRoot(shortenedFolderPath) ?? @"\";
                             // If the root is empty, treat it as the drive root.
                             shortenedFolderPath = root.Length == 0 ? @"\" : root;
                             // Adjust the file name to fit.
