@@ -1207,9 +1207,9 @@ namespace EMLConverterWizard
 	                                    if (File.Exists(tempHtmlPath))
 	                                    {
 	                                        // Errors while building or saving the note are
-	                                        // swallowed by the catch that closes this block. The
-	                                        // message still counts in NextIndex and is not added
-	                                        // to Errors.
+	                                        // passed on by the catch that closes this block, so
+	                                        // the message is added to Errors and not counted in
+	                                        // NextIndex.
 	                                        try
 	                                        {
 
@@ -1336,7 +1336,7 @@ namespace EMLConverterWizard
 	                                            // does not exist.
 	                                            notesDocument.PutInFolder(Progress.Listing.Context.Username, true);
 	                                        }
-	                                        catch { }
+	                                        catch { throw; }
 
 	                                        // Temp files are removed here and again in the finally
 	                                        // below, so they are gone whether or not the note was
@@ -2233,8 +2233,8 @@ namespace EMLConverterWizard
 	                                            uploaded = false;
 	                                            // An error whose message contains GetString1133
 	                                            // reconnects only if the client reports it is
-	                                            // disconnected. It then leaves the loop without
-	                                            // recording the item.
+	                                            // disconnected. It then goes on to the failure
+	                                            // handling below.
 	                                            if (uploadError.Message.IndexOf(StringTable.GetString1133(), StringComparison.OrdinalIgnoreCase) != -1)
 	                                            {
 	                                                try
@@ -2250,7 +2250,6 @@ namespace EMLConverterWizard
 	                                                    }
 	                                                }
 	                                                catch { }
-	                                                break;
 	                                            }
 	                                        }
 	                                        if (!uploaded)
