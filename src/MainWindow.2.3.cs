@@ -671,7 +671,7 @@ namespace EMLConverterWizard
                             using (StreamReader sr1 = new StreamReader(strProfilesIniPath))
                             {
                                 sr1.ReadLine();
-                                strProfileName = sr1.ReadLine();
+                                strProfileName = sr1.ReadLine() ?? string.Empty;
                                 strProfileName = strProfileName.Replace(StringTable.CachedString450(), StringTable.CachedString1());
                             }
                         }
