@@ -212,7 +212,7 @@ namespace EMLConverterWizard
 								// The search starts at Length - 4, so only the last four
 								// characters are checked. For "report" the search starts at index
 								// 2.
-								if (attachment.ContentType.MediaType.IndexOf(StringTable.GetString1159()) != -1 && name.IndexOf(StringTable.CachedText855(), name.Length - 4) == -1)
+								if (attachment.ContentType.MediaType.IndexOf(StringTable.GetString1159()) != -1 && name.IndexOf(StringTable.CachedText855(), Math.Max(0, name.Length - 4)) == -1)
 								{
 									name += StringTable.CachedText855();
 								}
