@@ -26,8 +26,8 @@ public partial class MainWindow : Form
 		}
 		else if (currentStep + 1 == 4)
 		{
-			// Moving onto step 4 only rebuilds the selection lists from the checked tree nodes;
-			// currentStep is not incremented in this branch.
+			// Moving onto step 4 rebuilds the selection lists from the checked tree nodes and then
+			// advances currentStep and shows the step.
 			List<string> list = CollectCheckedPaths(sourceTreeView.Nodes);
 			if (list.Count == 0)
 			{
@@ -88,6 +88,8 @@ public partial class MainWindow : Form
 				{
 				}
 			}
+			currentStep++;
+			ShowStep(currentStep);
 		}
 		else
 		{
