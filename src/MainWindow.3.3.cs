@@ -515,37 +515,26 @@ namespace EMLConverterWizard
                     primaryMailboxInfo = MailboxInfo;
                     if (mailboxCheckBox.Checked)
                     {
-                        try
-                        {
-                            // In mailbox mode the mailbox list is loaded into contacts and the
-                            // method returns without starting a worker. If GetMailboxes throws,
-                            // the code falls through to StartImapWorker with accountsSelected
-                            // unchanged.
-                            contacts = Client.GetMailboxes();
-                            accountsSelected = true;
-                            UpdateProgress(1);
-                            return;
-                        }
-                        catch
-                        {
-                        }
+                        // In mailbox mode the mailbox list is loaded into contacts and the
+                        // method returns without starting a worker. If GetMailboxes throws,
+                        // the catch below reports a failed sign-in.
+                        contacts = Client.GetMailboxes();
+                        accountsSelected = true;
+                        UpdateProgress(1);
+                        return;
                     }
                     else
                         accountsSelected = false;
                 }
                 catch (Exception)
                 {
-                    // Only a null Client counts as a failed sign-in here. If Client was already
-                    // assigned when the exception was thrown, execution continues to
-                    // StartImapWorker.
-                    if (Client == null)
-                    {
-                        string message = StringTable.GetString496();
-                        MessageBoxButtons buttons = MessageBoxButtons.OK;
-                        MessageBox.Show(message, dialogTitle, buttons, MessageBoxIcon.Exclamation);
-                        ResetControls();
-                        return;
-                    }
+                    // Any exception here counts as a failed sign-in, whether or not Client was
+                    // already assigned when it was thrown.
+                    string message = StringTable.GetString496();
+                    MessageBoxButtons buttons = MessageBoxButtons.OK;
+                    MessageBox.Show(message, dialogTitle, buttons, MessageBoxIcon.Exclamation);
+                    ResetControls();
+                    return;
                 }
                 StartImapWorker();
             }
