@@ -504,19 +504,14 @@ namespace EMLConverterWizard
                     selectedMailboxInfo = mailboxInfo;
 
                     // In admin mode a successful listing returns without starting a worker. If
-                    // GetMailboxes throws, the empty catch lets execution fall through to
-                    // StartImapThread, as in the normal mode.
+                    // GetMailboxes throws, the catch below reports a failed sign-in.
                     if (adminModeCheckBox.Checked)
                     {
-                        try
-                        {
-                            contacts = Client.GetMailboxes();
-                            includeAllMailboxes = true;
-                            UpdateProgress(1);
+                        contacts = Client.GetMailboxes();
+                        includeAllMailboxes = true;
+                        UpdateProgress(1);
 
-                            return;
-                        }
-                        catch { }
+                        return;
                     }
                     else
                     {
@@ -525,16 +520,13 @@ namespace EMLConverterWizard
                 }
                 catch (Exception)
                 {
-                    // An exception after the client exists does not end the run; execution still
-                    // reaches StartImapThread.
-                    if (Client == null)
-                    {
-                        string ss = StringTable.CachedText542();
-                        MessageBoxButtons errorButton = MessageBoxButtons.OK;
-                        System.Windows.Forms.MessageBox.Show(ss, messageCaption, errorButton, MessageBoxIcon.Exclamation);
-                        ResetControls();
-                        return;
-                    }
+                    // Any exception here counts as a failed sign-in, whether or not the client
+                    // was already assigned when it was thrown.
+                    string ss = StringTable.CachedText542();
+                    MessageBoxButtons errorButton = MessageBoxButtons.OK;
+                    System.Windows.Forms.MessageBox.Show(ss, messageCaption, errorButton, MessageBoxIcon.Exclamation);
+                    ResetControls();
+                    return;
                 }
 
                 // Despite its name, this starts ConvertMailboxes2 on the worker thread for the
@@ -972,6 +964,10 @@ namespace EMLConverterWizard
 
                     imap.Disconnect();
                 }
+                else
+                {
+                    failed = true;
+                }
             }
             catch (Exception ex)
             {
@@ -1032,6 +1028,10 @@ namespace EMLConverterWizard
                         }
 
                         imap.Disconnect();
+                    }
+                    else
+                    {
+                        retryFailed = true;
                     }
                 }
                 catch

@@ -255,12 +255,17 @@ namespace EMLConverterWizard.Tests
             {
                 wizard.GoToOptions(source, "m0" + Mail.Ending);
                 string port = server.Port.ToString();
+                TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+                probe.Start();
+                string closedPort = ((IPEndPoint)probe.LocalEndpoint).Port.ToString();
+                probe.Stop();
                 var cases = new (int Mode, string User, string Password, string Host, string Port, bool Gmail)[]
                 {
                     (37, Dovecot.User, "", "127.0.0.1", port, false),
                     (37, Dovecot.User, Dovecot.Password, "127.0.0.1", "", false),
                     (37, Dovecot.User, Dovecot.Password, "", port, false),
                     (37, Dovecot.User, "wrong", "127.0.0.1", port, false),
+                    (37, Dovecot.User, Dovecot.Password, "127.0.0.1", closedPort, false),
                     (34, "", "", "", "", true),
                     (32, "frank@example.test", "pw", "", "", false),
                     (30, "frank@example.test", "", "", "", false),
