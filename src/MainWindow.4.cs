@@ -61,13 +61,21 @@ namespace EMLConverterWizard
                             imapUser = userNameBox.Text;
                         }
                     }
+                    else
+                    {
+                        MessageBox.Show(StringTable.CachedText543(), messageCaption, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                        ResetControls();
+                        return;
+                    }
                 }
                 catch
                 {
+                    MessageBox.Show(StringTable.CachedText543(), messageCaption, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                    ResetControls();
+                    return;
                 }
 
-                // Starts even if the block above threw or returned no address, because the
-                // exception is swallowed.
+                // Reached only when the block above returned an address without throwing.
                 this.StartWorkerThreadDeferred();
             }
             else

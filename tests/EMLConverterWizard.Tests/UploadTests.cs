@@ -133,12 +133,11 @@ namespace EMLConverterWizard.Tests
                 wizard.GoToOptions(source, "m0" + Mail.Ending, "m1" + Mail.Ending);
                 wizard.SignIn(user, "");
                 wizard.Control<CheckBox>("anonymousCheckBox").Checked = true;
-                // Without a stored token the sign-in fails; that is swallowed and the worker starts
-                // anyway (4.cs:64-70), ending the run with its notice, no service and no account.
+                // Without a stored token the sign-in fails: a notice is shown, the controls are
+                // reset and no worker starts.
                 int boxes = Wizard.BoxesAnswered;
                 wizard.StartOnline(34, "Refused");
-                Assert.NotNull(wizard.Get<Thread>("workerThread"));
-                wizard.WaitForWorker();
+                Assert.Null(wizard.Get<Thread>("workerThread"));
                 Assert.True(Wizard.BoxesAnswered > boxes);
                 Assert.Null(wizard.Get<object>("gmailService"));
                 Assert.Empty(wizard.Get<System.Collections.IList>("addedAccounts"));
