@@ -664,7 +664,7 @@ namespace EMLConverterWizard
                                 }
                             }
 
-                            if (targetMailbox == StringTable.CachedString104())
+                            if (targetMailbox == StringTable.CachedString1() || targetMailbox == StringTable.CachedString104())
                                 continue;
 
                             try
@@ -951,10 +951,9 @@ namespace EMLConverterWizard
                                 else
                                 {
                                     string subFolder = folder.Replace(StringTable.CachedString15(), StringTable.GetString495());
-                                    // Without deleteFoldersCheckBox, CreateFolder is called
-                                    // directly, with no existence check, under the run's root
-                                    // folder.
-                                    folderInfo = Client.CreateFolder(MailboxInfo.RootUri, targetRootName + StringTable.GetString495() + subFolder);
+                                    // Without deleteFoldersCheckBox, the folder is found or
+                                    // created under the run's root folder.
+                                    folderInfo = FindOrCreateFolder(MailboxInfo.RootUri, targetRootName + StringTable.GetString495() + subFolder);
                                 }
                             }
                             else
