@@ -261,8 +261,8 @@ namespace EMLConverterWizard
                 // ReadFolderStructure or disconnected at the end, even when Aspose or Chilkat does
                 // the work.
                 MailBee.ImapMail.Imap impTargetClient = new MailBee.ImapMail.Imap();
-                // This starts true and is changed only by the Chilkat login below, so the other
-                // branches never depend on it.
+                // This starts true and is changed only by the Chilkat connect and login below, so the
+                // other branches never depend on it.
                 bool isConnected = true;
 
                 // Anonymous mode (ConversionMode 14 or 34 with anonymousCheckBox) opens no
@@ -293,6 +293,7 @@ namespace EMLConverterWizard
 
                     bool success;
                     success = imap.Connect(imapServer);
+                    isConnected = success;
                     if (success)
                     {
                         isConnected = imap.Login(imapUser, imapPassword);
@@ -790,7 +791,7 @@ namespace EMLConverterWizard
                                 { 
                                 }
                             }
-                            if (strTempSourcePath != StringTable.CachedString105())
+                            if (strTempSourcePath != StringTable.CachedString105() && strTempSourcePath.Length > 0)
                             {
                                 try
                                 {
@@ -1254,7 +1255,9 @@ namespace EMLConverterWizard
                                     // baseFolderName at the mailbox root.
                                     string newName = folderName.Replace(StringTable.CachedString16(), StringTable.CachedText541());
                                     string tempVal = baseFolderName + StringTable.CachedText541() + newName;
-                                    folderInfo = Client.CreateFolder(mailboxInfo.RootUri, tempVal);
+                                    Client.FolderExists(mailboxInfo.RootUri, tempVal, out folderInfo);
+                                    if (folderInfo == null)
+                                        folderInfo = Client.CreateFolder(mailboxInfo.RootUri, tempVal);
                                 }
                             }
                             else
