@@ -90,7 +90,7 @@ namespace EMLConverterWizard
                                 catch { }
                             }
 
-                            if (toEmail == StringTable.CachedString104())
+                            if (toEmail == StringTable.CachedString104() || toEmail.Length == 0)
                                 continue;
 
                             try
@@ -492,7 +492,9 @@ namespace EMLConverterWizard
                                 // recreate original folder structure within the destination folder
                                 string new_sub_name = sub_name.Replace(StringTable.CachedString15(), StringTable.GetString495());
                                 string fullFolderName = targetRootName + StringTable.GetString495() + new_sub_name;
-                                targetFolder = Client.CreateFolder(MailboxInfo.RootUri, fullFolderName);
+                                Client.FolderExists(MailboxInfo.RootUri, fullFolderName, out targetFolder);
+                                if (targetFolder == null)
+                                    targetFolder = Client.CreateFolder(MailboxInfo.RootUri, fullFolderName);
                             }
                         }
                         catch { }
