@@ -89,9 +89,9 @@ namespace EMLConverterWizard
 								catch{}
 							}
 							
-							// If no prefix matched, nmail keeps its initial value. When nmail
+							// If no prefix matched, nmail stays empty. When nmail is empty or
 							// equals CachedString105 the file is skipped without any import.
-							if (nmail != StringTable.CachedString105())
+							if (nmail != StringTable.CachedString105() && nmail.Length > 0)
 							{
 								try
 								{
@@ -546,7 +546,9 @@ namespace EMLConverterWizard
                                 // baseFolderName, with no mapping to standard folders.
                                 string strFolder = strTmp2.Replace(StringTable.CachedString16(), StringTable.CachedText541());
                                 string strMailboxPrefixVariation = baseFolderName + StringTable.CachedText541() + strFolder;
-                                destinflder = Client.CreateFolder(mailboxInfo.RootUri, strMailboxPrefixVariation);
+                                Client.FolderExists(mailboxInfo.RootUri, strMailboxPrefixVariation, out destinflder);
+                                if (destinflder == null)
+                                    destinflder = Client.CreateFolder(mailboxInfo.RootUri, strMailboxPrefixVariation);
                             }
                         }
                         catch { }
