@@ -383,6 +383,8 @@ namespace EMLConverterWizard
 				bool useRootFolder = false;
 				string previousDirectory = string.Empty;
 				int fileIndex = 0;
+				PersonalStorage folderStorage = null;
+				string folderStoragePath = string.Empty;
 				// Files are handled in list order. The cancel flag is read only at the start of
 				// each file, and a cancelled run still disposes the storage and reports.
 				for (int i = 0; i < srcMboxFiles.Count; i++)
@@ -478,8 +480,18 @@ namespace EMLConverterWizard
 									}
 									// With no marker found, one file is created in the output
 									// directory, named after the last segment of the source root.
-									personalStorage = PersonalStorage.Create(outputPathTextBox.Text.Trim() + StringTable.CachedString15() + folderName + StringTable.CachedString426(), FileFormatVersion.Unicode);
-									personalStorage.Store.ChangeDisplayName(saveDialog.FileName);
+									string newFolderStoragePath = outputPathTextBox.Text.Trim() + StringTable.CachedString15() + folderName + StringTable.CachedString426();
+									if (folderStorage == null || personalStorage != folderStorage || folderStoragePath != newFolderStoragePath)
+									{
+										if (personalStorage != null)
+										{
+											personalStorage.Dispose();
+										}
+										personalStorage = PersonalStorage.Create(newFolderStoragePath, FileFormatVersion.Unicode);
+										personalStorage.Store.ChangeDisplayName(saveDialog.FileName);
+										folderStorage = personalStorage;
+										folderStoragePath = newFolderStoragePath;
+									}
 									pathOffset = strSourceDirectory.Length;
 								}
 							}
