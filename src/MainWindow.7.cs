@@ -27,6 +27,8 @@ namespace EMLConverterWizard
                 string mailboxName = String.Empty;
                 string prevIdentifierMatchedDirectory = string.Empty;
                 PersonalStorage pstObj = null;
+                PersonalStorage folderPst = null;
+                string folderPstPath = string.Empty;
 
                 // Unchecked writes one combined store at the output path, with folders taken from
                 // the part of each path after the source directory. Checked treats the output path
@@ -143,9 +145,18 @@ namespace EMLConverterWizard
                                     {
                                         strSourceFolderName = strSourceDirectory.ToString().Substring(intLastSlash + 1);
                                     }
-                                    pstObj = Aspose.Email.Storage.Pst.PersonalStorage.Create(outputPathTextBox.Text.Trim() + StringTable.CachedString16() + strSourceFolderName + StringTable.CachedText461(),
-                                       FileFormatVersion.Unicode);
-                                    pstObj.Store.ChangeDisplayName(outputFileDialog.FileName);
+                                    string newPstPath = outputPathTextBox.Text.Trim() + StringTable.CachedString16() + strSourceFolderName + StringTable.CachedText461();
+                                    // A later file that lies directly in the source keeps writing
+                                    // to the store made for the first one.
+                                    if (pstObj != folderPst || folderPstPath != newPstPath)
+                                    {
+                                        if (pstObj != null)
+                                            pstObj.Dispose();
+                                        pstObj = Aspose.Email.Storage.Pst.PersonalStorage.Create(newPstPath, FileFormatVersion.Unicode);
+                                        pstObj.Store.ChangeDisplayName(outputFileDialog.FileName);
+                                        folderPst = pstObj;
+                                        folderPstPath = newPstPath;
+                                    }
                                     intSubstrIndex = strSourceDirectory.Length;
                                 }
                             }
@@ -379,7 +390,8 @@ namespace EMLConverterWizard
                 }
                 // Closes the last open store. In mailbox mode, earlier stores were disposed when
                 // the mailbox name changed.
-                pstObj.Dispose();
+                if (pstObj != null)
+                    pstObj.Dispose();
 
                 string strLogFileHeader;
                 if (cancelRequested)
@@ -586,9 +598,12 @@ namespace EMLConverterWizard
                 byte[] direntry = { 0x50, 0x4b, 0x03, 0x04, 0x2D, 0x00, 0x00, 0x08, 0x00, 0x00 };
 
                 int totalFilesCount = 0;
+                List<string> skipped = new List<string>();
 
                 foreach (string entry in entries)
                 {
+                    long entryStart = fileStream.Position;
+                    int entryCount = bytePositions.Count;
                     try
                     {
                         FileInfo file = new FileInfo(entry);
@@ -599,7 +614,7 @@ namespace EMLConverterWizard
                         // "C:\out" becomes "a\b.eml".
                         rawName = replace.Remove(0, dirPath.Length + 1);
                         rawName = rawName.Replace(StringTable.CachedString16(), StringTable.CachedText541());
-                        if (file.Attributes == FileAttributes.Directory)
+                        if ((file.Attributes & FileAttributes.Directory) == FileAttributes.Directory)
                             rawName = rawName + StringTable.CachedText541();
 
                         totalFilesCount++;
@@ -625,7 +640,7 @@ namespace EMLConverterWizard
                         int length = 0;
                         try
                         {
-                            if (file.Attributes != FileAttributes.Directory)
+                            if ((file.Attributes & FileAttributes.Directory) == 0)
                             {
                                 string path = entry;
                                 byte[] bytes = File.ReadAllBytes(path);
@@ -653,9 +668,9 @@ namespace EMLConverterWizard
                         string fileName = rawName;
 
                         //File Name Length
-                        short fileNameLength = (short)fileName.Length;
-                        // The length is taken from the character count and written low byte first.
-                        // A 300-character name gives 0x2C, 0x01.
+                        short fileNameLength = (short)Encoding.UTF8.GetByteCount(fileName);
+                        // The length is taken from the UTF-8 byte count and written low byte first.
+                        // A 300-byte name gives 0x2C, 0x01.
                         byte fileNameLengthbyte1 = (byte)fileNameLength;
                         fileStream.WriteByte(fileNameLengthbyte1);
                         byte fileNameLengthbyte2 = (byte)(fileNameLength >> 8);
@@ -690,7 +705,7 @@ namespace EMLConverterWizard
                         fileStream.Write(fileLength, 0, 4);
 
                         fileStream.Write(filelengthformat, 0, 4);
-                        if (file.Attributes != FileAttributes.Directory)
+                        if ((file.Attributes & FileAttributes.Directory) == 0)
                         {
                             string path = entry;
                             // The content is read again and written unchanged right after the
@@ -703,7 +718,12 @@ namespace EMLConverterWizard
                     }
                     catch
                     {
-
+                        // A file that fails part-way, e.g. because it is locked, leaves no partial
+                        // entry behind, and the central directory below leaves it out too.
+                        fileStream.SetLength(entryStart);
+                        fileStream.Position = entryStart;
+                        if (bytePositions.Count > entryCount) bytePositions.RemoveAt(entryCount);
+                        skipped.Add(entry);
                     }
                 }
                 // Everything after this point is the central directory, so this is its start
@@ -719,6 +739,7 @@ namespace EMLConverterWizard
                 //Write central directory file header
                 foreach (string entry in entries)
                 {
+                    if (skipped.Contains(entry)) continue;
                     try
                     {
                         FileInfo file = new FileInfo(entry);
@@ -728,7 +749,7 @@ namespace EMLConverterWizard
                         rawName = replace.Remove(0, dirPath.Length + 1);
 
                         rawName = rawName.Replace(StringTable.CachedString16(), StringTable.CachedText541());
-                        if (file.Attributes == FileAttributes.Directory)
+                        if ((file.Attributes & FileAttributes.Directory) == FileAttributes.Directory)
                             rawName = rawName + StringTable.CachedText541();
 
                         totalFilesCount++;
@@ -748,7 +769,7 @@ namespace EMLConverterWizard
                         int length = 0;
                         try
                         {
-                            if (file.Attributes != FileAttributes.Directory)
+                            if ((file.Attributes & FileAttributes.Directory) == 0)
                             {
                                 string path = entry;
                                 byte[] bytes = File.ReadAllBytes(path);
@@ -774,7 +795,7 @@ namespace EMLConverterWizard
 
                         //file name length
                         string fileName = rawName;
-                        short fileNameLength = (short)fileName.Length;
+                        short fileNameLength = (short)Encoding.UTF8.GetByteCount(fileName);
                         byte fileNameLengthbyte1 = (byte)fileNameLength;
                         fileStream.WriteByte(fileNameLengthbyte1);
                         byte fileNameLengthbyte2 = (byte)(fileNameLength >> 8);
