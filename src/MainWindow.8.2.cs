@@ -104,8 +104,11 @@ namespace EMLConverterWizard
                 FileStream zip = File.Create(zipFileName);
                 byte[] EOL = { 0x50, 0x4B, 0x3, 0x4, 0x2D, 0x00, 0x00, 0x08, 0x00, 0x00 };//local file header signature
                 int count = 0;
+                List<string> skipped = new List<string>();
                 foreach (string file in entries)
                 {
+                    long entryStart = zip.Position;
+                    int entryCount = offset.Count;
                     try
                     {
                         FileInfo fi = new FileInfo(file);
@@ -113,7 +116,7 @@ namespace EMLConverterWizard
 
                         fileName = file.Remove(0, folderName.Length + 1);
                         fileName = fileName.Replace(StringTable.CachedString15(), StringTable.GetString495());
-                        if (fi.Attributes == FileAttributes.Directory) fileName = fileName + StringTable.GetString495();
+                        if ((fi.Attributes & FileAttributes.Directory) != 0) fileName = fileName + StringTable.GetString495();
 
                         count = count + 1;
 
@@ -138,7 +141,7 @@ namespace EMLConverterWizard
                         int size = 0;
                         try
                         {
-                            if (fi.Attributes != FileAttributes.Directory)
+                            if ((fi.Attributes & FileAttributes.Directory) == 0)
                             {
                                 string path = file;
                                 byte[] Buff = File.ReadAllBytes(path);
@@ -168,7 +171,7 @@ namespace EMLConverterWizard
 
                         //Write file name length
                         string fileNAME = fileName;
-                        short fileNameLength = (short)fileNAME.Length;
+                        short fileNameLength = (short)System.Text.Encoding.UTF8.GetByteCount(fileNAME);
                         byte first = (byte)((fileNameLength));
                         zip.WriteByte(first);
                         byte second = (byte)((fileNameLength >> 8));
@@ -201,14 +204,20 @@ namespace EMLConverterWizard
                         zip.Write(ZIP64_NULL, 0, 4);
 
                         //Write file
-                        if (fi.Attributes != FileAttributes.Directory)
+                        if ((fi.Attributes & FileAttributes.Directory) == 0)
                         {
                             string path = file;
                             byte[] Addfile = File.ReadAllBytes(path);
                             zip.Write(Addfile, 0, Addfile.Length);
                         }
                     }
-                    catch { }
+                    catch
+                    {
+                        zip.SetLength(entryStart);
+                        zip.Position = entryStart;
+                        if (offset.Count > entryCount) offset.RemoveAt(entryCount);
+                        skipped.Add(file);
+                    }
                 }
                 long centralSAP = zip.Position;
                 byte[] CENTRALHEAD = { 0x50, 0x4B, 0x01, 0x02, 0x2D, 0x00, 10, 0, 0, 0x08, 0x00, 0x00 };
@@ -223,7 +232,9 @@ namespace EMLConverterWizard
 
                         fileName = file.Remove(0, folderName.Length + 1);
                         fileName = fileName.Replace(StringTable.CachedString15(), StringTable.GetString495());
-                        if (fi.Attributes == FileAttributes.Directory) fileName = fileName + StringTable.GetString495();
+                        if ((fi.Attributes & FileAttributes.Directory) != 0) fileName = fileName + StringTable.GetString495();
+
+                        if (skipped.Contains(file)) continue;
 
                         count = count + 1;
 
@@ -246,7 +257,7 @@ namespace EMLConverterWizard
                         int size = 0;
                         try
                         {
-                            if (fi.Attributes != FileAttributes.Directory)
+                            if ((fi.Attributes & FileAttributes.Directory) == 0)
                             {
                                 string path = file;
                                 byte[] Buff = File.ReadAllBytes(path);
@@ -276,7 +287,7 @@ namespace EMLConverterWizard
 
                         //Write file name length
                         string fileNAME = fileName;
-                        short fileNameLength = (short)fileNAME.Length;
+                        short fileNameLength = (short)System.Text.Encoding.UTF8.GetByteCount(fileNAME);
                         byte first = (byte)((fileNameLength));
                         zip.WriteByte(first);
                         byte second = (byte)((fileNameLength >> 8));
