@@ -609,7 +609,7 @@ private string ExportContactCsv(MapiContact contact)
         {
             char quote = '"';
             char comma = ',';
-            csv = csv + quote.ToString() + contact.PersonalInfo.Notes + quote.ToString() + comma.ToString();
+            csv = csv + quote.ToString() + (contact.PersonalInfo.Notes ?? string.Empty).Replace(quote.ToString(), quote.ToString() + quote.ToString()) + quote.ToString() + comma.ToString();
         }
         catch
         {
