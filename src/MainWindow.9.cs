@@ -49,7 +49,7 @@ namespace EMLConverterWizard
                     try
                 {
                     
-                    MetadataFile += quote.ToString() + msg.Subject + quote.ToString() + delimiter.ToString();
+                    MetadataFile += quote.ToString() + msg.Subject.Replace(quote.ToString(), quote.ToString() + quote.ToString()) + quote.ToString() + delimiter.ToString();
 
                 }
                 catch
@@ -156,11 +156,10 @@ namespace EMLConverterWizard
                 }
 
 
-                // This block appends one field for each attachment whose display name occurs in
-                // the HTML body, and no field when none does, so the number of columns in the row
-                // depends on the message. An exception anywhere in the loop, such as a null
-                // DisplayName or BodyHtml, ends the loop for all remaining attachments and adds no
-                // field for them.
+                // This block appends one field, holding the attachment folder when any attachment's
+                // display name occurs in the HTML body and empty otherwise. An exception anywhere
+                // in the loop, such as a null DisplayName or BodyHtml, ends the loop for all
+                // remaining attachments and leaves the field empty.
                 try
                 {
                     
@@ -272,7 +271,6 @@ namespace EMLConverterWizard
                                 {
                                 }
 
-                                MetadataFile += quote.ToString() + insertedImage + quote.ToString() + delimiter.ToString();
                                 
                             }
                             catch
@@ -281,9 +279,11 @@ namespace EMLConverterWizard
                             }
                         }
                     }
+                    MetadataFile += quote.ToString() + insertedImage + quote.ToString() + delimiter.ToString();
                 }
                 catch
                 {
+                    MetadataFile += quote.ToString() + quote.ToString() + delimiter.ToString();
                 }
 
 
@@ -591,6 +591,8 @@ namespace EMLConverterWizard
                         }
 
                         string rule_Subject = subjectFilterBox.Text.ToString();
+                        foreach (char c in new[] { ':', '*', '?', '>', '<', '|', '"', '\\', '/', '\t', '\n' })
+                            rule_Subject = rule_Subject.Replace(c, '_');
 
                         if (Subject.Length > 0 && rule_Subject.Length > 0)
                         {

@@ -189,6 +189,16 @@ namespace EMLConverterWizard.Tests
                 Mail.Message("keep recipient", to: "Dora <dora@example.test>"),
                 Mail.Message("keep date", date: "Fri, 02 Feb 2024 10:00:00 +0000"));
             Assert.Equal("keep this", MimeMessage.Load(Assert.Single(Directory.GetFiles(outDir))).Subject);
+
+            // A subject rule holding a character that the subject loses to '_' still matches.
+            outDir = Convert(2, null, w =>
+            {
+                Pattern(1)(w);
+                w.Control<CheckBox>("advancedCheck").Checked = true;
+                w.Control<CheckBox>("ccCheckBox").Checked = true;
+                w.Control<TextBox>("subjectFilterBox").Text = "Re: keep";
+            }, Mail.Message("Re: keep this"), Mail.Message("Re keep that"));
+            Assert.Equal("Re: keep this", MimeMessage.Load(Assert.Single(Directory.GetFiles(outDir))).Subject);
         }
 
         /// <summary>A message that fails is tried again on two more passes and then listed; the good one is written once.</summary>
