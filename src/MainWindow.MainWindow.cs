@@ -3483,6 +3483,7 @@ namespace EMLConverterWizard
                                                     while (true)
                                                     {
                                                         bool blnAppended = true;
+                                                        bool blnSent = false;
                                                         try
                                                         {
                                                             if (blnSizeAllowed)
@@ -3491,11 +3492,13 @@ namespace EMLConverterWizard
                                                                 if (chilkatEmail.LoadEml(strTempEml))
                                                                 {
                                                                     blnAppended = clientImapTargetChilkat.AppendMail(folderPath, chilkatEmail);
+                                                                    blnSent = blnAppended;
                                                                 }
                                                             }
                                                             if (blnAppended)
                                                             {
-                                                                jIndex++;
+                                                                if (blnSent)
+                                                                    jIndex++;
                                                                 File.Delete(strTempEml);
                                                                 break;
                                                             }
@@ -3631,9 +3634,11 @@ namespace EMLConverterWizard
                                                         catch
                                                         {
                                                         }
+                                                        bool blnRetriedAfterReconnect = false;
                                                         while (true)
                                                         {
                                                             bool blnUploaded = true;
+                                                            bool blnSent = false;
                                                             try
                                                             {
                                                                 if (blnSizeAllowed)
@@ -3642,18 +3647,20 @@ namespace EMLConverterWizard
                                                                     if (mailBeeMessage.LoadMessage(strTempEml))
                                                                     {
                                                                         blnUploaded = clientImapTargetX.UploadMessage(mailBeeMessage, folderPath, MailBee.ImapMail.MessageFlagSet.SystemFlagsToString(MailBee.ImapMail.SystemMessageFlags.Seen), mailBeeMessage.Date);
+                                                                        blnSent = blnUploaded;
                                                                     }
                                                                 }
                                                                 if (blnUploaded)
                                                                 {
-                                                                    jIndex++;
+                                                                    if (blnSent)
+                                                                        jIndex++;
                                                                     break;
                                                                 }
                                                             }
                                                             catch (Exception exUpload)
                                                             {
                                                                 blnUploaded = false;
-                                                                if (exUpload.Message.IndexOf(StringTable.GetString857(), 0, StringComparison.OrdinalIgnoreCase) != -1)
+                                                                if (!blnRetriedAfterReconnect && exUpload.Message.IndexOf(StringTable.GetString857(), 0, StringComparison.OrdinalIgnoreCase) != -1)
                                                                 {
                                                                     try
                                                                     {
@@ -3684,7 +3691,8 @@ namespace EMLConverterWizard
                                                                     catch
                                                                     {
                                                                     }
-                                                                    break;
+                                                                    blnRetriedAfterReconnect = true;
+                                                                    continue;
                                                                 }
                                                             }
                                                             if (!blnUploaded)
