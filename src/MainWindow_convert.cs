@@ -221,7 +221,7 @@ namespace EMLConverterWizard
                 line += comma.ToString();
                 try
                 {
-                    line += quote.ToString() + contact.PersonalInfo.Notes + quote.ToString() + comma.ToString();
+                    line += quote.ToString() + contact.PersonalInfo.Notes.Replace("\"", "\"\"") + quote.ToString() + comma.ToString();
                 }
                 catch
                 {
@@ -245,7 +245,7 @@ namespace EMLConverterWizard
         private string BuildMessageRecord(MapiMessage message, MailMessage mailMessage, string outputFolder)
         {
             // The columns are, in order: delivery time, subject, body, sender, To, Cc, attachment
-            // names, any inline folder fields, and the attachment folder.
+            // names, the inline folder, and the attachment folder.
             string line = String.Empty;
             try
             {
@@ -342,9 +342,9 @@ namespace EMLConverterWizard
                     line += quote.ToString() + quote.ToString() + comma.ToString();
                 }
                 //save inline attachments to disk
+                string inlineFolder = string.Empty;
                 try
                 {
-                    string inlineFolder = string.Empty;
                     MapiAttachmentCollection attachments = message.Attachments;
                     for (int i = 0; i < attachments.Count; i++)
                     {
@@ -434,11 +434,6 @@ namespace EMLConverterWizard
                                 catch
                                 {
                                 }
-                                // One field is added for each attachment whose display name
-                                // appears in the HTML body. The number of columns in the line
-                                // therefore depends on how many inline attachments the message
-                                // has, and a message with none adds no field here.
-                                line += quote.ToString() + inlineFolder + quote.ToString() + comma.ToString();
                             }
                             catch
                             {
@@ -447,6 +442,9 @@ namespace EMLConverterWizard
                     }
                 }
                 catch { }
+                // One inline folder field is written for every message, left empty when no
+                // inline attachment was saved.
+                line += quote.ToString() + inlineFolder + quote.ToString() + comma.ToString();
                 //save all attachments to disk
                 try
                 {
