@@ -259,15 +259,11 @@ namespace EMLConverterWizard
 
                     if (adminModeCheckBox.Checked)
                     {
-                        try
-                        {
-                            contacts = Client.GetMailboxes();
-                            includeAllMailboxes = true;
-                            UpdateProgress(1);
+                        contacts = Client.GetMailboxes();
+                        includeAllMailboxes = true;
+                        UpdateProgress(1);
 
-                            return;
-                        }
-                        catch { }
+                        return;
                     }
                     else
                     {
@@ -276,12 +272,9 @@ namespace EMLConverterWizard
                 }
                 catch (Exception)
                 {
-                    if (Client == null)
-                    {
-                        MessageBox.Show(StringTable.CachedText542(), messageCaption, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
-                        ResetControls();
-                        return;
-                    }
+                    MessageBox.Show(StringTable.CachedText542(), messageCaption, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                    ResetControls();
+                    return;
                 }
 
                 StartExchangeThread();
