@@ -27,10 +27,11 @@ namespace EMLConverterWizard
 
                 for (int a = 0; a < this.srcMboxFiles.Count; a++)
                 {
-                    // Each file runs inside its own try with an empty catch. An exception from one
-                    // file, including one from ReadFolderStructure, skips only that file, and the
-                    // loop moves on. The cancel flag is read only here, before a file starts, so
-                    // this method never interrupts a file already passed to ReadFolderStructure.
+                    // Each file runs inside its own try. An exception from one file, including one
+                    // from ReadFolderStructure, is written to the error log and skips only that
+                    // file, and the loop moves on. The cancel flag is read only here, before a file
+                    // starts, so this method never interrupts a file already passed to
+                    // ReadFolderStructure.
                     try
                     {
                         // Check to see if the process should be cancelled:
@@ -212,8 +213,9 @@ namespace EMLConverterWizard
                         ReadFolderStructure(icount, 1, null, strTargetPath, this.srcMboxFiles[a].ToString(), StringTable.CachedString1(), null, null, null, null);
 
                     }
-                    catch
+                    catch (Exception oFileExc)
                     {
+                        this.AppendErrorLine(this.srcMboxFiles[a].ToString() + ": " + oFileExc.Message);
                     }
                 }
 
@@ -425,8 +427,9 @@ namespace EMLConverterWizard
                         ReadFolderStructure(icount, 26, null, strTargetPath, this.srcMboxFiles[a].ToString(), StringTable.CachedString1(), null, null, null, null);
 
                     }
-                    catch
+                    catch (Exception oFileExc)
                     {
+                        this.AppendErrorLine(this.srcMboxFiles[a].ToString() + ": " + oFileExc.Message);
                     }
                 }
 
@@ -622,8 +625,9 @@ namespace EMLConverterWizard
                         ReadFolderStructure(icount, 5, null, strTargetPath, this.srcMboxFiles[a].ToString(), StringTable.CachedString1(), null, null, null, null);
 
                     }
-                    catch
+                    catch (Exception oFileExc)
                     {
+                        this.AppendErrorLine(this.srcMboxFiles[a].ToString() + ": " + oFileExc.Message);
                     }
                 }
 
@@ -819,8 +823,9 @@ namespace EMLConverterWizard
                         ReadFolderStructure(icount, 6, null, strTargetPath, this.srcMboxFiles[a].ToString(), StringTable.CachedString1(), null, null, null, null);
 
                     }
-                    catch
+                    catch (Exception oFileExc)
                     {
+                        this.AppendErrorLine(this.srcMboxFiles[a].ToString() + ": " + oFileExc.Message);
                     }
                 }
 
@@ -1016,8 +1021,9 @@ namespace EMLConverterWizard
                         ReadFolderStructure(icount, 7, null, strTargetPath, this.srcMboxFiles[a].ToString(), StringTable.CachedString1(), null, null, null, null);
 
                     }
-                    catch
+                    catch (Exception oFileExc)
                     {
+                        this.AppendErrorLine(this.srcMboxFiles[a].ToString() + ": " + oFileExc.Message);
                     }
                 }
 
@@ -1213,8 +1219,9 @@ namespace EMLConverterWizard
                         ReadFolderStructure(icount, 8, null, strTargetPath, this.srcMboxFiles[a].ToString(), StringTable.CachedString1(), null, null, null, null);
 
                     }
-                    catch
+                    catch (Exception oFileExc)
                     {
+                        this.AppendErrorLine(this.srcMboxFiles[a].ToString() + ": " + oFileExc.Message);
                     }
                 }
 
@@ -1410,8 +1417,9 @@ namespace EMLConverterWizard
                         ReadFolderStructure(icount, 20, null, strTargetPath, this.srcMboxFiles[a].ToString(), StringTable.CachedString1(), null, null, null, null);
 
                     }
-                    catch
+                    catch (Exception oFileExc)
                     {
+                        this.AppendErrorLine(this.srcMboxFiles[a].ToString() + ": " + oFileExc.Message);
                     }
                 }
 
