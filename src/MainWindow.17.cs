@@ -538,9 +538,10 @@ namespace EMLConverterWizard
 
 					System.IO.File.WriteAllBytes(saveSavPath, Encoding.UTF8.GetBytes(filetext));
 				}
-				catch
+				catch (Exception ex)
 				{
-
+					System.Windows.Forms.MessageBox.Show(ex.Message, messageCaption, MessageBoxButtons.OK, MessageBoxIcon.Hand);
+					return;
 				}
 
 				string MsgPrt = Resources.StringTable.GetString893();
