@@ -872,7 +872,7 @@ namespace EMLConverterWizard
                                 {
                                     try
                                     {
-                                        menuItem = (ToolStripMenuItem)gridContextMenu.Items.Add((string)mailboxNames[itemIndex]);
+                                        menuItem = (ToolStripMenuItem)gridContextMenu.Items.Add(mailboxNames[itemIndex]);
                                         menuItem.Click += new EventHandler(OnMappingMenuItemClick);
                                     }
                                     catch { }
@@ -884,7 +884,7 @@ namespace EMLConverterWizard
                                 {
                                     try
                                     {
-                                        string prefix = (string)mailboxPrefixes[row];
+                                        string prefix = mailboxPrefixes[row];
                                         int nameIndex = 0;
                                         // In this branch the first matching mailbox wins, because
                                         // each match breaks out of the loop. The case-sensitive
@@ -894,7 +894,7 @@ namespace EMLConverterWizard
                                         {
                                             try
                                             {
-                                                string mailboxName = (string)mailboxNames[nameIndex];
+                                                string mailboxName = mailboxNames[nameIndex];
                                                 if (mailboxName.Contains(prefix))
                                                 {
                                                     fileGrid.Rows[row].Cells[1].Value = mailboxName;
@@ -1038,7 +1038,7 @@ namespace EMLConverterWizard
                                 {
                                     try
                                     {
-                                        menuItem = (ToolStripMenuItem)gridContextMenu.Items.Add((string)mailboxNames[itemIndex]);
+                                        menuItem = (ToolStripMenuItem)gridContextMenu.Items.Add(mailboxNames[itemIndex]);
                                         menuItem.Click += new EventHandler(OnMappingMenuItemClick);
                                     }
                                     catch { }
@@ -1049,7 +1049,7 @@ namespace EMLConverterWizard
                                 {
                                     try
                                     {
-                                        string prefix = (string)mailboxPrefixes[row];
+                                        string prefix = mailboxPrefixes[row];
                                         int nameIndex = 0;
                                         // Unlike the admin branch there is no break here, so when
                                         // several mailboxes match, the last one in mailboxNames
@@ -1058,7 +1058,7 @@ namespace EMLConverterWizard
                                         {
                                             try
                                             {
-                                                string mailboxName = (string)mailboxNames[nameIndex];
+                                                string mailboxName = mailboxNames[nameIndex];
                                                 if (mailboxName.Contains(prefix))
                                                 {
                                                     fileGrid.Rows[row].Cells[1].Value = mailboxName;
