@@ -585,7 +585,7 @@ namespace EMLConverterWizard
         /// call adds under treeNodes, which must then be non-null. Callers go through Invoke, which
         /// waits, so lastAddedNode holds the new node once Invoke returns.
         /// </summary>
-        public void Add1(TreeNode treeNodes, string strSource, int iImage, int yImage)
+        public void AddTreeNode(TreeNode treeNodes, string strSource, int iImage, int yImage)
         {
             treeStatusLabel.Text = strSource + StringTable.GetString886();
             if (sourceTreeView.Nodes.Count == 0)
@@ -668,7 +668,7 @@ namespace EMLConverterWizard
                                     }
                                 }
                                 string label = string.Concat(new object[] { folderName, StringTable.GetString461(), count, StringTable.GetString462() });
-                                sourceTreeView.Invoke(new Add(Add1), new object[] { parentNode, label, 2, 2 });
+                                sourceTreeView.Invoke(new Add(AddTreeNode), new object[] { parentNode, label, 2, 2 });
                                 TreeNode node = lastAddedNode;
                                 node.Tag = folder + StringTable.CachedString15();
                                 ScanFolders(folder, node);
@@ -692,7 +692,7 @@ namespace EMLConverterWizard
             {
                 if (!isDefaultName)
                 {
-                    sourceTreeView.Invoke(new Add(Add1), new object[] { null, Environment.MachineName, 0, 0 });
+                    sourceTreeView.Invoke(new Add(AddTreeNode), new object[] { null, Environment.MachineName, 0, 0 });
                     TreeNode rootNode = lastAddedNode;
                     string label = string.Empty;
                     try
@@ -719,7 +719,7 @@ namespace EMLConverterWizard
                         // count.
                         label = strSourceDirectory;
                     }
-                    sourceTreeView.Invoke(new Add(Add1), new object[] { rootNode, label, 2, 2 });
+                    sourceTreeView.Invoke(new Add(AddTreeNode), new object[] { rootNode, label, 2, 2 });
                     rootNode = lastAddedNode;
                     rootNode.Tag = strSourceDirectory;
                     // The children come from folderTextBox.Text, while the node above them is
@@ -741,9 +741,9 @@ namespace EMLConverterWizard
                         {
                             folderPath = fileNames[0].ToString().Substring(0, idx + 1);
                             strSourceDirectory = fileNames[0].ToString().Substring(0, idx);
-                            sourceTreeView.Invoke(new Add(Add1), new object[] { null, Environment.MachineName, 0, 0 });
+                            sourceTreeView.Invoke(new Add(AddTreeNode), new object[] { null, Environment.MachineName, 0, 0 });
                             TreeNode folderNode = lastAddedNode;
-                            sourceTreeView.Invoke(new Add(Add1), new object[] { folderNode, strSourceDirectory, 2, 2 });
+                            sourceTreeView.Invoke(new Add(AddTreeNode), new object[] { folderNode, strSourceDirectory, 2, 2 });
                             folderNode = lastAddedNode;
                             folderNode.Tag = strSourceDirectory;
                             // With showCompletionNotice set, at most 25 of the picked files are
@@ -768,7 +768,7 @@ namespace EMLConverterWizard
                                     string ending = name.Substring(name.Length - 5, 5);
                                     if (ending == StringTable.GetString546()) name = name.Replace(StringTable.GetString546(), StringTable.CachedString1());
                                 }
-                                sourceTreeView.Invoke(new Add(Add1), new object[] { folderNode, name, 23, 23 });
+                                sourceTreeView.Invoke(new Add(AddTreeNode), new object[] { folderNode, name, 23, 23 });
                                 TreeNode fileNode = lastAddedNode;
                                 fileNode.Tag = filePath;
                             }

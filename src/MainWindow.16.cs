@@ -812,7 +812,7 @@ namespace EMLConverterWizard
         /// under treeNodes. Callers read LastAddedNode right after this call to get the node just
         /// created.
         /// </summary>
-        public void Add1(System.Windows.Forms.TreeNode treeNodes, string strSource, int iImage, int yImage)
+        public void AddTreeNode(System.Windows.Forms.TreeNode treeNodes, string strSource, int iImage, int yImage)
         {
             this.currentNodeLabel.Text = strSource + StringTable.GetString884();
             if (this.folderTree.Nodes.Count == 0)
@@ -898,7 +898,6 @@ namespace EMLConverterWizard
         /// </summary>
         private void AddFolderTree(string folder, System.Windows.Forms.TreeNode parentNode)
         {
-            System.Action<System.Action> aa = InvokeOnUiThread;
             try
             {
                 System.Collections.Generic.IEnumerable<string> children;
@@ -927,7 +926,7 @@ namespace EMLConverterWizard
                     catch { }
                     string name = System.IO.Path.GetFileName(child) ?? child;
                     string label = name + StringTable.CachedText498() + lightCount.ToString() + StringTable.CachedText499();
-                    aa(() => Add1(parentNode, label, 0, 0));
+                    InvokeOnUiThread(() => AddTreeNode(parentNode, label, 0, 0));
                     // InvokeOnUiThread uses Invoke, which waits, so LastAddedNode already holds
                     // the child just added. The recursion below depends on this to attach
                     // grandchildren to the right node.
@@ -935,7 +934,7 @@ namespace EMLConverterWizard
                     // Tags always end in the CachedString16 text, in the same form
                     // EnsureTrailingSeparator gives the root tag.
                     string tag = child.EndsWith(StringTable.CachedString16()) ? child : child + StringTable.CachedString16();
-                    aa(() => { node.Tag = tag; });
+                    InvokeOnUiThread(() => { node.Tag = tag; });
                     this.AddFolderTree(child, node);
                 }
             }
@@ -949,17 +948,16 @@ namespace EMLConverterWizard
 
         public void FillTree()
         {
-            System.Action<System.Action> aa = RunOnUiThread;
             try
             {
                 // EndTreeUpdate sits in finally, so it runs even after the early return or an
                 // error.
-                aa(BeginTreeUpdate);
+                RunOnUiThread(BeginTreeUpdate);
                 try
                 {
-                    aa(AddLocalMachineNode);
+                    RunOnUiThread(AddLocalMachineNode);
                     // Reading LastAddedNode right after RunOnUiThread relies on that call having
-                    // finished; the same holds after every Add1 call below.
+                    // finished; the same holds after every AddTreeNode call below.
                     var sourceRoot = LastAddedNode;
 
                     if (!selectFilesOnly)
@@ -980,9 +978,9 @@ namespace EMLConverterWizard
                         }
                         catch { }
                         string rootLabel = root + StringTable.CachedText498() + lightCount.ToString() + StringTable.CachedText499();
-                        aa(() => Add1(sourceRoot, rootLabel, 0, 0));
+                        RunOnUiThread(() => AddTreeNode(sourceRoot, rootLabel, 0, 0));
                         System.Windows.Forms.TreeNode rootNode = this.LastAddedNode;
-                        aa(() => { rootNode.Tag = EnsureTrailingSeparator(root); });
+                        RunOnUiThread(() => { rootNode.Tag = EnsureTrailingSeparator(root); });
                         this.AddFolderTree(root, rootNode);
                     }
                     else
@@ -995,10 +993,10 @@ namespace EMLConverterWizard
                         string parent = System.IO.Path.GetDirectoryName(firstPath);
                         if (parent == null) parent = StringTable.CachedString1();
                         strSourceDirectory = parent;
-                        aa(() => { Add1(sourceRoot, strSourceDirectory, 0, 0); });
+                        RunOnUiThread(() => { AddTreeNode(sourceRoot, strSourceDirectory, 0, 0); });
                         System.Windows.Forms.TreeNode directoryNode = this.LastAddedNode;
                         string srcTag = strSourceDirectory.EndsWith(StringTable.CachedString16()) ? strSourceDirectory : strSourceDirectory + StringTable.CachedString16();
-                        aa(() => { directoryNode.Tag = srcTag; });
+                        RunOnUiThread(() => { directoryNode.Tag = srcTag; });
                         int max = selected.Length;
                         // When showExtraMessage is set, at most 25 files are listed, even if more
                         // were selected.
@@ -1015,9 +1013,9 @@ namespace EMLConverterWizard
                             if (fname.EndsWith(StringTable.CachedText592(), System.StringComparison.OrdinalIgnoreCase) && fname.Length >= 5)
                                 fname = fname.Substring(0, fname.Length - 5);
                             string lbl = fname;
-                            aa(() => Add1(directoryNode, lbl, 2, 3));
+                            RunOnUiThread(() => AddTreeNode(directoryNode, lbl, 2, 3));
                             System.Windows.Forms.TreeNode fileNode = this.LastAddedNode;
-                            aa(() => { fileNode.Tag = path; });
+                            RunOnUiThread(() => { fileNode.Tag = path; });
                         }
                         // FileName is reset to the first selection and copied into
                         // selectedNodePath.
@@ -1027,7 +1025,7 @@ namespace EMLConverterWizard
                 }
                 finally
                 {
-                    aa(EndTreeUpdate);
+                    RunOnUiThread(EndTreeUpdate);
                 }
                 FinishTreeFill();
             }

@@ -67,7 +67,7 @@ namespace EMLConverterWizard
 
 		private void AddLocalMachineNode()
 		{
-			Add1(null, System.Environment.MachineName, 0, 0);
+			AddTreeNode(null, System.Environment.MachineName, 0, 0);
 		}
 
 		private void EndTreeUpdate()
