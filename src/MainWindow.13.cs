@@ -75,29 +75,29 @@ public partial class MainWindow : Form
                 if ((ConversionMode == 14 || ConversionMode == 34) && anonymousCheckBox.Checked)
                 {
                     listing.Gmail = gmailService;
-                    // text2 keeps the original path. In the Gmail branch, the label path built
+                    // originalPath keeps the original path. In the Gmail branch, the label path built
                     // below only drives label lookup and creation, and folderPath is restored
                     // afterwards.
-                    string text2 = folderPath;
-                    string text3 = folderPath;
+                    string originalPath = folderPath;
+                    string remainingPath = folderPath;
                     folderPath = string.Empty;
-                    int num2 = 1;
-                    while (num2 != -1)
+                    int labelBackslashIndex = 1;
+                    while (labelBackslashIndex != -1)
                     {
                         // Splits the remaining path at the first backslash. Each pass handles one
                         // segment and removes it together with the backslash at the bottom of the
                         // block. The text after the last backslash is handled below the if and
                         // ends the loop. "A\B\C" yields A, then B, then C.
-                        num2 = text3.IndexOf('\\');
-                        if (num2 != -1)
+                        labelBackslashIndex = remainingPath.IndexOf('\\');
+                        if (labelBackslashIndex != -1)
                         {
-                            string text4 = text3.Substring(0, num2);
+                            string labelSegment = remainingPath.Substring(0, labelBackslashIndex);
                             // Everything from the first '!' onward is dropped from the segment.
                             // For example, "Inbox!2" becomes "Inbox".
-                            int num3 = text4.IndexOf('!', 0);
-                            if (num3 != -1)
+                            int exclamationIndex = labelSegment.IndexOf('!', 0);
+                            if (exclamationIndex != -1)
                             {
-                                text4 = text4.Remove(num3, text4.Length - num3);
+                                labelSegment = labelSegment.Remove(exclamationIndex, labelSegment.Length - exclamationIndex);
                             }
 
                             // When CachedText498 does not occur, LastIndexOf returns -1 and
@@ -106,36 +106,36 @@ public partial class MainWindow : Form
                             // last occurrence onward is cut.
                             try
                             {
-                                text4 = text4.Substring(0, text4.LastIndexOf(StringTable.CachedText498()));
+                                labelSegment = labelSegment.Substring(0, labelSegment.LastIndexOf(StringTable.CachedText498()));
                             }
                             catch
                             {
                             }
 
-                            text4 = text4.Trim();
+                            labelSegment = labelSegment.Trim();
                             // Only the first matching rule in this else-if chain is applied to a
                             // segment.
                             if (flatLayoutCheckBox.Checked && (ConversionMode == 14 || ConversionMode == 34))
                             {
-                                if (text4.IndexOf(StringTable.CachedText839(), 0, StringComparison.OrdinalIgnoreCase) != -1)
+                                if (labelSegment.IndexOf(StringTable.CachedText839(), 0, StringComparison.OrdinalIgnoreCase) != -1)
                                 {
-                                    text4 = text4.Replace(StringTable.CachedText839(), StringTable.CachedText840());
+                                    labelSegment = labelSegment.Replace(StringTable.CachedText839(), StringTable.CachedText840());
                                 }
-                                else if (text4.IndexOf(StringTable.CachedText841(), 0, StringComparison.OrdinalIgnoreCase) != -1)
+                                else if (labelSegment.IndexOf(StringTable.CachedText841(), 0, StringComparison.OrdinalIgnoreCase) != -1)
                                 {
-                                    text4 = text4.Replace(StringTable.CachedText841(), StringTable.CachedText840());
+                                    labelSegment = labelSegment.Replace(StringTable.CachedText841(), StringTable.CachedText840());
                                 }
-                                else if (text4.IndexOf(StringTable.CachedText842(), 0, StringComparison.OrdinalIgnoreCase) != -1)
+                                else if (labelSegment.IndexOf(StringTable.CachedText842(), 0, StringComparison.OrdinalIgnoreCase) != -1)
                                 {
-                                    text4 = text4.Replace(StringTable.CachedText842(), StringTable.CachedText840());
+                                    labelSegment = labelSegment.Replace(StringTable.CachedText842(), StringTable.CachedText840());
                                 }
-                                else if (text4.IndexOf(StringTable.CachedText843(), 0, StringComparison.OrdinalIgnoreCase) != -1)
+                                else if (labelSegment.IndexOf(StringTable.CachedText843(), 0, StringComparison.OrdinalIgnoreCase) != -1)
                                 {
-                                    text4 = text4.Replace(StringTable.CachedText843(), StringTable.CachedText844());
+                                    labelSegment = labelSegment.Replace(StringTable.CachedText843(), StringTable.CachedText844());
                                 }
-                                else if (text4.IndexOf(StringTable.CachedText845(), 0, StringComparison.OrdinalIgnoreCase) != -1)
+                                else if (labelSegment.IndexOf(StringTable.CachedText845(), 0, StringComparison.OrdinalIgnoreCase) != -1)
                                 {
-                                    text4 = text4.Replace(StringTable.CachedText845(), StringTable.CachedText846());
+                                    labelSegment = labelSegment.Replace(StringTable.CachedText845(), StringTable.CachedText846());
                                 }
                             }
 
@@ -143,42 +143,42 @@ public partial class MainWindow : Form
                             // so "a.b" becomes "a_b".
                             if (folderCreated)
                             {
-                                text4 = text4.Replace('.', '_');
+                                labelSegment = labelSegment.Replace('.', '_');
                             }
 
                             // MapFolderName runs only when enableOptionCheck is checked. A
                             // non-empty result replaces the segment. With an empty result, the
                             // segment stays as left through the ref argument.
-                            string text5 = string.Empty;
+                            string mappedName = string.Empty;
                             if (enableOptionCheck.Checked)
                             {
-                                text5 = MapFolderName(ref text4);
+                                mappedName = MapFolderName(ref labelSegment);
                             }
 
-                            if (text5.Length > 0)
+                            if (mappedName.Length > 0)
                             {
-                                text4 = text5;
+                                labelSegment = mappedName;
                             }
 
                             // The first level carries no separator. Deeper levels are prefixed
                             // with CachedText585 once folderCreated is set, CachedString16 for
                             // ConversionMode 32, and CachedText541 otherwise.
-                            string text7 = string.Empty;
+                            string labelPart = string.Empty;
                             if (folderPath.Length == 0)
                             {
-                                text7 = text4;
+                                labelPart = labelSegment;
                             }
                             else if (folderCreated)
                             {
-                                text7 = StringTable.CachedText585() + text4;
+                                labelPart = StringTable.CachedText585() + labelSegment;
                             }
                             else if (ConversionMode == 32)
                             {
-                                text7 = StringTable.CachedString16() + text4;
+                                labelPart = StringTable.CachedString16() + labelSegment;
                             }
                             else
                             {
-                                text7 = StringTable.CachedText541() + text4;
+                                labelPart = StringTable.CachedText541() + labelSegment;
                             }
 
                             try
@@ -187,9 +187,9 @@ public partial class MainWindow : Form
                                 // returns false, a label named with the full accumulated path is
                                 // created. Intermediate levels do not record the created label's
                                 // id.
-                                if (!FindLabelId(listing.Gmail, listing.PageToken, folderPath + text7, ref listing.FolderName))
+                                if (!FindLabelId(listing.Gmail, listing.PageToken, folderPath + labelPart, ref listing.FolderName))
                                 {
-                                    folderPath += text7;
+                                    folderPath += labelPart;
                                     try
                                     {
                                         folderPath = folderPath.Trim();
@@ -209,99 +209,99 @@ public partial class MainWindow : Form
                                     // Whether the label was found, created, failed to create, or
                                     // the lookup threw, the segment is appended. This keeps
                                     // folderPath at the right depth for the next level.
-                                    folderPath += text7;
+                                    folderPath += labelPart;
                                 }
                             }
                             catch
                             {
-                                folderPath += text7;
+                                folderPath += labelPart;
                             }
 
                             // Removes the handled segment plus its backslash. A trailing backslash
                             // would leave an empty last segment.
-                            text3 = text3.Remove(0, num2 + 1);
+                            remainingPath = remainingPath.Remove(0, labelBackslashIndex + 1);
                             continue;
                         }
 
-                        int num4 = text3.IndexOf('!', 0);
-                        if (num4 != -1)
+                        int leafExclamationIndex = remainingPath.IndexOf('!', 0);
+                        if (leafExclamationIndex != -1)
                         {
-                            text3 = text3.Remove(num4, text3.Length - num4);
+                            remainingPath = remainingPath.Remove(leafExclamationIndex, remainingPath.Length - leafExclamationIndex);
                         }
 
-                        string text8 = text3;
+                        string leafLabelSegment = remainingPath;
                         try
                         {
-                            text8 = text8.Substring(0, text8.LastIndexOf(StringTable.CachedText498()));
+                            leafLabelSegment = leafLabelSegment.Substring(0, leafLabelSegment.LastIndexOf(StringTable.CachedText498()));
                         }
                         catch
                         {
                         }
 
-                        text8 = text8.Trim();
+                        leafLabelSegment = leafLabelSegment.Trim();
                         if (flatLayoutCheckBox.Checked && (ConversionMode == 14 || ConversionMode == 34))
                         {
-                            if (text8.IndexOf(StringTable.CachedText839(), 0, StringComparison.OrdinalIgnoreCase) != -1)
+                            if (leafLabelSegment.IndexOf(StringTable.CachedText839(), 0, StringComparison.OrdinalIgnoreCase) != -1)
                             {
-                                text8 = text8.Replace(StringTable.CachedText839(), StringTable.CachedText840());
+                                leafLabelSegment = leafLabelSegment.Replace(StringTable.CachedText839(), StringTable.CachedText840());
                             }
-                            else if (text8.IndexOf(StringTable.CachedText841(), 0, StringComparison.OrdinalIgnoreCase) != -1)
+                            else if (leafLabelSegment.IndexOf(StringTable.CachedText841(), 0, StringComparison.OrdinalIgnoreCase) != -1)
                             {
-                                text8 = text8.Replace(StringTable.CachedText841(), StringTable.CachedText840());
+                                leafLabelSegment = leafLabelSegment.Replace(StringTable.CachedText841(), StringTable.CachedText840());
                             }
-                            else if (text8.IndexOf(StringTable.CachedText842(), 0, StringComparison.OrdinalIgnoreCase) != -1)
+                            else if (leafLabelSegment.IndexOf(StringTable.CachedText842(), 0, StringComparison.OrdinalIgnoreCase) != -1)
                             {
-                                text8 = text8.Replace(StringTable.CachedText842(), StringTable.CachedText840());
+                                leafLabelSegment = leafLabelSegment.Replace(StringTable.CachedText842(), StringTable.CachedText840());
                             }
-                            else if (text8.IndexOf(StringTable.CachedText843(), 0, StringComparison.OrdinalIgnoreCase) != -1)
+                            else if (leafLabelSegment.IndexOf(StringTable.CachedText843(), 0, StringComparison.OrdinalIgnoreCase) != -1)
                             {
-                                text8 = text8.Replace(StringTable.CachedText843(), StringTable.CachedText844());
+                                leafLabelSegment = leafLabelSegment.Replace(StringTable.CachedText843(), StringTable.CachedText844());
                             }
-                            else if (text8.IndexOf(StringTable.CachedText845(), 0, StringComparison.OrdinalIgnoreCase) != -1)
+                            else if (leafLabelSegment.IndexOf(StringTable.CachedText845(), 0, StringComparison.OrdinalIgnoreCase) != -1)
                             {
-                                text8 = text8.Replace(StringTable.CachedText845(), StringTable.CachedText846());
+                                leafLabelSegment = leafLabelSegment.Replace(StringTable.CachedText845(), StringTable.CachedText846());
                             }
                         }
 
                         if (folderCreated)
                         {
-                            text8 = text8.Replace('.', '_');
+                            leafLabelSegment = leafLabelSegment.Replace('.', '_');
                         }
 
-                        string text9 = string.Empty;
+                        string leafMappedName = string.Empty;
                         if (enableOptionCheck.Checked)
                         {
-                            text9 = MapFolderName(ref text8);
+                            leafMappedName = MapFolderName(ref leafLabelSegment);
                         }
 
-                        if (text9.Length > 0)
+                        if (leafMappedName.Length > 0)
                         {
-                            text8 = text9;
+                            leafLabelSegment = leafMappedName;
                         }
 
-                        string text11 = string.Empty;
+                        string leafLabelPart = string.Empty;
                         if (folderPath.Length == 0)
                         {
-                            text11 = text8;
+                            leafLabelPart = leafLabelSegment;
                         }
                         else if (folderCreated)
                         {
-                            text11 = StringTable.CachedText585() + text8;
+                            leafLabelPart = StringTable.CachedText585() + leafLabelSegment;
                         }
                         else if (ConversionMode == 32)
                         {
-                            text11 = StringTable.CachedString16() + text8;
+                            leafLabelPart = StringTable.CachedString16() + leafLabelSegment;
                         }
                         else
                         {
-                            text11 = StringTable.CachedText541() + text8;
+                            leafLabelPart = StringTable.CachedText541() + leafLabelSegment;
                         }
 
                         try
                         {
-                            if (!FindLabelId(listing.Gmail, listing.PageToken, folderPath + text11, ref listing.FolderName))
+                            if (!FindLabelId(listing.Gmail, listing.PageToken, folderPath + leafLabelPart, ref listing.FolderName))
                             {
-                                folderPath += text11;
+                                folderPath += leafLabelPart;
                                 try
                                 {
                                     folderPath = folderPath.Trim();
@@ -322,12 +322,12 @@ public partial class MainWindow : Form
                             }
                             else
                             {
-                                folderPath += text11;
+                                folderPath += leafLabelPart;
                             }
                         }
                         catch
                         {
-                            folderPath += text11;
+                            folderPath += leafLabelPart;
                         }
 
                         break;
@@ -335,7 +335,7 @@ public partial class MainWindow : Form
 
                     // After the labels exist, ServerPath becomes the original path with
                     // CachedString16 replaced by CachedText541. The label path itself is not kept.
-                    folderPath = text2;
+                    folderPath = originalPath;
                     folderPath = folderPath.Replace(StringTable.CachedString16(), StringTable.CachedText541());
                 }
                 else
@@ -343,35 +343,35 @@ public partial class MainWindow : Form
                     // For the IMAP targets, text holds the not-yet-handled part of the source path
                     // while folderPath is rebuilt from empty.
                     text = folderPath;
-                    int num5 = 1;
+                    int backslashIndex = 1;
                     folderPath = string.Empty;
                     if (pathCheckBox.Checked)
                     {
-                        while (num5 != -1)
+                        while (backslashIndex != -1)
                         {
-                            num5 = text.IndexOf('\\');
-                            if (num5 != -1)
+                            backslashIndex = text.IndexOf('\\');
+                            if (backslashIndex != -1)
                             {
-                                string text12 = text.Substring(0, num5);
-                                int num6 = text12.IndexOf('!', 0);
-                                if (num6 != -1)
+                                string mailboxSegment = text.Substring(0, backslashIndex);
+                                int mailboxExclamationIndex = mailboxSegment.IndexOf('!', 0);
+                                if (mailboxExclamationIndex != -1)
                                 {
-                                    text12 = text12.Remove(num6, text12.Length - num6);
+                                    mailboxSegment = mailboxSegment.Remove(mailboxExclamationIndex, mailboxSegment.Length - mailboxExclamationIndex);
                                 }
 
                                 try
                                 {
-                                    text12 = text12.Substring(0, text12.LastIndexOf(StringTable.CachedText498()));
+                                    mailboxSegment = mailboxSegment.Substring(0, mailboxSegment.LastIndexOf(StringTable.CachedText498()));
                                 }
                                 catch
                                 {
                                 }
 
-                                text12 = text12.Trim();
-                                string text13 = string.Empty;
+                                mailboxSegment = mailboxSegment.Trim();
+                                string mailboxPart = string.Empty;
                                 if (folderPath.Length == 0)
                                 {
-                                    text13 = text12;
+                                    mailboxPart = mailboxSegment;
                                 }
                                 else
                                 {
@@ -380,16 +380,16 @@ public partial class MainWindow : Form
                                     // underscores. This check takes precedence over folderCreated.
                                     if (defaultFolderName != StringTable.CachedString1())
                                     {
-                                        text12 = text12.Replace('.', '_');
-                                        text13 = defaultFolderName + text12;
+                                        mailboxSegment = mailboxSegment.Replace('.', '_');
+                                        mailboxPart = defaultFolderName + mailboxSegment;
                                     }
                                     else if (folderCreated)
                                     {
-                                        text13 = StringTable.CachedText585() + text12;
+                                        mailboxPart = StringTable.CachedText585() + mailboxSegment;
                                     }
                                     else
                                     {
-                                        text13 = StringTable.CachedText541() + text12;
+                                        mailboxPart = StringTable.CachedText541() + mailboxSegment;
                                     }
                                 }
 
@@ -400,7 +400,7 @@ public partial class MainWindow : Form
                                     // compared case-insensitively with the built path, so a match
                                     // does not depend on the server delimiter. For example, with
                                     // '/' the name "A/B" compares as "A", CachedText541, "B".
-                                    Chilkat.Mailboxes listTree = clientImapTargetChilkat.ListMailboxes(folderPath + text13,
+                                    Chilkat.Mailboxes listTree = clientImapTargetChilkat.ListMailboxes(folderPath + mailboxPart,
                                         StringTable.CachedText722());
                                     bool found = false;
                                     if (listTree.Count > 0)
@@ -413,13 +413,13 @@ public partial class MainWindow : Form
                                                 try
                                                 {
                                                     string[] array = listTree.GetName(i).Split(separator);
-                                                    string text14 = array[0];
+                                                    string joinedName = array[0];
                                                     for (int j = 1; j < array.Length; j++)
                                                     {
-                                                        text14 = text14 + StringTable.CachedText541() + array[j];
+                                                        joinedName = joinedName + StringTable.CachedText541() + array[j];
                                                     }
 
-                                                    if (string.Compare(text14, folderPath + text13, true) == 0)
+                                                    if (string.Compare(joinedName, folderPath + mailboxPart, true) == 0)
                                                     {
                                                         found = true;
                                                         break;
@@ -443,7 +443,7 @@ public partial class MainWindow : Form
                                     if (!found)
                                     {
                                         string value = folderPath;
-                                        folderPath += text13;
+                                        folderPath += mailboxPart;
                                         try
                                         {
                                             folderPath = folderPath.Trim();
@@ -455,11 +455,11 @@ public partial class MainWindow : Form
                                                     folderPath = value;
                                                     if (folderCreated)
                                                     {
-                                                        folderPath = folderPath + StringTable.CachedText568() + text12;
+                                                        folderPath = folderPath + StringTable.CachedText568() + mailboxSegment;
                                                     }
                                                     else
                                                     {
-                                                        folderPath = folderPath + StringTable.CachedString93() + text12;
+                                                        folderPath = folderPath + StringTable.CachedString93() + mailboxSegment;
                                                     }
 
                                                     folderPath = folderPath.Trim();
@@ -476,33 +476,33 @@ public partial class MainWindow : Form
                                                             {
                                                                 try
                                                                 {
-                                                                    string[] array2 =
+                                                                    string[] alternateNameParts =
                                                                         listTree.GetName(k).Split(separator2);
-                                                                    string text15 = array2[0];
+                                                                    string alternateJoinedName = alternateNameParts[0];
                                                                     // This rejoin mirrors the separator choice used to
                                                                     // build the path, so the alternate form can be
                                                                     // matched.
-                                                                    for (int l = 1; l < array2.Length; l++)
+                                                                    for (int l = 1; l < alternateNameParts.Length; l++)
                                                                     {
                                                                         if (defaultFolderName != StringTable.CachedString1())
                                                                         {
-                                                                            array2[l] =
-                                                                                array2[l].Replace('.', '_');
-                                                                            text15 = text15 +
+                                                                            alternateNameParts[l] =
+                                                                                alternateNameParts[l].Replace('.', '_');
+                                                                            alternateJoinedName = alternateJoinedName +
                                                                                      defaultFolderName +
-                                                                                     array2[l];
+                                                                                     alternateNameParts[l];
                                                                         }
                                                                         else if (folderCreated)
                                                                         {
-                                                                            text15 = text15 + StringTable.CachedText585() + array2[l];
+                                                                            alternateJoinedName = alternateJoinedName + StringTable.CachedText585() + alternateNameParts[l];
                                                                         }
                                                                         else
                                                                         {
-                                                                            text15 = text15 + StringTable.CachedText541() + array2[l];
+                                                                            alternateJoinedName = alternateJoinedName + StringTable.CachedText541() + alternateNameParts[l];
                                                                         }
                                                                     }
 
-                                                                    if (string.Compare(text15, folderPath, true) == 0)
+                                                                    if (string.Compare(alternateJoinedName, folderPath, true) == 0)
                                                                     {
                                                                         found = true;
                                                                         break;
@@ -536,53 +536,53 @@ public partial class MainWindow : Form
                                     }
                                     else
                                     {
-                                        folderPath += text13;
+                                        folderPath += mailboxPart;
                                     }
                                 }
                                 catch
                                 {
-                                    folderPath += text13;
+                                    folderPath += mailboxPart;
                                 }
 
-                                text = text.Remove(0, num5 + 1);
+                                text = text.Remove(0, backslashIndex + 1);
                                 continue;
                             }
 
-                            int num7 = text.IndexOf('!', 0);
-                            if (num7 != -1)
+                            int leafMailboxExclamationIndex = text.IndexOf('!', 0);
+                            if (leafMailboxExclamationIndex != -1)
                             {
-                                text = text.Remove(num7, text.Length - num7);
+                                text = text.Remove(leafMailboxExclamationIndex, text.Length - leafMailboxExclamationIndex);
                             }
 
-                            string text16 = text;
+                            string leafMailboxSegment = text;
                             try
                             {
-                                text16 = text16.Substring(0, text16.LastIndexOf(StringTable.CachedText498()));
+                                leafMailboxSegment = leafMailboxSegment.Substring(0, leafMailboxSegment.LastIndexOf(StringTable.CachedText498()));
                             }
                             catch
                             {
                             }
 
-                            text16 = text16.Trim();
+                            leafMailboxSegment = leafMailboxSegment.Trim();
                             string newValue = string.Empty;
                             if (folderPath.Length == 0)
                             {
-                                newValue = text16;
+                                newValue = leafMailboxSegment;
                             }
                             else
                             {
                                 if (defaultFolderName != StringTable.CachedString1())
                                 {
-                                    text16 = text16.Replace('.', '_');
-                                    newValue = defaultFolderName + text16;
+                                    leafMailboxSegment = leafMailboxSegment.Replace('.', '_');
+                                    newValue = defaultFolderName + leafMailboxSegment;
                                 }
                                 else if (folderCreated)
                                 {
-                                    newValue = StringTable.CachedText585() + text16;
+                                    newValue = StringTable.CachedText585() + leafMailboxSegment;
                                 }
                                 else
                                 {
-                                    newValue = StringTable.CachedText541() + text16;
+                                    newValue = StringTable.CachedText541() + leafMailboxSegment;
                                 }
                             }
 
@@ -600,27 +600,27 @@ public partial class MainWindow : Form
                                         {
                                             try
                                             {
-                                                string[] array3 = listTree2.GetName(m).Split(separator3);
-                                                string text17 = array3[0];
-                                                for (int n = 1; n < array3.Length; n++)
+                                                string[] leafNameParts = listTree2.GetName(m).Split(separator3);
+                                                string leafJoinedName = leafNameParts[0];
+                                                for (int n = 1; n < leafNameParts.Length; n++)
                                                 {
                                                     if (defaultFolderName != StringTable.CachedString1())
                                                     {
-                                                        array3[n] = array3[n].Replace('.', '_');
-                                                        text17 = text17 + defaultFolderName +
-                                                                 array3[n];
+                                                        leafNameParts[n] = leafNameParts[n].Replace('.', '_');
+                                                        leafJoinedName = leafJoinedName + defaultFolderName +
+                                                                 leafNameParts[n];
                                                     }
                                                     else if (folderCreated)
                                                     {
-                                                        text17 = text17 + StringTable.CachedText585() + array3[n];
+                                                        leafJoinedName = leafJoinedName + StringTable.CachedText585() + leafNameParts[n];
                                                     }
                                                     else
                                                     {
-                                                        text17 = text17 + StringTable.CachedText541() + array3[n];
+                                                        leafJoinedName = leafJoinedName + StringTable.CachedText541() + leafNameParts[n];
                                                     }
                                                 }
 
-                                                if (string.Compare(text17, folderPath + newValue, true) == 0)
+                                                if (string.Compare(leafJoinedName, folderPath + newValue, true) == 0)
                                                 {
                                                     found2 = true;
                                                     break;
@@ -638,24 +638,24 @@ public partial class MainWindow : Form
 
                                 if (!found2)
                                 {
-                                    string value2 = folderPath;
+                                    string leafParentPath = folderPath;
                                     folderPath += newValue;
                                     try
                                     {
                                         folderPath = folderPath.Trim();
-                                        bool flag2 = clientImapTargetChilkat.CreateMailbox(folderPath);
-                                        if (!flag2)
+                                        bool leafCreated = clientImapTargetChilkat.CreateMailbox(folderPath);
+                                        if (!leafCreated)
                                         {
                                             try
                                             {
-                                                folderPath = value2;
+                                                folderPath = leafParentPath;
                                                 if (folderCreated)
                                                 {
-                                                    folderPath = folderPath + StringTable.CachedText568() + text16;
+                                                    folderPath = folderPath + StringTable.CachedText568() + leafMailboxSegment;
                                                 }
                                                 else
                                                 {
-                                                    folderPath = folderPath + StringTable.CachedString93() + text16;
+                                                    folderPath = folderPath + StringTable.CachedString93() + leafMailboxSegment;
                                                 }
 
                                                 folderPath = folderPath.Trim();
@@ -668,34 +668,34 @@ public partial class MainWindow : Form
                                                     {
                                                         char[] separator4 =
                                                             clientImapTargetChilkat.SeparatorChar.ToCharArray();
-                                                        for (int num8 = 0; num8 < listTree2.Count; num8++)
+                                                        for (int mailboxIndex = 0; mailboxIndex < listTree2.Count; mailboxIndex++)
                                                         {
                                                             try
                                                             {
-                                                                string[] array4 =
-                                                                    listTree2.GetName(num8).Split(separator4);
-                                                                string text18 = array4[0];
-                                                                for (int num9 = 1; num9 < array4.Length; num9++)
+                                                                string[] alternateLeafNameParts =
+                                                                    listTree2.GetName(mailboxIndex).Split(separator4);
+                                                                string alternateLeafJoinedName = alternateLeafNameParts[0];
+                                                                for (int partIndex = 1; partIndex < alternateLeafNameParts.Length; partIndex++)
                                                                 {
                                                                     if (defaultFolderName != StringTable.CachedString1())
                                                                     {
-                                                                        array4[num9] =
-                                                                            array4[num9].Replace('.', '_');
-                                                                        text18 = text18 +
+                                                                        alternateLeafNameParts[partIndex] =
+                                                                            alternateLeafNameParts[partIndex].Replace('.', '_');
+                                                                        alternateLeafJoinedName = alternateLeafJoinedName +
                                                                                  defaultFolderName +
-                                                                                 array4[num9];
+                                                                                 alternateLeafNameParts[partIndex];
                                                                     }
                                                                     else if (folderCreated)
                                                                     {
-                                                                        text18 = text18 + StringTable.CachedText585() + array4[num9];
+                                                                        alternateLeafJoinedName = alternateLeafJoinedName + StringTable.CachedText585() + alternateLeafNameParts[partIndex];
                                                                     }
                                                                     else
                                                                     {
-                                                                        text18 = text18 + StringTable.CachedText541() + array4[num9];
+                                                                        alternateLeafJoinedName = alternateLeafJoinedName + StringTable.CachedText541() + alternateLeafNameParts[partIndex];
                                                                     }
                                                                 }
 
-                                                                if (string.Compare(text18, folderPath, true) == 0)
+                                                                if (string.Compare(alternateLeafJoinedName, folderPath, true) == 0)
                                                                 {
                                                                     found2 = true;
                                                                     break;
@@ -713,7 +713,7 @@ public partial class MainWindow : Form
 
                                                 if (!found2)
                                                 {
-                                                    flag2 = clientImapTargetChilkat.CreateMailbox(folderPath);
+                                                    leafCreated = clientImapTargetChilkat.CreateMailbox(folderPath);
                                                     // Last resort for the leaf level: reconnect and log
                                                     // in with the stored imapServer, imapUser and
                                                     // imapPassword, publish the client through
@@ -721,7 +721,7 @@ public partial class MainWindow : Form
                                                     // separators and the first character removed.
                                                     // Remove(0, 1) throws on an empty path, and the
                                                     // surrounding catch absorbs it.
-                                                    if (!flag2)
+                                                    if (!leafCreated)
                                                     {
                                                         try
                                                         {
@@ -733,8 +733,8 @@ public partial class MainWindow : Form
 
                                                         try
                                                         {
-                                                            bool flag3 = clientImapTargetChilkat.Connect(imapServer);
-                                                            if (flag3)
+                                                            bool reconnected = clientImapTargetChilkat.Connect(imapServer);
+                                                            if (reconnected)
                                                             {
                                                                 clientImapTargetChilkat.Login(imapUser, imapPassword);
                                                                 chilkatImap = clientImapTargetChilkat;
@@ -746,7 +746,7 @@ public partial class MainWindow : Form
 
                                                         folderPath = folderPath.Replace(StringTable.CachedText541(), StringTable.CachedString93());
                                                         folderPath = folderPath.Remove(0, 1);
-                                                        flag2 = clientImapTargetChilkat.CreateMailbox(folderPath);
+                                                        leafCreated = clientImapTargetChilkat.CreateMailbox(folderPath);
                                                     }
                                                 }
                                             }
@@ -806,36 +806,36 @@ public partial class MainWindow : Form
                             }
                         }
 
-                        while (num5 != -1)
+                        while (backslashIndex != -1)
                         {
-                            num5 = text.IndexOf('\\');
-                            if (num5 != -1)
+                            backslashIndex = text.IndexOf('\\');
+                            if (backslashIndex != -1)
                             {
-                                string text19 = text.Substring(0, num5);
-                                int num10 = text19.IndexOf('!', 0);
-                                if (num10 != -1)
+                                string folderSegment = text.Substring(0, backslashIndex);
+                                int folderExclamationIndex = folderSegment.IndexOf('!', 0);
+                                if (folderExclamationIndex != -1)
                                 {
-                                    text19 = text19.Remove(num10, text19.Length - num10);
+                                    folderSegment = folderSegment.Remove(folderExclamationIndex, folderSegment.Length - folderExclamationIndex);
                                 }
 
                                 try
                                 {
-                                    text19 = text19.Substring(0, text19.LastIndexOf(StringTable.CachedText498()));
+                                    folderSegment = folderSegment.Substring(0, folderSegment.LastIndexOf(StringTable.CachedText498()));
                                 }
                                 catch
                                 {
                                 }
 
-                                text19 = text19.Trim();
-                                string text20 = string.Empty;
+                                folderSegment = folderSegment.Trim();
+                                string folderMappedName = string.Empty;
                                 if (enableOptionCheck.Checked)
                                 {
-                                    text20 = MapFolderName(ref text19);
+                                    folderMappedName = MapFolderName(ref folderSegment);
                                 }
 
-                                if (text20.Length > 0)
+                                if (folderMappedName.Length > 0)
                                 {
-                                    text19 = text20;
+                                    folderSegment = folderMappedName;
                                 }
 
                                 // Unlike the Gmail branch, this flat-layout rewrite runs after
@@ -843,33 +843,33 @@ public partial class MainWindow : Form
                                 // patterns.
                                 if (flatLayoutCheckBox.Checked && (ConversionMode == 14 || ConversionMode == 34))
                                 {
-                                    if (text19.IndexOf(StringTable.CachedText842(), 0) != -1)
+                                    if (folderSegment.IndexOf(StringTable.CachedText842(), 0) != -1)
                                     {
-                                        text19 = text19.Replace(StringTable.CachedText842(), StringTable.CachedText847());
+                                        folderSegment = folderSegment.Replace(StringTable.CachedText842(), StringTable.CachedText847());
                                     }
-                                    else if (text19.IndexOf(StringTable.CachedText848(), 0) != -1)
+                                    else if (folderSegment.IndexOf(StringTable.CachedText848(), 0) != -1)
                                     {
-                                        text19 = text19.Replace(StringTable.CachedText848(), StringTable.CachedText849());
+                                        folderSegment = folderSegment.Replace(StringTable.CachedText848(), StringTable.CachedText849());
                                     }
                                 }
 
-                                string text21 = string.Empty;
+                                string folderPart = string.Empty;
                                 if (folderPath.Length == 0)
                                 {
-                                    text21 = text19;
+                                    folderPart = folderSegment;
                                 }
                                 else if (defaultFolderName != StringTable.CachedString1())
                                 {
-                                    text19 = text19.Replace('.', '_');
-                                    text21 = defaultFolderName + text19;
+                                    folderSegment = folderSegment.Replace('.', '_');
+                                    folderPart = defaultFolderName + folderSegment;
                                 }
                                 else if (folderCreated)
                                 {
-                                    text21 = StringTable.CachedText585() + text19;
+                                    folderPart = StringTable.CachedText585() + folderSegment;
                                 }
                                 else
                                 {
-                                    text21 = StringTable.CachedText541() + text19;
+                                    folderPart = StringTable.CachedText541() + folderSegment;
                                 }
 
                                 try
@@ -879,9 +879,9 @@ public partial class MainWindow : Form
                                     // exact path means the folder is absent.
                                     if (connectionMode == 0)
                                     {
-                                        if (!clientImapTarget.ExistFolder(folderPath + text21))
+                                        if (!clientImapTarget.ExistFolder(folderPath + folderPart))
                                         {
-                                            folderPath += text21;
+                                            folderPath += folderPart;
                                             try
                                             {
                                                 folderPath = folderPath.Trim();
@@ -910,16 +910,16 @@ public partial class MainWindow : Form
                                         }
                                         else
                                         {
-                                            folderPath += text21;
+                                            folderPath += folderPart;
                                         }
                                     }
                                     else
                                     {
                                         MailBee.ImapMail.FolderCollection folderCollection = clientImapTargetX.DownloadFolders(false,
-                                            null, folderPath + text21);
+                                            null, folderPath + folderPart);
                                         if (folderCollection.Count == 0)
                                         {
-                                            folderPath += text21;
+                                            folderPath += folderPart;
                                             try
                                             {
                                                 folderPath = folderPath.Trim();
@@ -961,7 +961,7 @@ public partial class MainWindow : Form
                                         }
                                         else
                                         {
-                                            folderPath += text21;
+                                            folderPath += folderPart;
                                         }
                                     }
                                 }
@@ -969,78 +969,78 @@ public partial class MainWindow : Form
                                 {
                                     // Any failure in the exists check or create still appends the
                                     // segment, so later levels nest under the intended parent.
-                                    folderPath += text21;
+                                    folderPath += folderPart;
                                 }
 
-                                text = text.Remove(0, num5 + 1);
+                                text = text.Remove(0, backslashIndex + 1);
                                 continue;
                             }
 
-                            int num11 = text.IndexOf('!', 0);
-                            if (num11 != -1)
+                            int leafFolderExclamationIndex = text.IndexOf('!', 0);
+                            if (leafFolderExclamationIndex != -1)
                             {
-                                text = text.Remove(num11, text.Length - num11);
+                                text = text.Remove(leafFolderExclamationIndex, text.Length - leafFolderExclamationIndex);
                             }
 
-                            string text22 = text;
+                            string leafFolderSegment = text;
                             try
                             {
-                                text22 = text22.Substring(0, text22.LastIndexOf(StringTable.CachedText498()));
+                                leafFolderSegment = leafFolderSegment.Substring(0, leafFolderSegment.LastIndexOf(StringTable.CachedText498()));
                             }
                             catch
                             {
                             }
 
-                            text22 = text22.Trim();
-                            string text23 = string.Empty;
+                            leafFolderSegment = leafFolderSegment.Trim();
+                            string leafFolderMappedName = string.Empty;
                             if (enableOptionCheck.Checked)
                             {
-                                text23 = MapFolderName(ref text22);
+                                leafFolderMappedName = MapFolderName(ref leafFolderSegment);
                             }
 
-                            if (text23.Length > 0)
+                            if (leafFolderMappedName.Length > 0)
                             {
-                                text22 = text23;
+                                leafFolderSegment = leafFolderMappedName;
                             }
 
                             if (flatLayoutCheckBox.Checked && (ConversionMode == 14 || ConversionMode == 34))
                             {
-                                if (text22.IndexOf(StringTable.CachedText842(), 0) != -1)
+                                if (leafFolderSegment.IndexOf(StringTable.CachedText842(), 0) != -1)
                                 {
-                                    text22 = text22.Replace(StringTable.CachedText842(), StringTable.CachedText847());
+                                    leafFolderSegment = leafFolderSegment.Replace(StringTable.CachedText842(), StringTable.CachedText847());
                                 }
-                                else if (text22.IndexOf(StringTable.CachedText848(), 0) != -1)
+                                else if (leafFolderSegment.IndexOf(StringTable.CachedText848(), 0) != -1)
                                 {
-                                    text22 = text22.Replace(StringTable.CachedText848(), StringTable.CachedText849());
+                                    leafFolderSegment = leafFolderSegment.Replace(StringTable.CachedText848(), StringTable.CachedText849());
                                 }
                             }
 
-                            string text24 = string.Empty;
+                            string leafFolderPart = string.Empty;
                             if (folderPath.Length == 0)
                             {
-                                text24 = text22;
+                                leafFolderPart = leafFolderSegment;
                             }
                             else if (defaultFolderName != StringTable.CachedString1())
                             {
-                                text22 = text22.Replace('.', '_');
-                                text24 = defaultFolderName + text22;
+                                leafFolderSegment = leafFolderSegment.Replace('.', '_');
+                                leafFolderPart = defaultFolderName + leafFolderSegment;
                             }
                             else if (folderCreated)
                             {
-                                text24 = StringTable.CachedText585() + text22;
+                                leafFolderPart = StringTable.CachedText585() + leafFolderSegment;
                             }
                             else
                             {
-                                text24 = StringTable.CachedText541() + text22;
+                                leafFolderPart = StringTable.CachedText541() + leafFolderSegment;
                             }
 
                             try
                             {
                                 if (connectionMode == 0)
                                 {
-                                    if (!clientImapTarget.ExistFolder(folderPath + text24))
+                                    if (!clientImapTarget.ExistFolder(folderPath + leafFolderPart))
                                     {
-                                        folderPath += text24;
+                                        folderPath += leafFolderPart;
                                         try
                                         {
                                             folderPath = folderPath.Trim();
@@ -1062,16 +1062,16 @@ public partial class MainWindow : Form
                                     }
                                     else
                                     {
-                                        folderPath += text24;
+                                        folderPath += leafFolderPart;
                                     }
                                 }
                                 else
                                 {
                                     MailBee.ImapMail.FolderCollection folderCollection2 = clientImapTargetX.DownloadFolders(false, null,
-                                        folderPath + text24);
+                                        folderPath + leafFolderPart);
                                     if (folderCollection2.Count == 0)
                                     {
-                                        folderPath += text24;
+                                        folderPath += leafFolderPart;
                                         try
                                         {
                                             folderPath = folderPath.Trim();
@@ -1122,13 +1122,13 @@ public partial class MainWindow : Form
                                     }
                                     else
                                     {
-                                        folderPath += text24;
+                                        folderPath += leafFolderPart;
                                     }
                                 }
                             }
                             catch
                             {
-                                folderPath += text24;
+                                folderPath += leafFolderPart;
                             }
 
                             break;
@@ -1158,21 +1158,21 @@ public partial class MainWindow : Form
             // + CachedText853. Without a backslash the name part is empty.
             if (iSavingType == 22 || iSavingType == 4)
             {
-                string text25 = string.Empty;
-                int num12 = folderPath.LastIndexOf('\\');
-                if (num12 != -1)
+                string mboxName = string.Empty;
+                int lastBackslashIndex = folderPath.LastIndexOf('\\');
+                if (lastBackslashIndex != -1)
                 {
-                    text25 = folderPath.Substring(num12 + 1);
+                    mboxName = folderPath.Substring(lastBackslashIndex + 1);
                 }
 
                 if (iSavingType == 22)
                 {
-                    OpimRecorder.WriteOPIM(folderPath + StringTable.CachedString16() + text25 + StringTable.CachedText853(),
+                    OpimRecorder.WriteOPIM(folderPath + StringTable.CachedString16() + mboxName + StringTable.CachedText853(),
                         OPIMType.MBox);
                 }
                 else
                 {
-                    string text26 = folderPath + StringTable.CachedString16() + text25 + StringTable.CachedText853();
+                    string mboxPath = folderPath + StringTable.CachedString16() + mboxName + StringTable.CachedText853();
                     // Any previous writer is disposed first. A new mboxrd writer is opened on a new
                     // file, or appends to the file when it already exists.
                     if (mboxWriter != null)
@@ -1181,64 +1181,64 @@ public partial class MainWindow : Form
                         mboxWriter = null;
                     }
 
-                    if (!File.Exists(text26))
+                    if (!File.Exists(mboxPath))
                     {
-                        mboxWriter = new MboxrdStorageWriter(text26, false);
+                        mboxWriter = new MboxrdStorageWriter(mboxPath, false);
                     }
                     else
                     {
-                        mboxWriter = new MboxrdStorageWriter(new FileStream(text26, FileMode.Append, FileAccess.Write), false);
+                        mboxWriter = new MboxrdStorageWriter(new FileStream(mboxPath, FileMode.Append, FileAccess.Write), false);
                     }
                 }
             }
             else if (iSavingType == 12)
             {
-                string text27 = string.Empty;
-                int num13 = folderPath.LastIndexOf('\\');
-                if (num13 != -1)
+                string lastSegmentName = string.Empty;
+                int nameBackslashIndex = folderPath.LastIndexOf('\\');
+                if (nameBackslashIndex != -1)
                 {
-                    text27 = folderPath.Substring(num13 + 1);
-                    text27 = text27.Replace(StringTable.CachedString99(), StringTable.CachedString1());
+                    lastSegmentName = folderPath.Substring(nameBackslashIndex + 1);
+                    lastSegmentName = lastSegmentName.Replace(StringTable.CachedString99(), StringTable.CachedString1());
                 }
 
-                int num14 = folderPath.ToString().LastIndexOf('\\');
-                string strSourceFolderPath = folderPath.Substring(0, num14);
-                string text28 = strSourceFolderPath;
-                text28 = text28 + StringTable.CachedString16() + text27;
+                int parentBackslashIndex = folderPath.ToString().LastIndexOf('\\');
+                string strSourceFolderPath = folderPath.Substring(0, parentBackslashIndex);
+                string rebuiltFolderPath = strSourceFolderPath;
+                rebuiltFolderPath = rebuiltFolderPath + StringTable.CachedString16() + lastSegmentName;
             }
 
             // Addresses are collected per folder. Their count is what saving type 26 reports in
             // the summary.
             collectedAddresses.Clear();
-            int num15 = 0;
+            int messageFileCount = 0;
             listing.NextIndex = 0;
-            string text29 = strTreePathSource.ToString();
-            FileAttributes attributes = File.GetAttributes(text29);
-            bool flag4 = false;
+            string sourceTreePath = strTreePathSource.ToString();
+            FileAttributes attributes = File.GetAttributes(sourceTreePath);
+            bool isDirectorySource = false;
             // A directory source lists only top-level files matching CachedString106. A file
             // source becomes a single-entry list. File.GetAttributes throws for a missing path,
             // which ends the method through the outer catch.
             if (attributes.ToString().IndexOf(StringTable.CachedText854()) != -1 || attributes == FileAttributes.Directory)
             {
-                listing.MessageIds = Directory.GetFiles(text29, StringTable.CachedString106(), SearchOption.TopDirectoryOnly);
+                listing.MessageIds = Directory.GetFiles(sourceTreePath, StringTable.CachedString106(), SearchOption.TopDirectoryOnly);
                 // For a directory source, the item index restarts at 0 instead of using num.
                 context.ItemIndex = 0;
-                flag4 = true;
-                for (int i2 = 0; i2 < listing.MessageIds.Length; i2++)
+                isDirectorySource = true;
+                for (int fileIndex = 0; fileIndex < listing.MessageIds.Length; fileIndex++)
                 {
                     if (IsStopped)
                     {
                         break;
                     }
 
-                    string path = listing.MessageIds[i2];
-                    // num15 counts only files with one of three extensions, compared in lower
+                    string path = listing.MessageIds[fileIndex];
+                    // messageFileCount counts only files with one of three extensions, compared in lower
                     // case. MessageIds still holds every matched file, so passes may cover more
-                    // items than the total reported. Stopping mid-count leaves num15 partial.
+                    // items than the total reported. Stopping mid-count leaves messageFileCount partial.
                     if (path.ToLower().EndsWith(StringTable.CachedText855()) || path.ToLower().EndsWith(StringTable.CachedText856()) ||
                         path.ToLower().EndsWith(StringTable.CachedText857()))
                     {
-                        num15++;
+                        messageFileCount++;
                     }
                 }
             }
@@ -1246,19 +1246,19 @@ public partial class MainWindow : Form
             {
                 listing.MessageIds = new string[1];
                 listing.MessageIds[0] = strTreePathSource;
-                num15++;
+                messageFileCount++;
             }
 
             SetStatusMessage(StringTable.CachedString1(), true);
             // At most three passes: the full set, then two retries.
-            int num18 = 3;
+            int maxPasses = 3;
             List<int> list = new List<int>();
             try
             {
                 BatchProgress progress = new BatchProgress();
                 progress.Listing = listing;
                 progress.Counter = 1;
-                while (progress.Counter <= num18)
+                while (progress.Counter <= maxPasses)
                 {
                     ExportState exportState = new ExportState();
                     exportState.Progress = progress;
@@ -1289,7 +1289,7 @@ public partial class MainWindow : Form
                     exportState.CancelToken = cancellationSource.Token;
                     ParallelOptions parallelOptions = new ParallelOptions
                     {
-                        MaxDegreeOfParallelism = GetThreadCount(text29, null),
+                        MaxDegreeOfParallelism = GetThreadCount(sourceTreePath, null),
                         CancellationToken = exportState.CancelToken
                     };
                     // For saving type 21, every target except the Gmail API mode is forced to one
@@ -1353,45 +1353,45 @@ public partial class MainWindow : Form
                     // "A\B", which is cut to "A". For "C:\src\A" there is no backslash left, so
                     // the last segment of strSourceDirectory, "src", is used. A null
                     // strSourceDirectory counts as length 0.
-                    int num21 = ((strSourceDirectory != null) ? strSourceDirectory.Length : 0);
-                    string value8;
-                    // flag4 is set only for a directory source. A single-file source logs its full
+                    int sourceDirectoryLength = ((strSourceDirectory != null) ? strSourceDirectory.Length : 0);
+                    string summaryFolderName;
+                    // isDirectorySource is set only for a directory source. A single-file source logs its full
                     // path.
-                    if (flag4 && num21 + 1 < strTreePathSource.Length)
+                    if (isDirectorySource && sourceDirectoryLength + 1 < strTreePathSource.Length)
                     {
-                        value8 = strTreePathSource.Substring(num21 + 1);
-                        int num22 = value8.LastIndexOf('\\');
-                        if (num22 != -1)
+                        summaryFolderName = strTreePathSource.Substring(sourceDirectoryLength + 1);
+                        int summaryBackslashIndex = summaryFolderName.LastIndexOf('\\');
+                        if (summaryBackslashIndex != -1)
                         {
-                            value8 = value8.Substring(0,
-                                num22);
+                            summaryFolderName = summaryFolderName.Substring(0,
+                                summaryBackslashIndex);
                         }
                         else
                         {
-                            value8 = strSourceDirectory ?? StringTable.CachedString1();
-                            num22 = value8.LastIndexOf('\\');
-                            value8 = num22 != -1
-                                ? value8.Substring(num22 + 1)
+                            summaryFolderName = strSourceDirectory ?? StringTable.CachedString1();
+                            summaryBackslashIndex = summaryFolderName.LastIndexOf('\\');
+                            summaryFolderName = summaryBackslashIndex != -1
+                                ? summaryFolderName.Substring(summaryBackslashIndex + 1)
                                 : StringTable.CachedString1();
                         }
                     }
                     else
                     {
-                        value8 = strTreePathSource;
+                        summaryFolderName = strTreePathSource;
                     }
 
-                    AppendErrorLine(StringTable.CachedText859() + value8);
-                    AppendLogLine(StringTable.CachedText859() + value8);
+                    AppendErrorLine(StringTable.CachedText859() + summaryFolderName);
+                    AppendLogLine(StringTable.CachedText859() + summaryFolderName);
 
                     // Saving type 26 reports the collected address count. Every other type reports
-                    // NextIndex against the num15 total.
+                    // NextIndex against the messageFileCount total.
                     if (iSavingType == 26)
                     {
                         AppendErrorLine(string.Format(StringTable.CachedText860(), collectedAddresses.Count));
                     }
                     else
                     {
-                        AppendErrorLine(string.Format(StringTable.CachedText861(), listing.NextIndex, num15));
+                        AppendErrorLine(string.Format(StringTable.CachedText861(), listing.NextIndex, messageFileCount));
                     }
 
                     GC.Collect();
@@ -1402,9 +1402,9 @@ public partial class MainWindow : Form
                     {
                         AppendErrorLine(string.Format(StringTable.CachedText862(), list.Count));
                         AppendLogLine(string.Format(StringTable.CachedText862(), list.Count));
-                        for (int num23 = 0; num23 < list.Count; num23++)
+                        for (int leftoverIndex = 0; leftoverIndex < list.Count; leftoverIndex++)
                         {
-                            AppendLogLine(StringTable.CachedText863() + listing.MessageIds[list[num23]]);
+                            AppendLogLine(StringTable.CachedText863() + listing.MessageIds[list[leftoverIndex]]);
                         }
                     }
                 }

@@ -1037,9 +1037,9 @@ namespace EMLConverterWizard
                     }
 
                     int i = folderPath.ToString().LastIndexOf('\\');
-                    string str2 = folderPath.Substring(0, i);
+                    string rebuiltFolderPath = folderPath.Substring(0, i);
 
-                    str2 = str2 + StringTable.CachedString15() + strP;
+                    rebuiltFolderPath = rebuiltFolderPath + StringTable.CachedString15() + strP;
                 }
 
                 try
@@ -4228,10 +4228,10 @@ namespace EMLConverterWizard
                         AppendLineToLog(strX);
                         if (iSavingType == 26)
                         {
-                            string szt17 = StringTable.GetString864();
-                            string szt18 = StringTable.GetString467();
+                            string summaryText = StringTable.GetString864();
+                            string countPrefix = StringTable.GetString467();
                             int nFailed = lstReadFailByApp.Count;
-                            strX = szt17 + szt18 + nFailed.ToString();
+                            strX = summaryText + countPrefix + nFailed.ToString();
                         }
                         else
                             strX = StringTable.GetString865() + StringTable.GetString467() + jIndex.ToString() + StringTable.GetString495() + iIndex.ToString();
