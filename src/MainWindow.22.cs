@@ -13,7 +13,7 @@ namespace EMLConverterWizard;
 
 public partial class MainWindow : Form
 {
-	private void NavigateNext(object ac, EventArgs ad)
+	private void NavigateNext(object sender, EventArgs e)
 	{
 		// Moving onto step 3 needs a source folder; the tab caption and a warning are set, and the
 		// step does not advance.
@@ -31,9 +31,9 @@ public partial class MainWindow : Form
 			List<string> list = CollectCheckedPaths(sourceTreeView.Nodes);
 			if (list.Count == 0)
 			{
-				string text2 = StringTable.CachedString40();
-				MessageBoxButtons buttons2 = MessageBoxButtons.OK;
-				MessageBox.Show(text2, dialogTitle, buttons2, MessageBoxIcon.Exclamation);
+				string noSelectionMessage = StringTable.CachedString40();
+				MessageBoxButtons noSelectionButtons = MessageBoxButtons.OK;
+				MessageBox.Show(noSelectionMessage, dialogTitle, noSelectionButtons, MessageBoxIcon.Exclamation);
 				return;
 			}
 			// Both lists are cleared first so that pressing Next again does not add the same paths
@@ -47,17 +47,17 @@ public partial class MainWindow : Form
 				srcMboxFiles.Add(list[i].ToString());
 				try
 				{
-					string text3 = list[i].ToString();
+					string mailboxName = list[i].ToString();
 					// The source folder and its following separator are removed, leaving the path
 					// relative to it. For example, with source "C:\Mail" and file
 					// "C:\Mail\Inbox\a.mbox" this leaves "Inbox\a.mbox", and cutting at the next
 					// '\' gives "Inbox". A path no longer than the source folder throws here, and
 					// the catch skips it as a mailbox name.
-					text3 = text3.Substring(strSourceDirectory.Length + 1);
-					int num = text3.IndexOf('\\');
+					mailboxName = mailboxName.Substring(strSourceDirectory.Length + 1);
+					int num = mailboxName.IndexOf('\\');
 					if (num != -1)
 					{
-						text3 = text3.Substring(0, num);
+						mailboxName = mailboxName.Substring(0, num);
 					}
 					bool flag = false;
 					for (int j = 0; j < mailboxNames.Count; j++)
@@ -67,7 +67,7 @@ public partial class MainWindow : Form
 							// This counts as a duplicate only if the whole name matches, ignoring
 							// case, so "Inbox" and "INBOX" give one entry while "Inbox2" stays
 							// separate.
-							if (text3.IndexOf(mailboxNames[j], 0, text3.Length, StringComparison.OrdinalIgnoreCase) == 0 && mailboxNames[j].Length == text3.Length)
+							if (mailboxName.IndexOf(mailboxNames[j], 0, mailboxName.Length, StringComparison.OrdinalIgnoreCase) == 0 && mailboxNames[j].Length == mailboxName.Length)
 							{
 								flag = true;
 								break;
@@ -79,9 +79,9 @@ public partial class MainWindow : Form
 					}
 					// An empty name is never added, so a file sitting directly under a subfolder
 					// path still yields one name per top-level folder.
-					if (!flag && text3.Length > 0)
+					if (!flag && mailboxName.Length > 0)
 					{
-						mailboxNames.Add(text3);
+						mailboxNames.Add(mailboxName);
 					}
 				}
 				catch
@@ -129,9 +129,9 @@ public partial class MainWindow : Form
 					{
 						workerThread.Suspend();
 					}
-					string text4 = StringTable.CachedString42();
-					MessageBoxButtons buttons3 = MessageBoxButtons.YesNo;
-					if (MessageBox.Show(text4, dialogTitle, buttons3, MessageBoxIcon.Question) == DialogResult.Yes)
+					string cancelQuestion = StringTable.CachedString42();
+					MessageBoxButtons cancelButtons = MessageBoxButtons.YesNo;
+					if (MessageBox.Show(cancelQuestion, dialogTitle, cancelButtons, MessageBoxIcon.Question) == DialogResult.Yes)
 					{
 						cancelRequested = true;
 					}
@@ -150,9 +150,9 @@ public partial class MainWindow : Form
 				progressBar.Maximum = srcMboxFiles.Count;
 				if (srcMboxFiles.Count == 0)
 				{
-					string text5 = StringTable.CachedString43();
-					MessageBoxButtons buttons4 = MessageBoxButtons.OK;
-					MessageBox.Show(text5, dialogTitle, buttons4, MessageBoxIcon.Exclamation);
+					string noFilesMessage = StringTable.CachedString43();
+					MessageBoxButtons noFilesButtons = MessageBoxButtons.OK;
+					MessageBox.Show(noFilesMessage, dialogTitle, noFilesButtons, MessageBoxIcon.Exclamation);
 					return;
 				}
 				// baseFileName is reset on every run; it is replaced only when both custom-folder
@@ -164,46 +164,46 @@ public partial class MainWindow : Form
 					// stops the run before anything is logged or created.
 					if (SubjectFilterCheck.Checked && SubjectFilterBox.Text.Length == 0)
 					{
-						string text6 = StringTable.CachedString44();
-						MessageBoxButtons buttons5 = MessageBoxButtons.OK;
-						MessageBox.Show(text6, dialogTitle, buttons5, MessageBoxIcon.Exclamation);
+						string subjectFilterMessage = StringTable.CachedString44();
+						MessageBoxButtons subjectFilterButtons = MessageBoxButtons.OK;
+						MessageBox.Show(subjectFilterMessage, dialogTitle, subjectFilterButtons, MessageBoxIcon.Exclamation);
 						return;
 					}
 					if (FolderFilterCheck.Checked && FolderFilterBox.Text.Length == 0)
 					{
-						string text7 = StringTable.CachedString45();
-						MessageBoxButtons buttons6 = MessageBoxButtons.OK;
-						MessageBox.Show(text7, dialogTitle, buttons6, MessageBoxIcon.Exclamation);
+						string folderFilterMessage = StringTable.CachedString45();
+						MessageBoxButtons folderFilterButtons = MessageBoxButtons.OK;
+						MessageBox.Show(folderFilterMessage, dialogTitle, folderFilterButtons, MessageBoxIcon.Exclamation);
 						return;
 					}
 					if (RecipientFilterCheck.Checked && RecipientFilterBox.Text.Length == 0)
 					{
-						string text8 = StringTable.CachedString46();
-						MessageBoxButtons buttons7 = MessageBoxButtons.OK;
-						MessageBox.Show(text8, dialogTitle, buttons7, MessageBoxIcon.Exclamation);
+						string recipientFilterMessage = StringTable.CachedString46();
+						MessageBoxButtons recipientFilterButtons = MessageBoxButtons.OK;
+						MessageBox.Show(recipientFilterMessage, dialogTitle, recipientFilterButtons, MessageBoxIcon.Exclamation);
 						return;
 					}
 					if (prefixCheckBox.Checked && prefixTextBox.Text.Length == 0)
 					{
-						string text9 = StringTable.CachedString47();
-						MessageBoxButtons buttons8 = MessageBoxButtons.OK;
-						MessageBox.Show(text9, dialogTitle, buttons8, MessageBoxIcon.Exclamation);
+						string prefixMessage = StringTable.CachedString47();
+						MessageBoxButtons prefixButtons = MessageBoxButtons.OK;
+						MessageBox.Show(prefixMessage, dialogTitle, prefixButtons, MessageBoxIcon.Exclamation);
 						return;
 					}
 					if (suffixCheckBox.Checked && suffixTextBox.Text.Length == 0)
 					{
-						string text10 = StringTable.CachedString48();
-						MessageBoxButtons buttons9 = MessageBoxButtons.OK;
-						MessageBox.Show(text10, dialogTitle, buttons9, MessageBoxIcon.Exclamation);
+						string suffixMessage = StringTable.CachedString48();
+						MessageBoxButtons suffixButtons = MessageBoxButtons.OK;
+						MessageBox.Show(suffixMessage, dialogTitle, suffixButtons, MessageBoxIcon.Exclamation);
 						return;
 					}
 					if (customFolderCheckBox2.Checked)
 					{
 						if (customFolderTextBox.Text.Length == 0)
 						{
-							string text11 = StringTable.CachedString49();
-							MessageBoxButtons buttons10 = MessageBoxButtons.OK;
-							MessageBox.Show(text11, dialogTitle, buttons10, MessageBoxIcon.Exclamation);
+							string customFolderMessage = StringTable.CachedString49();
+							MessageBoxButtons customFolderButtons = MessageBoxButtons.OK;
+							MessageBox.Show(customFolderMessage, dialogTitle, customFolderButtons, MessageBoxIcon.Exclamation);
 							return;
 						}
 						baseFileName = customFolderTextBox.Text;
@@ -219,13 +219,13 @@ public partial class MainWindow : Form
 						AppendLineToLog(StringTable.CachedString1());
 						AppendLineToLog(StringTable.CachedString1());
 					}
-					string text12 = DateTime.Now.ToString(StringTable.CachedString51());
+					string logTimestamp = DateTime.Now.ToString(StringTable.CachedString51());
 					// This timestamp is kept because the export folder for formats 26 and 27 is
 					// named with it, which ties that folder to this log entry.
-					timestamp = text12;
-					string text13 = StringTable.CachedString52() + text12;
+					timestamp = logTimestamp;
+					string logHeader = StringTable.CachedString52() + logTimestamp;
 					AppendLineToLog(StringTable.CachedString53());
-					AppendLineToLog(text13);
+					AppendLineToLog(logHeader);
 					AppendLineToLog(StringTable.CachedString53());
 					// One line naming the chosen format is logged. Indexes outside 0–37 log
 					// nothing.
@@ -351,18 +351,18 @@ public partial class MainWindow : Form
 				{
 				}
 				UpdateStatus(-1);
-				string text14 = DateTime.Now.ToString(StringTable.CachedString51());
+				string folderTimestamp = DateTime.Now.ToString(StringTable.CachedString51());
 				outputDirectory = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
 				// With the default base name a timestamp is appended, so each run gets a new
 				// Desktop folder; a custom name is used as given.
-				outputDirectory = ((!(baseFileName != StringTable.CachedString0())) ? (outputDirectory + StringTable.CachedString15() + baseFileName + StringTable.CachedString92() + text14) : (outputDirectory + StringTable.CachedString15() + baseFileName));
+				outputDirectory = ((!(baseFileName != StringTable.CachedString0())) ? (outputDirectory + StringTable.CachedString15() + baseFileName + StringTable.CachedString92() + folderTimestamp) : (outputDirectory + StringTable.CachedString15() + baseFileName));
 				// These formats upload to an online service instead of writing files. They run on
 				// conversionWorker with the trimmed user name and password, and the text boxes are
 				// disabled so they cannot change mid-run.
 				if (formatIndex == 14 || formatIndex == 15 || formatIndex == 30 || formatIndex == 31 || formatIndex == 32 || formatIndex == 33 || formatIndex == 34 || formatIndex == 35 || formatIndex == 36 || formatIndex == 37)
 				{
-					string text15 = DateTime.Now.ToString(StringTable.CachedString51());
-					outputPathTextBox.Text = ((!(baseFileName != StringTable.CachedString0())) ? (baseFileName + StringTable.CachedString92() + text15) : baseFileName);
+					string outputTimestamp = DateTime.Now.ToString(StringTable.CachedString51());
+					outputPathTextBox.Text = ((!(baseFileName != StringTable.CachedString0())) ? (baseFileName + StringTable.CachedString92() + outputTimestamp) : baseFileName);
 					actionButton.Text = StringTable.CachedString41();
 					UserNameBox.Enabled = false;
 					passwordTextBox.Enabled = false;
@@ -383,9 +383,9 @@ public partial class MainWindow : Form
 				if (outputPathTextBox.Text.Trim() == string.Empty)
 				{
 					ResetControls();
-					string text16 = StringTable.CachedString100();
-					MessageBoxButtons buttons11 = MessageBoxButtons.OK;
-					MessageBox.Show(text16, dialogTitle, buttons11, MessageBoxIcon.Exclamation);
+					string noOutputMessage = StringTable.CachedString100();
+					MessageBoxButtons noOutputButtons = MessageBoxButtons.OK;
+					MessageBox.Show(noOutputMessage, dialogTitle, noOutputButtons, MessageBoxIcon.Exclamation);
 					return;
 				}
 				if (outputMode == StringTable.CachedString93())
@@ -453,9 +453,9 @@ public partial class MainWindow : Form
 						// The archive path is built from the output folder before the suffix is
 						// added below. The archive therefore sits beside the working folder and
 						// not inside it.
-						string text21 = DateTime.Now.ToString(StringTable.CachedString94());
+						string archiveTimestamp = DateTime.Now.ToString(StringTable.CachedString94());
 						archivePath = outputPathTextBox.Text;
-						archivePath = archivePath + StringTable.CachedString15() + text21 + StringTable.CachedString95();
+						archivePath = archivePath + StringTable.CachedString15() + archiveTimestamp + StringTable.CachedString95();
 						outputPathTextBox.Text += StringTable.CachedString96();
 						Directory.CreateDirectory(outputPathTextBox.Text);
 						workerThread = new Thread(ArchiveMboxFilesToTarGz);
@@ -478,13 +478,13 @@ public partial class MainWindow : Form
 							{
 							}
 						}
-						string text17 = timestamp;
+						string exportTimestamp = timestamp;
 						// A file and a folder are both created from the same timestamped name, the
 						// folder with an extra suffix. The output box is then pointed at that
 						// folder.
-						exportFolder = exportRoot + StringTable.CachedString15() + StringTable.CachedString97() + text17;
+						exportFolder = exportRoot + StringTable.CachedString15() + StringTable.CachedString97() + exportTimestamp;
 						File.Create(exportFolder);
-						exportFolder = exportRoot + StringTable.CachedString15() + StringTable.CachedString97() + text17 + StringTable.CachedString98();
+						exportFolder = exportRoot + StringTable.CachedString15() + StringTable.CachedString97() + exportTimestamp + StringTable.CachedString98();
 						Directory.CreateDirectory(exportFolder);
 						outputPathTextBox.Text = exportFolder;
 						workerThread = new Thread(ConvertFormat26);
@@ -539,7 +539,7 @@ public partial class MainWindow : Form
 		}
 	}
 
-	private void GoBack(object ac, EventArgs ad)
+	private void GoBack(object sender, EventArgs e)
 	{
 		// While any worker thread exists, going back is refused. The worker is paused only for as
 		// long as the message is shown.
@@ -560,9 +560,9 @@ public partial class MainWindow : Form
 		else
 		{
 			// With no run in progress, going back needs confirmation and moves exactly one step.
-			string text2 = StringTable.CachedString102();
-			MessageBoxButtons buttons2 = MessageBoxButtons.YesNo;
-			if (MessageBox.Show(text2, dialogTitle, buttons2, MessageBoxIcon.Question) == DialogResult.Yes)
+			string goBackQuestion = StringTable.CachedString102();
+			MessageBoxButtons goBackButtons = MessageBoxButtons.YesNo;
+			if (MessageBox.Show(goBackQuestion, dialogTitle, goBackButtons, MessageBoxIcon.Question) == DialogResult.Yes)
 			{
 				currentStep--;
 				ShowStep(currentStep);
@@ -570,7 +570,7 @@ public partial class MainWindow : Form
 		}
 	}
 
-	private void OpenHelpLink(object ac, EventArgs ad)
+	private void OpenHelpLink(object sender, EventArgs e)
 	{
 		Process.Start(new ProcessStartInfo(StringTable.CachedString103()));
 	}
@@ -595,12 +595,12 @@ public partial class MainWindow : Form
 	/// folders are taken. With both pattern options on, a folder is taken only if it holds at least
 	/// one matching file at its top level.
 	/// </summary>
-	private List<string> CollectCheckedPaths(TreeNodeCollection ac)
+	private List<string> CollectCheckedPaths(TreeNodeCollection nodes)
 	{
 		List<string> list = new List<string>();
-		if (ac != null)
+		if (nodes != null)
 		{
-			foreach (TreeNode node in ac)
+			foreach (TreeNode node in nodes)
 			{
 				if (node.Checked)
 				{
@@ -662,13 +662,13 @@ public partial class MainWindow : Form
 		base.Dispose(disposing);
 	}
 
-	private void HandleLoad(object ac, EventArgs ad)
+	private void HandleLoad(object sender, EventArgs e)
 	{
 	}
 
-	private void HandleFileDrop(object ac, DragEventArgs ad)
+	private void HandleFileDrop(object sender, DragEventArgs e)
 	{
-		string[] array = (string[])ad.Data.GetData(DataFormats.FileDrop, autoConvert: false);
+		string[] array = (string[])e.Data.GetData(DataFormats.FileDrop, autoConvert: false);
 		// Exactly one dropped path is accepted; several paths only produce a message.
 		if (array.Length != 1)
 		{
@@ -680,15 +680,15 @@ public partial class MainWindow : Form
 		}
 	}
 
-	private void HandleFileDragEnter(object ac, DragEventArgs ad)
+	private void HandleFileDragEnter(object sender, DragEventArgs e)
 	{
-		if (ad.Data.GetDataPresent(DataFormats.FileDrop))
+		if (e.Data.GetDataPresent(DataFormats.FileDrop))
 		{
-			ad.Effect = DragDropEffects.Copy;
+			e.Effect = DragDropEffects.Copy;
 		}
 		else
 		{
-			ad.Effect = DragDropEffects.None;
+			e.Effect = DragDropEffects.None;
 		}
 	}
 
@@ -698,7 +698,7 @@ public partial class MainWindow : Form
 		ServicePointManager.ServerCertificateValidationCallback = (RemoteCertificateValidationCallback)Delegate.Combine(ServicePointManager.ServerCertificateValidationCallback, (RemoteCertificateValidationCallback)((object sender, X509Certificate certificate, X509Chain chain, SslPolicyErrors sslPolicyErrors) => sslPolicyErrors == SslPolicyErrors.None));
 	}
 
-	private void PrepareTempDirectory(object ac, EventArgs ad)
+	private void PrepareTempDirectory(object sender, EventArgs e)
 	{
 		tempDirectory = Path.GetTempPath();
 		try

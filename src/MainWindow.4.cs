@@ -96,21 +96,21 @@ namespace EMLConverterWizard
                     {
                         if (userNameBox.Text.Trim() == string.Empty || passwordBox.Text.Trim() == string.Empty)
                         {
-                            string message2 = string.Empty;
+                            string missingLoginMessage = string.Empty;
                             if (ConversionMode == 14)
-                                message2 = StringTable.CachedText544();
+                                missingLoginMessage = StringTable.CachedText544();
                             else if (ConversionMode == 15)
-                                message2 = StringTable.CachedText545();
+                                missingLoginMessage = StringTable.CachedText545();
                             else if (ConversionMode == 34)
-                                message2 = StringTable.CachedText546();
+                                missingLoginMessage = StringTable.CachedText546();
                             else if (ConversionMode == 35)
-                                message2 = StringTable.CachedText547();
+                                missingLoginMessage = StringTable.CachedText547();
                             else if (ConversionMode == 36)
-                                message2 = StringTable.CachedText548();
+                                missingLoginMessage = StringTable.CachedText548();
                             else if (ConversionMode == 37)
-                                message2 = StringTable.CachedText549();
+                                missingLoginMessage = StringTable.CachedText549();
                             MessageBoxButtons messageBoxButtons = MessageBoxButtons.OK;
-                            MessageBox.Show(message2, messageCaption, messageBoxButtons, MessageBoxIcon.Exclamation);
+                            MessageBox.Show(missingLoginMessage, messageCaption, messageBoxButtons, MessageBoxIcon.Exclamation);
                             ResetControls();
                             return;
                         }
@@ -121,28 +121,28 @@ namespace EMLConverterWizard
                         {
                             ReportProgress(-1);
                             
-                            string str2 = string.Empty;
+                            string accountSuffix = string.Empty;
                             if (ConversionMode == 14 || ConversionMode == 34)
                             {
-                                str2 = StringTable.CachedText552();
+                                accountSuffix = StringTable.CachedText552();
                                 imapServer = StringTable.CachedText553();
                                 imapPort = 993;
                             }
                             else if (ConversionMode == 15)
                             {
-                                str2 = StringTable.CachedText554();
+                                accountSuffix = StringTable.CachedText554();
                                 imapServer = StringTable.CachedText555();
                                 imapPort = 993;
                             }
                             else if (ConversionMode == 35)
                             {
-                                str2 = StringTable.CachedString1();
+                                accountSuffix = StringTable.CachedString1();
                                 imapServer = StringTable.CachedText556();
                                 imapPort = 993;
                             }
                             else if (ConversionMode == 36)
                             {
-                                str2 = StringTable.CachedString1();
+                                accountSuffix = StringTable.CachedString1();
                                 imapServer = StringTable.CachedText557();
                                 imapPort = 993;
                             }
@@ -162,7 +162,7 @@ namespace EMLConverterWizard
                                     ResetControls();
                                     return;
                                 }
-                                str2 = StringTable.CachedString1();
+                                accountSuffix = StringTable.CachedString1();
                                 imapServer = hostTextBox.Text;
                                 // A port that does not parse leaves imapPort at 0, because
                                 // int.TryParse writes 0 on failure.
@@ -170,18 +170,18 @@ namespace EMLConverterWizard
                             }
                             imapUser = userNameBox.Text;
                             imapPassword = passwordBox.Text;
-                            string str3 = imapUser; 
+                            string loginName = imapUser; 
 
                             // The account suffix is added only when the typed name does not
-                            // already contain it, compared lower-cased and trimmed. str3 follows
+                            // already contain it, compared lower-cased and trimmed. loginName follows
                             // the same rule, so the name stored later matches the one used to log
                             // in.
-                            if (imapUser.ToLower().Trim().Contains(str2))
-                                imapClientFrom = new Aspose.Email.Clients.Imap.ImapClient(imapServer, imapPort, str3, imapPassword);
+                            if (imapUser.ToLower().Trim().Contains(accountSuffix))
+                                imapClientFrom = new Aspose.Email.Clients.Imap.ImapClient(imapServer, imapPort, loginName, imapPassword);
                             else
                             {
-                                imapClientFrom = new Aspose.Email.Clients.Imap.ImapClient(imapServer, imapPort, str3 + str2, imapPassword);
-                                str3 = str3 + str2;
+                                imapClientFrom = new Aspose.Email.Clients.Imap.ImapClient(imapServer, imapPort, loginName + accountSuffix, imapPassword);
+                                loginName = loginName + accountSuffix;
                             }
                             // 40 seconds for the first server. The fallback attempts use 15
                             // seconds.
@@ -217,7 +217,7 @@ namespace EMLConverterWizard
                             // imapUser keeps the suffixed name only after the folder step
                             // succeeded. In every fallback attempt below it is still the name as
                             // typed, set from userNameBox at the start.
-                            imapUser = str3;
+                            imapUser = loginName;
                         }
                         catch (Exception)
                         {
@@ -336,9 +336,9 @@ namespace EMLConverterWizard
                     }
                     catch (Exception)
                     {
-                        string message3 = StringTable.CachedText543();
+                        string failureMessage = StringTable.CachedText543();
                         MessageBoxButtons messageBoxButtons = MessageBoxButtons.OK;
-                        MessageBox.Show(message3, messageCaption, messageBoxButtons, MessageBoxIcon.Exclamation);
+                        MessageBox.Show(failureMessage, messageCaption, messageBoxButtons, MessageBoxIcon.Exclamation);
                         ResetControls();
                     }
                 }
@@ -418,7 +418,7 @@ namespace EMLConverterWizard
         /// BackgroundWorker DoWork handler, so it runs off the UI thread. The modes it does not
         /// list do nothing, and any exception is dropped.
         /// </summary>
-        private void RunSelectedConversion(object ae, DoWorkEventArgs af)
+        private void RunSelectedConversion(object sender, DoWorkEventArgs e)
         {
             try
             {
@@ -444,7 +444,7 @@ namespace EMLConverterWizard
             }
         }
 
-        private void OnBrowseOutputClick(object ae, EventArgs af)
+        private void OnBrowseOutputClick(object sender, EventArgs e)
         {
             // Mode 0 and mode 23 pick a single output file. Every other non-zero mode picks a
             // folder.
@@ -480,12 +480,12 @@ namespace EMLConverterWizard
             }
             else if (ConversionMode == 0)
             {
-                string str2 = DateTime.Now.ToString(StringTable.CachedString51());
+                string mode0Timestamp = DateTime.Now.ToString(StringTable.CachedString51());
                 string fileName = string.Empty;
                 if (fileNamePrefix != StringTable.CachedString0())
                     fileName = fileNamePrefix;
                 else
-                    fileName = fileNamePrefix + StringTable.CachedString93() + str2;
+                    fileName = fileNamePrefix + StringTable.CachedString93() + mode0Timestamp;
                 outputFileDialog.FileName = fileName;
                 if (outputFileDialog.ShowDialog() == DialogResult.OK)
                 {
@@ -501,12 +501,12 @@ namespace EMLConverterWizard
             {
                 // Mode 23 stamps the name with a different format and restricts the dialog with
                 // its own filter.
-                string str3 = DateTime.Now.ToString(StringTable.CachedText574());
+                string mode23Timestamp = DateTime.Now.ToString(StringTable.CachedText574());
                 string fileName = string.Empty;
                 if (fileNamePrefix != StringTable.CachedString0())
                     fileName = fileNamePrefix;
                 else
-                    fileName = fileNamePrefix + StringTable.CachedString93() + str3;
+                    fileName = fileNamePrefix + StringTable.CachedString93() + mode23Timestamp;
                 outputFileDialog.FileName = fileName;
                 outputFileDialog.Filter = StringTable.CachedText480();
                 if (outputFileDialog.ShowDialog() == DialogResult.OK)
@@ -603,41 +603,41 @@ namespace EMLConverterWizard
         }
 
         /// <summary>
-        /// Builds a file name for one message from fileNamingMode. ae supplies the submit time, af
-        /// the subject, sender and fallback date, ag the index for mode 10, and ah the source path
+        /// Builds a file name for one message from fileNamingMode. mapi supplies the submit time, mail
+        /// the subject, sender and fallback date, itemNumber the index for mode 10, and originalPath the source path
         /// for mode 0. Any mode not listed gives an empty string.
         /// </summary>
-        private string BuildOutputFileName(Aspose.Email.Mapi.MapiMessage ae, Aspose.Email.MailMessage af, int ag, string ah)
+        private string BuildOutputFileName(Aspose.Email.Mapi.MapiMessage mapi, Aspose.Email.MailMessage mail, int itemNumber, string originalPath)
         {
             string text = string.Empty;
-            string text2 = string.Empty;
-            string text3 = string.Empty;
-            string text4 = string.Empty;
-            string text5 = string.Empty;
-            string text6 = string.Empty;
-            string text7 = string.Empty;
-            string text8 = string.Empty;
-            string text9 = string.Empty;
+            string subject = string.Empty;
+            string senderName = string.Empty;
+            string day = string.Empty;
+            string month = string.Empty;
+            string year = string.Empty;
+            string hour = string.Empty;
+            string minute = string.Empty;
+            string second = string.Empty;
             try
             {
                 // Characters that Windows forbids in file names, plus tab and line breaks, become
-                // underscores. A subject that throws when read leaves text2 empty.
-                if (af.Subject.ToString().Length > 0)
+                // underscores. A subject that throws when read leaves subject empty.
+                if (mail.Subject.ToString().Length > 0)
                 {
-                    text2 = af.Subject.ToString();
-                    text2.Trim();
-                    text2 = text2.Replace(':', '_');
-                    text2 = text2.Replace('*', '_');
-                    text2 = text2.Replace('?', '_');
-                    text2 = text2.Replace('>', '_');
-                    text2 = text2.Replace('<', '_');
-                    text2 = text2.Replace('|', '_');
-                    text2 = text2.Replace('\"', '_');
-                    text2 = text2.Replace('\\', '_');
-                    text2 = text2.Replace('/', '_');
-                    text2 = text2.Replace('\t', '_');
-                    text2 = text2.Replace('\n', '_');
-                    text2 = text2.Replace('\r', '_');
+                    subject = mail.Subject.ToString();
+                    subject.Trim();
+                    subject = subject.Replace(':', '_');
+                    subject = subject.Replace('*', '_');
+                    subject = subject.Replace('?', '_');
+                    subject = subject.Replace('>', '_');
+                    subject = subject.Replace('<', '_');
+                    subject = subject.Replace('|', '_');
+                    subject = subject.Replace('\"', '_');
+                    subject = subject.Replace('\\', '_');
+                    subject = subject.Replace('/', '_');
+                    subject = subject.Replace('\t', '_');
+                    subject = subject.Replace('\n', '_');
+                    subject = subject.Replace('\r', '_');
                 }
             }
             catch
@@ -646,23 +646,23 @@ namespace EMLConverterWizard
 
             try
             {
-                // A null sender leaves text3 empty, so naming modes that use it start or end with
+                // A null sender leaves senderName empty, so naming modes that use it start or end with
                 // a bare separator.
-                if (af.From != null && af.From.ToString().Length > 0)
+                if (mail.From != null && mail.From.ToString().Length > 0)
                 {
-                    text3 = af.From.ToString();
-                    text3.Trim();
-                    text3 = text3.Replace(':', '_');
-                    text3 = text3.Replace('*', '_');
-                    text3 = text3.Replace('?', '_');
-                    text3 = text3.Replace('>', '_');
-                    text3 = text3.Replace('<', '_');
-                    text3 = text3.Replace('|', '_');
-                    text3 = text3.Replace('\"', '_');
-                    text3 = text3.Replace('\\', '_');
-                    text3 = text3.Replace('/', '_');
-                    text3 = text3.Replace('\t', '_');
-                    text3 = text3.Replace('\n', '_');
+                    senderName = mail.From.ToString();
+                    senderName.Trim();
+                    senderName = senderName.Replace(':', '_');
+                    senderName = senderName.Replace('*', '_');
+                    senderName = senderName.Replace('?', '_');
+                    senderName = senderName.Replace('>', '_');
+                    senderName = senderName.Replace('<', '_');
+                    senderName = senderName.Replace('|', '_');
+                    senderName = senderName.Replace('\"', '_');
+                    senderName = senderName.Replace('\\', '_');
+                    senderName = senderName.Replace('/', '_');
+                    senderName = senderName.Replace('\t', '_');
+                    senderName = senderName.Replace('\n', '_');
                 }
             }
             catch
@@ -673,106 +673,106 @@ namespace EMLConverterWizard
             {
                 // Single-digit day, month, hour, minute and second get the CachedString142 prefix.
                 // The year is left as is.
-                text4 = ae.ClientSubmitTime.Day.ToString();
-                text5 = ae.ClientSubmitTime.Month.ToString();
+                day = mapi.ClientSubmitTime.Day.ToString();
+                month = mapi.ClientSubmitTime.Month.ToString();
                 
-                if (text4.Length == 1) text4 = StringTable.CachedString142() + text4;
-                if (text5.Length == 1) text5 = StringTable.CachedString142() + text5;
+                if (day.Length == 1) day = StringTable.CachedString142() + day;
+                if (month.Length == 1) month = StringTable.CachedString142() + month;
                 
-                text6 = ae.ClientSubmitTime.Year.ToString();
-                text7 = ae.ClientSubmitTime.Hour.ToString();
+                year = mapi.ClientSubmitTime.Year.ToString();
+                hour = mapi.ClientSubmitTime.Hour.ToString();
                 
-                if (text7.Length == 1) text7 = StringTable.CachedString142() + text7;
+                if (hour.Length == 1) hour = StringTable.CachedString142() + hour;
                 
-                text8 = ae.ClientSubmitTime.Minute.ToString();
+                minute = mapi.ClientSubmitTime.Minute.ToString();
                 
-                if (text8.Length == 1) text8 = StringTable.CachedString142() + text8;
+                if (minute.Length == 1) minute = StringTable.CachedString142() + minute;
                 
-                text9 = ae.ClientSubmitTime.Second.ToString();
+                second = mapi.ClientSubmitTime.Second.ToString();
                 
-                if (text9.Length == 1) text9 = StringTable.CachedString142() + text9;
+                if (second.Length == 1) second = StringTable.CachedString142() + second;
             }
             catch
             {
-                // Reached when reading ClientSubmitTime throws, for example when ae is null. The
-                // header date of af is used instead, with the same padding.
-                text4 = af.Date.Day.ToString();
-                text5 = af.Date.Month.ToString();
+                // Reached when reading ClientSubmitTime throws, for example when mapi is null. The
+                // header date of mail is used instead, with the same padding.
+                day = mail.Date.Day.ToString();
+                month = mail.Date.Month.ToString();
                 
-                if (text4.Length == 1) text4 = StringTable.CachedString142() + text4;
+                if (day.Length == 1) day = StringTable.CachedString142() + day;
 
-                if (text5.Length == 1) text5 = StringTable.CachedString142() + text5;
+                if (month.Length == 1) month = StringTable.CachedString142() + month;
 
-                text6 = af.Date.Year.ToString();
-                text7 = af.Date.Hour.ToString();
+                year = mail.Date.Year.ToString();
+                hour = mail.Date.Hour.ToString();
 
-                if (text7.Length == 1) text7 = StringTable.CachedString142() + text7;
+                if (hour.Length == 1) hour = StringTable.CachedString142() + hour;
                 
-                text8 = af.Date.Minute.ToString();
+                minute = mail.Date.Minute.ToString();
 
-                if (text8.Length == 1) text8 = StringTable.CachedString142() + text8;
+                if (minute.Length == 1) minute = StringTable.CachedString142() + minute;
 
-                text9 = af.Date.Second.ToString();
+                second = mail.Date.Second.ToString();
 
-                if (text9.Length == 1) text9 = StringTable.CachedString142() + text9;
+                if (second.Length == 1) second = StringTable.CachedString142() + second;
             }
             if (fileNamingMode == 0)
             {
-                string text10 = string.Empty;
+                string baseName = string.Empty;
                 // Mode 0 keeps the source file's base name. For "C:\mail\inbox\msg1.eml" this
                 // gives "msg1". A path with no backslash gives an empty name.
-                int num = ah.LastIndexOf('\\');
+                int num = originalPath.LastIndexOf('\\');
                 if (num != -1)
                 {
-                    text10 = ah.Substring(num + 1); 
-                    num = text10.ToString().LastIndexOf('.');
+                    baseName = originalPath.Substring(num + 1); 
+                    num = baseName.ToString().LastIndexOf('.');
                     if (num != -1)
-                        text10 = text10.ToString().Substring(0, num);
+                        baseName = baseName.ToString().Substring(0, num);
                 }
-                text = text10;
+                text = baseName;
             }
             else if (fileNamingMode == 1)
             {
-                text = text2 + StringTable.CachedString93() + text4 + StringTable.CachedString359() + text5 + StringTable.CachedString359() + text6;
+                text = subject + StringTable.CachedString93() + day + StringTable.CachedString359() + month + StringTable.CachedString359() + year;
             }
             else if (fileNamingMode == 2)
             {
-                text = text3 + StringTable.CachedString93() + text2 + StringTable.CachedString93() + text6 + StringTable.CachedString359() + text5 + StringTable.CachedString359() + text4;
+                text = senderName + StringTable.CachedString93() + subject + StringTable.CachedString93() + year + StringTable.CachedString359() + month + StringTable.CachedString359() + day;
             }
             else if (fileNamingMode == 3)
             {
-                text = text3 + StringTable.CachedString93() + text2 + StringTable.CachedString93() + text4 + StringTable.CachedString359() + text5 + StringTable.CachedString359() + text6;
+                text = senderName + StringTable.CachedString93() + subject + StringTable.CachedString93() + day + StringTable.CachedString359() + month + StringTable.CachedString359() + year;
             }
             else if (fileNamingMode == 4)
             {
-                text = text4 + StringTable.CachedString359()+ text5 + StringTable.CachedString359() + text6 + StringTable.CachedString93() + text3 + StringTable.CachedString93() + text2;
+                text = day + StringTable.CachedString359()+ month + StringTable.CachedString359() + year + StringTable.CachedString93() + senderName + StringTable.CachedString93() + subject;
             }
             else if (fileNamingMode == 5)
             {
                 // Year-first layouts such as this one, 6 and 9 sort by date when names are listed
                 // alphabetically.
-                text = text6 + StringTable.CachedString359() + text5 + StringTable.CachedString359() + text4 + StringTable.CachedString18() + text7 + StringTable.CachedString93() + text8 + StringTable.CachedString93() + text9 + StringTable.CachedString93() + text3 + StringTable.CachedString93() + text2;
+                text = year + StringTable.CachedString359() + month + StringTable.CachedString359() + day + StringTable.CachedString18() + hour + StringTable.CachedString93() + minute + StringTable.CachedString93() + second + StringTable.CachedString93() + senderName + StringTable.CachedString93() + subject;
             }
             else if (fileNamingMode == 6)
             {
                 // Hour and minute are joined with no separator between them.
-                text = text6 + StringTable.CachedString359() + text5 + StringTable.CachedString359() + text4 + StringTable.CachedString359() + text7 + text8;
+                text = year + StringTable.CachedString359() + month + StringTable.CachedString359() + day + StringTable.CachedString359() + hour + minute;
             }
             else if (fileNamingMode == 7)
             {
-                text = text3 + StringTable.CachedString93() + text6 + StringTable.CachedString359() + text5 + StringTable.CachedString359() + text4 + StringTable.CachedString359() + text7 + text8;
+                text = senderName + StringTable.CachedString93() + year + StringTable.CachedString359() + month + StringTable.CachedString359() + day + StringTable.CachedString359() + hour + minute;
             }
             else if (fileNamingMode == 8)
             {
-                text = text5 + StringTable.CachedString359() + text4 + StringTable.CachedString359() + text6 + StringTable.CachedString93() + text2 + StringTable.CachedString93() + text3;
+                text = month + StringTable.CachedString359() + day + StringTable.CachedString359() + year + StringTable.CachedString93() + subject + StringTable.CachedString93() + senderName;
             }
             else if (fileNamingMode == 9)
             {
-                text = text6 + StringTable.CachedString359() + text5 + StringTable.CachedString359() + text4 + StringTable.CachedString93() + text3 + StringTable.CachedString93() + text2;
+                text = year + StringTable.CachedString359() + month + StringTable.CachedString359() + day + StringTable.CachedString93() + senderName + StringTable.CachedString93() + subject;
             }
             else if (fileNamingMode == 10)
             {
-                text = ag.ToString();
+                text = itemNumber.ToString();
             }
 
             return text;
@@ -789,9 +789,9 @@ namespace EMLConverterWizard
             {
                 int num = strSourceDirectory.Length; 
                 string text = string.Empty;
-                int num2 = 0;
-                int num3 = 0;
-                while (num3 < srcMboxFiles.Count)
+                int folderFileNumber = 0;
+                int fileIndex = 0;
+                while (fileIndex < srcMboxFiles.Count)
                 {
                     try
                     {
@@ -806,18 +806,18 @@ namespace EMLConverterWizard
                                 // for every file. The search starts at index 3, so the first three
                                 // characters are never taken as the cut point. The root is the
                                 // path up to the next separator after that.
-                                int num4 = srcMboxFiles[num3].ToString().IndexOf(StringTable.CachedString16(), 3);
-                                if (num4 != -1)
+                                int rootEnd = srcMboxFiles[fileIndex].ToString().IndexOf(StringTable.CachedString16(), 3);
+                                if (rootEnd != -1)
                                 {
-                                    string text2 = srcMboxFiles[num3].ToString().Substring(0, num4);
-                                    strSourceDirectory = text2;
+                                    string sourceRoot = srcMboxFiles[fileIndex].ToString().Substring(0, rootEnd);
+                                    strSourceDirectory = sourceRoot;
                                     num = strSourceDirectory.Length;
                                 }
                                 else
                                 {
                                     // No separator after index 3: the first three characters are
                                     // used as the source root.
-                                    strSourceDirectory = srcMboxFiles[num3].ToString().Substring(0, 3);
+                                    strSourceDirectory = srcMboxFiles[fileIndex].ToString().Substring(0, 3);
                                     num = strSourceDirectory.Length;
                                 }
                             }
@@ -826,42 +826,42 @@ namespace EMLConverterWizard
                         {
                         }
 
-                        string text3 = string.Empty;
-                        int num5 = srcMboxFiles[num3].ToString().LastIndexOf('\\');
-                        if (num5 != -1)
+                        string fileName = string.Empty;
+                        int separatorIndex = srcMboxFiles[fileIndex].ToString().LastIndexOf('\\');
+                        if (separatorIndex != -1)
                         {
-                            text3 = srcMboxFiles[num3].ToString().Substring(num5 + 1); 
-                            currentFolderPath2 = srcMboxFiles[num3].ToString().Substring(0, num5); 
-                            string text4 = currentFolderPath2; 
+                            fileName = srcMboxFiles[fileIndex].ToString().Substring(separatorIndex + 1); 
+                            currentFolderPath2 = srcMboxFiles[fileIndex].ToString().Substring(0, separatorIndex); 
+                            string displayFolder = currentFolderPath2; 
                             // The folder shown for progress keeps only its last 40 characters
                             // behind the CachedString105 marker. A 55-character path loses its
                             // first 15.
-                            if (text4.Length > 40)
+                            if (displayFolder.Length > 40)
                             {
-                                text4 = text4.Remove(0, text4.Length - 40);
-                                text4 = StringTable.CachedString105() + text4;
+                                displayFolder = displayFolder.Remove(0, displayFolder.Length - 40);
+                                displayFolder = StringTable.CachedString105() + displayFolder;
                             }
-                            currentFolderPath2 = text4;
-                            num5 = text3.ToString().LastIndexOf('.');
-                            if (num5 != -1)
-                                text3 = text3.ToString().Substring(0, num5);
+                            currentFolderPath2 = displayFolder;
+                            separatorIndex = fileName.ToString().LastIndexOf('.');
+                            if (separatorIndex != -1)
+                                fileName = fileName.ToString().Substring(0, separatorIndex);
                         }
-                        string text5 = string.Empty;
-                        string text6 = string.Empty;
-                        num5 = strSourceDirectory.ToString().LastIndexOf('\\');
-                        if (num5 != -1)
+                        string targetFolder = string.Empty;
+                        string rootName = string.Empty;
+                        separatorIndex = strSourceDirectory.ToString().LastIndexOf('\\');
+                        if (separatorIndex != -1)
                         {
-                            text6 = strSourceDirectory.ToString().Substring(num5 + 1);
-                            text5 = text6;
+                            rootName = strSourceDirectory.ToString().Substring(separatorIndex + 1);
+                            targetFolder = rootName;
                             try
                             {
                                 // A folder named after the last part of the source root is created
                                 // under the output path. If the root has no backslash, files go to
                                 // the output path itself.
-                                text5 = outputPathTextBox.Text + StringTable.CachedString16() + text5;
-                                if (!Directory.Exists(text5))
+                                targetFolder = outputPathTextBox.Text + StringTable.CachedString16() + targetFolder;
+                                if (!Directory.Exists(targetFolder))
                                 {
-                                    DirectoryInfo directoryInfo = Directory.CreateDirectory(text5);
+                                    DirectoryInfo directoryInfo = Directory.CreateDirectory(targetFolder);
                                 }
                             }
                             catch
@@ -870,7 +870,7 @@ namespace EMLConverterWizard
                         }
                         else
                         {
-                            text5 = outputPathTextBox.Text;
+                            targetFolder = outputPathTextBox.Text;
                         }
                         // A source directory three characters long is a root with its separator
                         // already included. Dropping num to 2 makes Substring(num + 1) start at
@@ -879,31 +879,31 @@ namespace EMLConverterWizard
                         // index 11.
                         if (num == 3)
                             num = 2;
-                        if (num + 1 < srcMboxFiles[num3].ToString().Length)
+                        if (num + 1 < srcMboxFiles[fileIndex].ToString().Length)
                         {
-                            string text7 = srcMboxFiles[num3].ToString().Substring(num + 1);
-                            num5 = strSourceDirectory.ToString().LastIndexOf('\\');
-                            if (num5 != -1)
+                            string relativePath = srcMboxFiles[fileIndex].ToString().Substring(num + 1);
+                            separatorIndex = strSourceDirectory.ToString().LastIndexOf('\\');
+                            if (separatorIndex != -1)
                             {
                                 // Walks the relative path one backslash-delimited segment at a
-                                // time and builds the same chain of subfolders under text5. For a
+                                // time and builds the same chain of subfolders under targetFolder. For a
                                 // relative part "a\b\x.mbox" this makes "a", then "b" inside it.
                                 // The last segment, the file name, never becomes a folder, because
                                 // the loop ends when no backslash is left.
-                                while (num5 != -1)
+                                while (separatorIndex != -1)
                                 {
-                                    num5 = text7.IndexOf('\\');
-                                    if (num5 != -1)
+                                    separatorIndex = relativePath.IndexOf('\\');
+                                    if (separatorIndex != -1)
                                     {
-                                        string text8 = text7.Substring(0, num5);
-                                        if (!Directory.Exists(text5 + StringTable.CachedString16() + text8))
+                                        string segment = relativePath.Substring(0, separatorIndex);
+                                        if (!Directory.Exists(targetFolder + StringTable.CachedString16() + segment))
                                         {
-                                            text5 = text5 + StringTable.CachedString16() + text8;
-                                            DirectoryInfo directoryInfo2 = Directory.CreateDirectory(text5);
+                                            targetFolder = targetFolder + StringTable.CachedString16() + segment;
+                                            DirectoryInfo segmentInfo = Directory.CreateDirectory(targetFolder);
                                         }
                                         else
-                                            text5 = text5 + StringTable.CachedString16() + text8;
-                                        text7 = text7.Remove(0, num5 + 1);
+                                            targetFolder = targetFolder + StringTable.CachedString16() + segment;
+                                        relativePath = relativePath.Remove(0, separatorIndex + 1);
                                     }
                                     else
                                     {
@@ -912,43 +912,43 @@ namespace EMLConverterWizard
                                 }
                             }
                         }
-                        string text9 = string.Empty;
-                        int num6 = srcMboxFiles[num3].ToString().LastIndexOf('\\');
-                        if (num6 != -1)
+                        string parentFolder = string.Empty;
+                        int parentEnd = srcMboxFiles[fileIndex].ToString().LastIndexOf('\\');
+                        if (parentEnd != -1)
                         {
-                            text9 = srcMboxFiles[num3].ToString().Substring(0, num6);
-                            // num2 counts files within the same parent folder and goes back to 1
+                            parentFolder = srcMboxFiles[fileIndex].ToString().Substring(0, parentEnd);
+                            // folderFileNumber counts files within the same parent folder and goes back to 1
                             // when the folder changes. For a path with no backslash, the loop
                             // index is used instead.
-                            if (text9 == text || text.Length == 0)
-                                num2++;
+                            if (parentFolder == text || text.Length == 0)
+                                folderFileNumber++;
                             else
-                                num2 = 1;
-                            text = text9;
+                                folderFileNumber = 1;
+                            text = parentFolder;
                         }
                         else
-                            num2 = num3;
+                            folderFileNumber = fileIndex;
                         // The second argument is 25 here and 9 in the tar.gz export, while the
                         // other arguments are built the same way.
-                        ReadFolderStructure(num2, 25, null, text5, srcMboxFiles[num3].ToString(), StringTable.CachedString1(), null,null,null,null);
+                        ReadFolderStructure(folderFileNumber, 25, null, targetFolder, srcMboxFiles[fileIndex].ToString(), StringTable.CachedString1(), null,null,null,null);
                     }
                     catch
                     {
                     }
                     // Advances even after a failed file, because the catch above swallows it, so
                     // one bad file does not stop the rest.
-                    num3++;
+                    fileIndex++;
                 }
-                String str5;
+                String finishMessage;
                 if (cancelRequested)
-                    str5 = StringTable.CachedText575();
+                    finishMessage = StringTable.CachedText575();
                 else
-                    str5 = StringTable.CachedText576();
-                str5 = str5 + StringTable.CachedText577() + outputPathTextBox.Text.Trim();
+                    finishMessage = StringTable.CachedText576();
+                finishMessage = finishMessage + StringTable.CachedText577() + outputPathTextBox.Text.Trim();
                 try
                 {
-                    string text10 = StringTable.CachedText578() + outputPathTextBox.Text.Trim();
-                    AppendErrorLine(text10);
+                    string logLine = StringTable.CachedText578() + outputPathTextBox.Text.Trim();
+                    AppendErrorLine(logLine);
                     AppendErrorLine(lastMessage);
                     if (cancelRequested)
                         AppendErrorLine(StringTable.CachedText579());
@@ -962,16 +962,16 @@ namespace EMLConverterWizard
                 // what the reset leaves in the text box.
                 string maildirPath = outputPathTextBox.Text;
                 ResetControls();
-                TopMostMessageBox.Show(str5, messageCaption);
+                TopMostMessageBox.Show(finishMessage, messageCaption);
                 if (showExtraMessage)
                 {
-                    str5 = StringTable.CachedText581();
-                    TopMostMessageBox.Show(str5, messageCaption);
+                    finishMessage = StringTable.CachedText581();
+                    TopMostMessageBox.Show(finishMessage, messageCaption);
                 }
-                string text11 = outputDirectory + StringTable.CachedString50();
+                string logFilePath = outputDirectory + StringTable.CachedString50();
                 // The log file and the output folder are each opened only if they exist.
-                if (File.Exists(text11))
-                    Process.Start(StringTable.CachedText582(), text11);
+                if (File.Exists(logFilePath))
+                    Process.Start(StringTable.CachedText582(), logFilePath);
                 if (Directory.Exists(maildirPath))
                     Process.Start(StringTable.CachedText582(), maildirPath);
             }
@@ -991,9 +991,9 @@ namespace EMLConverterWizard
             {
                 int num = strSourceDirectory.Length; 
                 string text = string.Empty;
-                int num2 = 0;
-                int num3 = 0;
-                while (num3 < srcMboxFiles.Count)
+                int folderFileNumber = 0;
+                int fileIndex = 0;
+                while (fileIndex < srcMboxFiles.Count)
                 {
                     try
                     {
@@ -1004,16 +1004,16 @@ namespace EMLConverterWizard
                         {
                             if (rootPrefix.Length == 0)
                             {
-                                int num4 = srcMboxFiles[num3].ToString().IndexOf(StringTable.CachedString16(), 3);
-                                if (num4 != -1)
+                                int rootEnd = srcMboxFiles[fileIndex].ToString().IndexOf(StringTable.CachedString16(), 3);
+                                if (rootEnd != -1)
                                 {
-                                    string text2 = srcMboxFiles[num3].ToString().Substring(0, num4);
-                                    strSourceDirectory = text2;
+                                    string sourceRoot = srcMboxFiles[fileIndex].ToString().Substring(0, rootEnd);
+                                    strSourceDirectory = sourceRoot;
                                     num = strSourceDirectory.Length;
                                 }
                                 else
                                 {
-                                    strSourceDirectory = srcMboxFiles[num3].ToString().Substring(0, 3);
+                                    strSourceDirectory = srcMboxFiles[fileIndex].ToString().Substring(0, 3);
                                     num = strSourceDirectory.Length;
                                 }
                             }
@@ -1022,38 +1022,38 @@ namespace EMLConverterWizard
                         {
                         }
 
-                        string text3 = string.Empty;
-                        int num5 = srcMboxFiles[num3].ToString().LastIndexOf('\\');
-                        if (num5 != -1)
+                        string fileName = string.Empty;
+                        int separatorIndex = srcMboxFiles[fileIndex].ToString().LastIndexOf('\\');
+                        if (separatorIndex != -1)
                         {
-                            text3 = srcMboxFiles[num3].ToString().Substring(num5 + 1);
-                            currentFolderPath2 = srcMboxFiles[num3].ToString().Substring(0, num5);
-                            string text4 = currentFolderPath2;
-                            if (text4.Length > 40)
+                            fileName = srcMboxFiles[fileIndex].ToString().Substring(separatorIndex + 1);
+                            currentFolderPath2 = srcMboxFiles[fileIndex].ToString().Substring(0, separatorIndex);
+                            string displayFolder = currentFolderPath2;
+                            if (displayFolder.Length > 40)
                             {
-                                text4 = text4.Remove(0, text4.Length - 40);
-                                text4 = StringTable.CachedString105() + text4; 
+                                displayFolder = displayFolder.Remove(0, displayFolder.Length - 40);
+                                displayFolder = StringTable.CachedString105() + displayFolder; 
                             }
-                            currentFolderPath2 = text4;
-                            num5 = text3.ToString().LastIndexOf('.');
-                            if (num5 != -1)
-                                text3 = text3.ToString().Substring(0, num5);
+                            currentFolderPath2 = displayFolder;
+                            separatorIndex = fileName.ToString().LastIndexOf('.');
+                            if (separatorIndex != -1)
+                                fileName = fileName.ToString().Substring(0, separatorIndex);
                         }
-                        string text5 = string.Empty;
-                        string text6 = string.Empty;
-                        num5 = strSourceDirectory.ToString().LastIndexOf('\\');
+                        string targetFolder = string.Empty;
+                        string rootName = string.Empty;
+                        separatorIndex = strSourceDirectory.ToString().LastIndexOf('\\');
                         // With flattenFoldersCheckBox checked, no folder named after the source
                         // root is made, and files go straight under the output path.
-                        if (num5 != -1 && !flattenFoldersCheckBox.Checked)
+                        if (separatorIndex != -1 && !flattenFoldersCheckBox.Checked)
                         {
-                            text6 = strSourceDirectory.ToString().Substring(num5 + 1);
-                            text5 = text6;
+                            rootName = strSourceDirectory.ToString().Substring(separatorIndex + 1);
+                            targetFolder = rootName;
                             try
                             {
-                                text5 = outputPathTextBox.Text + StringTable.CachedString16() + text5;
-                                if (!Directory.Exists(text5))
+                                targetFolder = outputPathTextBox.Text + StringTable.CachedString16() + targetFolder;
+                                if (!Directory.Exists(targetFolder))
                                 {
-                                    DirectoryInfo directoryInfo = Directory.CreateDirectory(text5);
+                                    DirectoryInfo directoryInfo = Directory.CreateDirectory(targetFolder);
                                 }
                             }
                             catch
@@ -1062,33 +1062,33 @@ namespace EMLConverterWizard
                         }
                         else
                         {
-                            text5 = outputPathTextBox.Text;
+                            targetFolder = outputPathTextBox.Text;
                         }
                         if (num == 3)
                             num = 2;
-                        if (num + 1 < srcMboxFiles[num3].ToString().Length)
+                        if (num + 1 < srcMboxFiles[fileIndex].ToString().Length)
                         {
-                            string text7 = srcMboxFiles[num3].ToString().Substring(num + 1);
-                            num5 = strSourceDirectory.ToString().LastIndexOf('\\');
-                            if (num5 != -1)
+                            string relativePath = srcMboxFiles[fileIndex].ToString().Substring(num + 1);
+                            separatorIndex = strSourceDirectory.ToString().LastIndexOf('\\');
+                            if (separatorIndex != -1)
                             {
                                 // Same segment walk as in ExportMboxFolders: each folder segment
-                                // before the file name is created beneath text5 and appended to
+                                // before the file name is created beneath targetFolder and appended to
                                 // it.
-                                while (num5 != -1)
+                                while (separatorIndex != -1)
                                 {
-                                    num5 = text7.IndexOf('\\');
-                                    if (num5 != -1)
+                                    separatorIndex = relativePath.IndexOf('\\');
+                                    if (separatorIndex != -1)
                                     {
-                                        string text8 = text7.Substring(0, num5);
-                                        if (!Directory.Exists(text5 + StringTable.CachedString16() + text8))
+                                        string segment = relativePath.Substring(0, separatorIndex);
+                                        if (!Directory.Exists(targetFolder + StringTable.CachedString16() + segment))
                                         {
-                                            text5 = text5 + StringTable.CachedString16() + text8;
-                                            DirectoryInfo directoryInfo2 = Directory.CreateDirectory(text5);
+                                            targetFolder = targetFolder + StringTable.CachedString16() + segment;
+                                            DirectoryInfo segmentInfo = Directory.CreateDirectory(targetFolder);
                                         }
                                         else
-                                            text5 = text5 + StringTable.CachedString16() + text8;
-                                        text7 = text7.Remove(0, num5 + 1);
+                                            targetFolder = targetFolder + StringTable.CachedString16() + segment;
+                                        relativePath = relativePath.Remove(0, separatorIndex + 1);
                                     }
                                     else
                                     {
@@ -1097,29 +1097,29 @@ namespace EMLConverterWizard
                                 }
                             }
                         }
-                        string text9 = string.Empty;
-                        int num6 = srcMboxFiles[num3].ToString().LastIndexOf('\\');
-                        if (num6 != -1)
+                        string parentFolder = string.Empty;
+                        int parentEnd = srcMboxFiles[fileIndex].ToString().LastIndexOf('\\');
+                        if (parentEnd != -1)
                         {
-                            text9 = srcMboxFiles[num3].ToString().Substring(0, num6);
-                            if (text9 == text || text.Length == 0)
-                                num2++;
+                            parentFolder = srcMboxFiles[fileIndex].ToString().Substring(0, parentEnd);
+                            if (parentFolder == text || text.Length == 0)
+                                folderFileNumber++;
                             else
-                                num2 = 1;
-                            text = text9;
+                                folderFileNumber = 1;
+                            text = parentFolder;
                         }
                         else
-                            num2 = num3;
-                        ReadFolderStructure(num2, 9, null, text5, srcMboxFiles[num3].ToString(), StringTable.CachedString1(),null,null,null,null);
+                            folderFileNumber = fileIndex;
+                        ReadFolderStructure(folderFileNumber, 9, null, targetFolder, srcMboxFiles[fileIndex].ToString(), StringTable.CachedString1(),null,null,null,null);
                     }
                     catch
                     {
                     }
-                    num3++;
+                    fileIndex++;
                 }
                 try
                 {
-                    string text10 = outputPathTextBox.Text;
+                    string outputFolder = outputPathTextBox.Text;
                     UpdateProgressStatus(-1);
                     Chilkat.Tar tar = new Chilkat.Tar();
                     // Every tar step depends on the one before it succeeding. A failed unlock
@@ -1129,7 +1129,7 @@ namespace EMLConverterWizard
                     if (success)
                     {
                         tar.WriteFormat = StringTable.CachedText583();
-                        success = tar.AddDirRoot(text10);
+                        success = tar.AddDirRoot(outputFolder);
                         if (success)
                         {
                             success = tar.WriteTarGz(archivePath);
@@ -1140,7 +1140,7 @@ namespace EMLConverterWizard
                                 // was written. If any step of unlock, add or write fails, the
                                 // files stay in place. Everything under that folder goes, not only
                                 // what this run wrote.
-                                Directory.Delete(text10, true);
+                                Directory.Delete(outputFolder, true);
                             }
                         }
                     }
@@ -1148,25 +1148,25 @@ namespace EMLConverterWizard
                 catch
                 {
                 }
-                String text11;
+                String finishMessage;
                 if (cancelRequested)
-                    text11 = StringTable.CachedText575();
+                    finishMessage = StringTable.CachedText575();
                 else
-                    text11 = StringTable.CachedText576();
-                text11 = text11 + StringTable.CachedText577() + archivePath;
-                string text12 = string.Empty;
-                int num7 = archivePath.LastIndexOf('\\');
-                if (num7 != -1)
+                    finishMessage = StringTable.CachedText576();
+                finishMessage = finishMessage + StringTable.CachedText577() + archivePath;
+                string resultFolder = string.Empty;
+                int archiveSlash = archivePath.LastIndexOf('\\');
+                if (archiveSlash != -1)
                 {
-                    // text12 is the output path cut just after the position of the last backslash
+                    // resultFolder is the output path cut just after the position of the last backslash
                     // in archivePath. It is the folder written to the log and opened at the end.
-                    text12 = outputPathTextBox.Text.Substring(0); 
-                    text12 = text12.Remove(num7 + 1);
+                    resultFolder = outputPathTextBox.Text.Substring(0); 
+                    resultFolder = resultFolder.Remove(archiveSlash + 1);
                 }
                 try
                 {
-                    string text13 = StringTable.CachedText578() + text12;
-                    AppendErrorLine(text13);
+                    string logLine = StringTable.CachedText578() + resultFolder;
+                    AppendErrorLine(logLine);
                     AppendErrorLine(lastMessage);
                     if (cancelRequested)
                         AppendErrorLine(StringTable.CachedText579());
@@ -1178,18 +1178,18 @@ namespace EMLConverterWizard
                 }
                 ResetControls();
                 // The finish message reports archivePath, even when archiving failed above.
-                TopMostMessageBox.Show(text11, messageCaption);
+                TopMostMessageBox.Show(finishMessage, messageCaption);
                 if (showExtraMessage)
                 {
-                    text11 = StringTable.CachedText581();
-                    TopMostMessageBox.Show(text11, messageCaption);
+                    finishMessage = StringTable.CachedText581();
+                    TopMostMessageBox.Show(finishMessage, messageCaption);
                 }
 
-                string text14 = outputDirectory + StringTable.CachedString50();
-                if (File.Exists(text14))
-                    Process.Start(StringTable.CachedText582(), text14);
-                if (Directory.Exists(text12))
-                    Process.Start(StringTable.CachedText582(), text12);
+                string logFilePath = outputDirectory + StringTable.CachedString50();
+                if (File.Exists(logFilePath))
+                    Process.Start(StringTable.CachedText582(), logFilePath);
+                if (Directory.Exists(resultFolder))
+                    Process.Start(StringTable.CachedText582(), resultFolder);
             }
             catch (Exception ex)
             {
