@@ -16,7 +16,7 @@ namespace EMLConverterWizard
         /// refused sign-in throws and leaves both as they were. basePath and domain are not
         /// needed for the sign-in.
         /// </summary>
-        public static GmailService A(string scope, string clientId, string clientSecret, string applicationName, string user, string basePath, string domain, ref string email, ref UserCredential credential, string folder)
+        public static GmailService Authorize(string scope, string clientId, string clientSecret, string applicationName, string user, string basePath, string domain, ref string email, ref UserCredential credential, string folder)
         {
             UserCredential signedIn = GoogleWebAuthorizationBroker.AuthorizeAsync(
                 new ClientSecrets { ClientId = clientId, ClientSecret = clientSecret },

@@ -42,7 +42,7 @@ namespace EMLConverterWizard
                     {
                         Directory.CreateDirectory(outputDirectory + StringTable.CachedText572());
                     }
-                    gmailService = GmailAuthorizer.A(officeResource, clientId, clientSecret, applicationName, userNameBox.Text, basePath, gmailDomain, ref emailAddress, ref gmailCredential, outputDirectory + StringTable.CachedText572());
+                    gmailService = GmailAuthorizer.Authorize(officeResource, clientId, clientSecret, applicationName, userNameBox.Text, basePath, gmailDomain, ref emailAddress, ref gmailCredential, outputDirectory + StringTable.CachedText572());
                     // The account is recorded only when emailAddress comes back non-empty.
                     if (emailAddress.Length > 0)
                     {
