@@ -21,7 +21,7 @@ namespace EMLConverterWizard
         }
 
         /// <summary>The CRC-32 of all bytes of data.</summary>
-        public static uint A(byte[] data)
+        public static uint Compute(byte[] data)
         {
             uint crc = 0xFFFFFFFFu;
             foreach (byte b in data)

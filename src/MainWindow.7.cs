@@ -646,7 +646,7 @@ namespace EMLConverterWizard
                                 byte[] bytes = File.ReadAllBytes(path);
                                 // Written low byte first: a CRC of 0x12345678 becomes 78 56 34 12.
                                 // Directories get a CRC of zero and a length of zero.
-                                uint crcCheckSum = Crc32Calculator.A(bytes);
+                                uint crcCheckSum = Crc32Calculator.Compute(bytes);
                                 byte[] integerBytes2 = { (byte)((crcCheckSum >> 0) & 0xFF), (byte)((crcCheckSum >> 8) & 0xFF), (byte)((crcCheckSum >> 16) & 0xFF), (byte)((crcCheckSum >> 24) & 0xFF) };
                                 fileStream.Write(integerBytes2, 0, 4);
                                 length = bytes.Length;
@@ -773,7 +773,7 @@ namespace EMLConverterWizard
                             {
                                 string path = entry;
                                 byte[] bytes = File.ReadAllBytes(path);
-                                uint crcCheckSum = Crc32Calculator.A(bytes);
+                                uint crcCheckSum = Crc32Calculator.Compute(bytes);
                                 byte[] integerBytes2 = { (byte)((crcCheckSum >> 0) & 0xFF), (byte)((crcCheckSum >> 8) & 0xFF), (byte)((crcCheckSum >> 16) & 0xFF), (byte)((crcCheckSum >> 24) & 0xFF) };
                                 fileStream.Write(integerBytes2, 0, 4);
                                 length = bytes.Length;

@@ -145,7 +145,7 @@ namespace EMLConverterWizard
                             {
                                 string path = file;
                                 byte[] Buff = File.ReadAllBytes(path);
-                                uint checksum = global::A.Crc32Calculator.A(Buff);
+                                uint checksum = global::A.Crc32Calculator.Compute(Buff);
                                 byte[] checksumData = new byte[4];
                                 checksumData[3] = (byte)((checksum >> 24) & 0xFF);
                                 checksumData[2] = (byte)((checksum >> 16) & 0xFF);
@@ -261,7 +261,7 @@ namespace EMLConverterWizard
                             {
                                 string path = file;
                                 byte[] Buff = File.ReadAllBytes(path);
-                                uint checksum = global::A.Crc32Calculator.A(Buff);
+                                uint checksum = global::A.Crc32Calculator.Compute(Buff);
                                 byte[] checksumData = new byte[4];
                                 checksumData[3] = (byte)((checksum >> 24) & 0xFF);
                                 checksumData[2] = (byte)((checksum >> 16) & 0xFF);
