@@ -100,8 +100,8 @@ namespace EMLConverterWizard.Tests
             // picked file); its names are output path + blank table texts, so all lie beside it.
             string[] record = File.ReadAllLines(Path.Combine(parent, ".opim")).Distinct().ToArray();
             Assert.Equal(new[] { "Text", "Directory", "Info", "PkgInfo", "Directory", "MBox" }, record.Select(line => line.Split('\t')[0]));
-            // The messages go to the mailbox folder's path + the mbox ending (19.cs; the recorded
-            // name, cut at a backslash in 13.cs, differs on Linux paths).
+            // The messages go to the mailbox folder's path + the mbox ending (ExportState; the
+            // recorded name, cut at a backslash in ReadFolderStructure, differs on Linux paths).
             string mbox = outDir + Wizard.Text("CachedText870") + Wizard.Text("CachedText853");
             using (FileStream stream = File.OpenRead(mbox))
             {

@@ -21,7 +21,7 @@ namespace EMLConverterWizard.Tests
         {
             string store = Path.Combine(Mail.NewFolder(), "out.pst");
             // One picked file: with '/' paths every file takes the default-folder branch
-            // (MainWindow.7.cs:277), whose second CreatePredefinedFolder throws, so only the first
+            // (ConvertMailboxes), whose second CreatePredefinedFolder throws, so only the first
             // picked file reaches the store.
             Convert(0, store, null, Mail.Message("First"));
             using (var archive = new ICSharpCode.SharpZipLib.Zip.ZipFile(store))
@@ -104,7 +104,7 @@ namespace EMLConverterWizard.Tests
         [Fact]
         public void Format_7_writes_one_mhtml_per_message()
         {
-            // Format 6 (HTML) cannot run under the blank string table: MainWindow.19.cs:391
+            // Format 6 (HTML) cannot run under the blank string table: ConvertMessage
             // replaces an empty placeholder text, which throws for every message.
             string outDir = Convert(7, null, Pattern(1), Mail.Message("First", body: "Plain words."));
             MimeMessage mhtml = MimeMessage.Load(Assert.Single(Directory.GetFiles(outDir)));

@@ -116,7 +116,7 @@ namespace EMLConverterWizard.Tests
                 wizard.StartOnline(37, "Chilkat");
                 Assert.Equal(1, Wizard.BoxesAnswered - boxes);
                 Assert.Null(wizard.Get<Thread>("workerThread"));
-                // The refused unlock returns without resetting the controls (3.cs:664-671); a
+                // The refused unlock returns without resetting the controls (IMAPOption); a
                 // failed login would have reset them.
                 Assert.False(wizard.Control<TextBox>("userNameBox").Enabled);
             }
@@ -199,8 +199,8 @@ namespace EMLConverterWizard.Tests
             }
             Assert.Contains("carol@example.test/Carol", EwsMailboxes());
             // The message itself is not uploaded on Linux: ConvertMailboxes2 cuts every source
-            // path at its last '\\' (6.cs:268/285/298) and skips the file when there is none, so
-            // the uploaded item and its read flag (19.cs:2379) cannot be checked here.
+            // path at its last '\\' (ServerTargetConversion) and skips the file when there is none, so
+            // the uploaded item and its read flag (ConvertMessage) cannot be checked here.
         }
 
         [Fact]

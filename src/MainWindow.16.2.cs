@@ -1,8 +1,0 @@
-using System.Windows.Forms;
-
-namespace EMLConverterWizard
-{
-    public partial class MainWindow : Form
-    {
-    }
-}
