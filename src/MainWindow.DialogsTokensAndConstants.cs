@@ -1016,6 +1016,8 @@ namespace EMLConverterWizard
 
 	    public static partial class PathLimiter
 	    {
+	        // Kept below the Windows 260-character MAX_PATH. GetUniqueFilePath's own maxPathLength
+	        // is one less, so change the two together.
 	        private const int MaxPathLength = 245;
 	    }
     }

@@ -65,9 +65,6 @@ namespace EMLConverterWizard
                         throw new ArgumentException("Folder path cannot be null or empty.", nameof(folderPath));
                     if (string.IsNullOrWhiteSpace(fileName))
                         throw new ArgumentException("File name cannot be null or empty.", nameof(fileName));
-                    // Kept below the Windows 260-character MAX_PATH. GetUniqueFilePath uses 244
-                    // and 245 on their own, so change those together with this value.
-                    const int MAX_PATH_LENGTH = 245;                // Maximum allowed path length.
                     // Normalize folder path.
                     string normalizedFolderPath = Path.GetFullPath(folderPath).TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar);
                     // Sanitize file name.
@@ -75,7 +72,7 @@ namespace EMLConverterWizard
                     // Combine path and file name.
                     string fullPath = Path.Combine(normalizedFolderPath, sanitizedFileName);
                     // Check if the path exceeds the maximum allowed length.
-                    if (fullPath.Length <= MAX_PATH_LENGTH)
+                    if (fullPath.Length <= MaxPathLength)
                     {
                         // Ensure the directory exists.
                         Directory.CreateDirectory(Path.GetDirectoryName(fullPath));
@@ -84,7 +81,7 @@ namespace EMLConverterWizard
                         return GetUniqueFilePath(fullPath, strLogDirectoryPath, writeLog);
                     }
                     // Path exceeds the maximum length, so shorten it.
-                    int maxFolderLength = MAX_PATH_LENGTH - 1 - sanitizedFileName.Length;
+                    int maxFolderLength = MaxPathLength - 1 - sanitizedFileName.Length;
                     // Zero makes TruncatePathToLength return only the drive root, such as "C:", or
                     // the path unchanged when it has no root.
                     if (maxFolderLength < 0)
@@ -93,29 +90,29 @@ namespace EMLConverterWizard
                     if (shortenedFolderPath.EndsWith(Path.VolumeSeparatorChar.ToString()))
                         shortenedFolderPath += Path.DirectorySeparatorChar;
                     // Calculate the maximum allowed file name length based on the shortened folder path.
-                    int maxFileNameLength = MAX_PATH_LENGTH - 1 - shortenedFolderPath.Length;
+                    int maxFileNameLength = MaxPathLength - 1 - shortenedFolderPath.Length;
                     if (maxFileNameLength < 1)
                         maxFileNameLength = 1;  // Ensure at least one character to form a valid path.
                     // Truncate the file name while preserving the extension.
                     string truncatedFileName = TruncateFileName(sanitizedFileName, maxFileNameLength);
                     string finalPath = Path.Combine(shortenedFolderPath, truncatedFileName);
                     // Recalculate the maximum allowed file name length based on the shortened folder path.
-                    if (finalPath.Length > MAX_PATH_LENGTH)
+                    if (finalPath.Length > MaxPathLength)
                     {
                         // This is a second pass with the same budget, measured against the
                         // shortened folder.
-                        maxFileNameLength = Math.Max(1, MAX_PATH_LENGTH - 1 - shortenedFolderPath.Length);
+                        maxFileNameLength = Math.Max(1, MaxPathLength - 1 - shortenedFolderPath.Length);
                         truncatedFileName = TruncateFileName(truncatedFileName, maxFileNameLength);
                         finalPath = Path.Combine(shortenedFolderPath, truncatedFileName);
                         // If still too long, try shortening the folder path more.
-                        if (finalPath.Length > MAX_PATH_LENGTH)
+                        if (finalPath.Length > MaxPathLength)
                         {
                             // Get the root of the folder path (for example, C:\).
                             string root = Path.GetPathRoot(shortenedFolderPath) ?? @"\";
                             // If the root is empty, treat it as the drive root.
                             shortenedFolderPath = root.Length == 0 ? @"\" : root;
                             // Adjust the file name to fit.
-                            maxFileNameLength = Math.Max(1, MAX_PATH_LENGTH - 1 - shortenedFolderPath.Length);
+                            maxFileNameLength = Math.Max(1, MaxPathLength - 1 - shortenedFolderPath.Length);
                             truncatedFileName = TruncateFileName(truncatedFileName, maxFileNameLength);
                             finalPath = Path.Combine(shortenedFolderPath, truncatedFileName);
                         }
@@ -185,10 +182,10 @@ namespace EMLConverterWizard
                 // Append a UUID to make the file name unique.
                 string uniquePath = Path.Combine(directory, $"{fileName}_" + Guid.NewGuid().ToString().Substring(0, 8) + extension);
                 // If it exceeds the max length, truncate or reduce directory level
-                if (uniquePath.Length > 245)
+                if (uniquePath.Length > MaxPathLength)
                 {
                     // Calculate length again
-                    int availableNameLength = 244 - directory.Length - extension.Length - 1 - 8; // " - 1" is for the "_", and account for 8 chars for the Guid
+                    int availableNameLength = maxPathLength - directory.Length - extension.Length - 1 - 8; // " - 1" is for the "_", and account for 8 chars for the Guid
                     if (availableNameLength < 1) availableNameLength = 1;
 
                     // This takes a new GUID rather than reusing the one above.
