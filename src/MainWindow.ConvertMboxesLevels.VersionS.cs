@@ -190,11 +190,7 @@ namespace EMLConverterWizard
                     }
                     catch (Exception oFileExc)
                     {
-                        try
-                        {
-                            AppendLineToLog(srcMboxFiles[i].ToString() + ": " + oFileExc.Message);
-                        }
-                        catch { }
+                        AppendLineToLog(srcMboxFiles[i].ToString() + ": " + oFileExc.Message);
                     }
                 }
 
@@ -373,11 +369,7 @@ namespace EMLConverterWizard
                     }
                     catch (Exception oFileExc)
                     {
-                        try
-                        {
-                            AppendLineToLog(srcMboxFiles[i].ToString() + ": " + oFileExc.Message);
-                        }
-                        catch { }
+                        AppendLineToLog(srcMboxFiles[i].ToString() + ": " + oFileExc.Message);
                     }
                 }
 
@@ -541,11 +533,7 @@ namespace EMLConverterWizard
                     }
                     catch (Exception oFileExc)
                     {
-                        try
-                        {
-                            AppendLineToLog(srcMboxFiles[i].ToString() + ": " + oFileExc.Message);
-                        }
-                        catch { }
+                        AppendLineToLog(srcMboxFiles[i].ToString() + ": " + oFileExc.Message);
                     }
                 }
 
@@ -709,11 +697,7 @@ namespace EMLConverterWizard
                     }
                     catch (Exception oFileExc)
                     {
-                        try
-                        {
-                            AppendLineToLog(srcMboxFiles[i].ToString() + ": " + oFileExc.Message);
-                        }
-                        catch { }
+                        AppendLineToLog(srcMboxFiles[i].ToString() + ": " + oFileExc.Message);
                     }
                 }
 
@@ -877,11 +861,7 @@ namespace EMLConverterWizard
                     }
                     catch (Exception oFileExc)
                     {
-                        try
-                        {
-                            AppendLineToLog(srcMboxFiles[i].ToString() + ": " + oFileExc.Message);
-                        }
-                        catch { }
+                        AppendLineToLog(srcMboxFiles[i].ToString() + ": " + oFileExc.Message);
                     }
                 }
 
@@ -1045,11 +1025,7 @@ namespace EMLConverterWizard
                     }
                     catch (Exception oFileExc)
                     {
-                        try
-                        {
-                            AppendLineToLog(srcMboxFiles[i].ToString() + ": " + oFileExc.Message);
-                        }
-                        catch { }
+                        AppendLineToLog(srcMboxFiles[i].ToString() + ": " + oFileExc.Message);
                     }
                 }
 
@@ -1213,11 +1189,7 @@ namespace EMLConverterWizard
                     }
                     catch (Exception oFileExc)
                     {
-                        try
-                        {
-                            AppendLineToLog(srcMboxFiles[i].ToString() + ": " + oFileExc.Message);
-                        }
-                        catch { }
+                        AppendLineToLog(srcMboxFiles[i].ToString() + ": " + oFileExc.Message);
                     }
                 }
 
