@@ -254,10 +254,7 @@ namespace EMLConverterWizard.Tests
             {
                 wizard.GoToOptions(source, "m0" + Mail.Ending);
                 string port = server.Port.ToString();
-                TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-                probe.Start();
-                string closedPort = ((IPEndPoint)probe.LocalEndpoint).Port.ToString();
-                probe.Stop();
+                string closedPort = Dovecot.FreePort().ToString();
                 var cases = new (int Mode, string User, string Password, string Host, string Port, bool Gmail)[]
                 {
                     (37, Dovecot.User, "", "127.0.0.1", port, false),
@@ -344,10 +341,7 @@ namespace EMLConverterWizard.Tests
 
         public Dovecot()
         {
-            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            Port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
+            Port = FreePort();
             Directory.CreateDirectory(Path.Combine(root, "mail"));
             Process.Start("chmod", "-R 777 " + root).WaitForExit();
             File.WriteAllText(Path.Combine(root, "passwd"), User + ":{PLAIN}" + Password + "::::::nodelay\n" + NoSelectUser + ":{PLAIN}" + Password + "::::::nodelay\n");
@@ -422,6 +416,16 @@ namespace EMLConverterWizard.Tests
         {
             using (var client = Connect(user))
                 return client.GetFolders(client.PersonalNamespaces[0]).Select(f => f.FullName).ToArray();
+        }
+
+        /// <summary>A port on 127.0.0.1 that nothing listens on at the time of the call.</summary>
+        public static int FreePort()
+        {
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            return port;
         }
 
         public void Dispose()
