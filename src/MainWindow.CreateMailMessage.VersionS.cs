@@ -249,14 +249,14 @@ namespace EMLConverterWizard
 
                 List<Microsoft.Graph.Models.Attachment> attachments = new List<Microsoft.Graph.Models.Attachment>();
 
-                // One try covers the whole loop. An exception on one attachment stops the rest,
-                // and those already added are still sent with the message.
-                try
+                // Each attachment has its own try. An exception on one is logged and skips only
+                // that attachment; the others are still sent with the message.
+                if (attachCount > 0)
                 {
-                    if (attachCount > 0)
+                    AttachmentCollection attache = o.Attachments;
+                    foreach (Attachment o_attach in attache)
                     {
-                        AttachmentCollection attache = o.Attachments;
-                        foreach (Attachment o_attach in attache)
+                        try
                         {
                             var oattachContentType = o_attach.ContentType;
                             Stream st = o_attach.ContentStream;
@@ -309,9 +309,9 @@ namespace EMLConverterWizard
                             });
 
                         }
+                        catch (Exception e) { logmessage = string.Format(StringTable.GetString752(), e); AppendLineToFile(StringTable.CachedString19() + logmessage + StringTable.LookupString1027(), logPath); }
                     }
                 }
-                catch (Exception e) { logmessage = string.Format(StringTable.GetString752(), e); AppendLineToFile(StringTable.CachedString19() + logmessage + StringTable.LookupString1027(), logPath); }
 
                 // Linked resources are not part of the attachment list sent with the message. The
                 // flag only records that some exist, so they can be posted after the message has

@@ -187,11 +187,11 @@ namespace EMLConverterWizard
 						hasAttachments = true;
 					}
 					List<Attachment> graphAttachments = new List<Attachment>();
-					try
+					if (attachmentCount > 0)
 					{
-						if (attachmentCount > 0)
+						foreach (AsposeAttachment attachment in SourceMessage.Attachments)
 						{
-							foreach (AsposeAttachment attachment in SourceMessage.Attachments)
+							try
 							{
 								Stream contentStream = attachment.ContentStream;
 								// Rewound so the copy starts at the first byte even if the stream
@@ -233,10 +233,12 @@ namespace EMLConverterWizard
 									Size = (int)attachment.ContentStream.Length
 								});
 							}
+							catch (Exception ex)
+							{
+								string errorText = string.Format(StringTable.CachedText798(), ex);
+								Owner.AppendLogLine(StringTable.GetString1176() + errorText);
+							}
 						}
-					}
-					catch (Exception)
-					{
 					}
 
 					// hasLinkedResources decides whether the inline upload phase after posting

@@ -248,20 +248,20 @@ namespace EMLConverterWizard
                     emailHasAttachments = true;
 
                 var attachments = new List<Microsoft.Graph.Models.Attachment>();
-                // One try covers the whole loop, so a failure on one attachment drops it and every
-                // later attachment. Those already added are still sent.
-                try
+                // Each attachment has its own try, so a failure on one is logged and drops only
+                // that attachment.
+                if (msgAttachmentCount > 0)
                 {
-                    if (msgAttachmentCount > 0)
+                    var attachments2 = msg.Attachments;
+                    foreach (var attachment in attachments2)
                     {
-                        var attachments2 = msg.Attachments;
-                        foreach (var attachment in attachments2)
+                        try
                         {
                             var contentType = attachment.ContentType;
                             var contentStream = attachment.ContentStream;
                             // Rewinding lets the stream be read even if it was consumed earlier.
                             // Setting Position on a non-seekable stream throws
-                            // NotSupportedException, which stops the rest of this attachment loop.
+                            // NotSupportedException, which skips this attachment.
                             contentStream.Position = 0;
                             byte[] byteArray = null;
                             var attachmentFilename = attachment.Name;
@@ -298,11 +298,11 @@ namespace EMLConverterWizard
                                 Size = (int)attachment.ContentStream.Length
                             });
                         }
+                        catch (Exception exc)
+                        {
+                            AppendLogLine(string.Concat(StringTable.CachedString18(), string.Format(StringTable.CachedText798(), exc), StringTable.GetString1162()));
+                        }
                     }
-                }
-                catch (Exception exc)
-                {
-                    AppendLogLine(string.Concat(StringTable.CachedString18(), string.Format(StringTable.CachedText798(), exc), StringTable.GetString1162()));
                 }
 
                 try

@@ -244,18 +244,18 @@ namespace EMLConverterWizard
                     hasAttachments = true;
                 }
                 List<GraphModel.Attachment> attachments = new List<GraphModel.Attachment>();
-                // One try covers the whole loop. A throw on any attachment stops collecting the
-                // rest, but the message is still posted with the attachments gathered so far.
-                try
+                // Each attachment has its own try. A throw on one is logged and skips only that
+                // attachment; the message is posted with the others.
+                if (count > 0)
                 {
-                    if (count > 0)
+                    foreach (Attachment attachment in message.Attachments)
                     {
-                        foreach (Attachment attachment in message.Attachments)
+                        try
                         {
                             Stream contentStream = attachment.ContentStream;
                             // The stream is rewound before copying so the full content is captured
                             // even if it was read earlier. Setting Position throws on a
-                            // non-seekable stream, which ends attachment collection.
+                            // non-seekable stream, which skips this attachment.
                             contentStream.Position = 0L;
                             byte[] contentBytes = null;
                             string name = attachment.Name;
@@ -301,10 +301,11 @@ namespace EMLConverterWizard
                                 Size = (int)attachment.ContentStream.Length
                             });
                         }
+                        catch (Exception ex)
+                        {
+                            this.AppendLineToFile(string.Concat(StringTable.CachedString19(), string.Format(StringTable.GetString752(), ex), StringTable.LookupString1027()), logFile);
+                        }
                     }
-                }
-                catch (Exception)
-                {
                 }
                 // Resources can sit on the message itself or on any alternate view. Either one
                 // enables the upload passes after posting.
