@@ -70,10 +70,10 @@ namespace EMLConverterWizard
 
                                 // Errors are told apart only by substrings of the formatted
                                 // exception text. A change to Constants.TWELVE or to the service
-                                // wording therefore changes which path runs. This message leads to
+                                // wording therefore changes which path runs. These messages lead to
                                 // a lookup of a folder with the same name at the root, passed here
                                 // as FAL.
-                                if (strMsg.IndexOf("The specified object was not found in the store") != -1)
+                                if (strMsg.IndexOf("The specified object was not found in the store") != -1 || strMsg.IndexOf("A folder with the specified name already exists") != -1)
                                 {// try to find existing folder
                                     MailFolder messageFolder = FindFolderOut(parent, MainWindow.Constants.FAL, strReportPath, id, strUserEmailAdd);
                                     if (messageFolder != null)
@@ -180,7 +180,7 @@ namespace EMLConverterWizard
                                 var strMsg = string.Format(MainWindow.Constants.TWELVE, ex);
                                 AppendLineToFile(MainWindow.Constants.ERRMSG_SEEN + strMsg + MainWindow.Constants.ERRMSG_ERR, strReportPath);
 
-                                if (strMsg.IndexOf("The specified object was not found in the store") != -1)
+                                if (strMsg.IndexOf("The specified object was not found in the store") != -1 || strMsg.IndexOf("A folder with the specified name already exists") != -1)
                                 {// try to find existing folder
                                     // The lookup covers only the children of sIdParent, so a
                                     // folder of the same name elsewhere is not picked up.
@@ -290,10 +290,10 @@ namespace EMLConverterWizard
                             var strMsg = string.Format(MainWindow.Constants.TWELVE, ex);
                             AppendLineToFile(MainWindow.Constants.ERRMSG_SEEN + strMsg + MainWindow.Constants.ERRMSG_ERR, strReportPath);
 
-                            if (strMsg.IndexOf("The specified object was not found in the store") != -1)
+                            if (strMsg.IndexOf("The specified object was not found in the store") != -1 || strMsg.IndexOf("A folder with the specified name already exists") != -1)
                             {// try to find existing folder
                                 // As in the loop, an existing top-level folder of this name is
-                                // looked up when the service reports the not-found message.
+                                // looked up when the service reports the not-found or exists message.
                                 MailFolder messageFolder = FindFolderOut(parent, MainWindow.Constants.FAL, strReportPath, id, strUserEmailAdd);
                                 if (messageFolder != null)
                                 {
@@ -385,7 +385,7 @@ namespace EMLConverterWizard
                         {
                             var strMsg = string.Format(MainWindow.Constants.TWELVE, ex);
                             AppendLineToFile(MainWindow.Constants.ERRMSG_SEEN + strMsg + MainWindow.Constants.ERRMSG_ERR, strReportPath);
-                            if (strMsg.IndexOf("The specified object was not found in the store") != -1)
+                            if (strMsg.IndexOf("The specified object was not found in the store") != -1 || strMsg.IndexOf("A folder with the specified name already exists") != -1)
                             {// try to find existing folder
                                 // The last segment is looked up only among the children of the
                                 // folder found for the previous level.
