@@ -956,6 +956,10 @@ namespace EMLConverterWizard
                     }
                     imap.Disconnect();
                 }
+                else
+                {
+                    failed = true;
+                }
             }
             catch (Exception ex)
             {
@@ -1030,6 +1034,10 @@ namespace EMLConverterWizard
                         }
                         imap.Disconnect();
                     }
+                    else
+                    {
+                        failed = true;
+                    }
                 }
                 catch
                 {
@@ -1082,6 +1090,10 @@ namespace EMLConverterWizard
                             failed = true;
                         }
                         imap.Disconnect();
+                    }
+                    else
+                    {
+                        failed = true;
                     }
                 }
                 catch
