@@ -12,7 +12,7 @@ namespace EMLConverterWizard
 {
     public partial class MainWindow : Form
     {
-        void CreateZipArchive(string folderName, string zipFileName)
+        bool CreateZipArchive(string folderName, string zipFileName)
         {
             try
             {
@@ -439,8 +439,12 @@ namespace EMLConverterWizard
                 }
                 catch { }
                 zip.Close();
+                return true;
             }
-            catch { }
+            catch
+            {
+                return false;
+            }
         }
 
         void WriteMessageHtml(Aspose.Email.MailMessage msg, Aspose.Email.Mapi.MapiMessage item, string PDFFIle, string fld)
