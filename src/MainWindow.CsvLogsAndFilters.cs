@@ -763,7 +763,7 @@ namespace EMLConverterWizard
 
         /// <summary>
         /// Rebuilds Client with a freshly refreshed OAuth token and reloads mailboxInfo. Any
-        /// failure is swallowed and leaves Client disposed.
+        /// failure is written to the error log and leaves Client null.
         /// </summary>
         private void ConnectToExchange()
         {
@@ -815,9 +815,10 @@ namespace EMLConverterWizard
 
                 mailboxInfo = Client.GetMailboxInfo(userNameBox.Text);
             }
-            catch
+            catch (Exception ex)
             {
-
+                Client = null;
+                AppendErrorLine(ex.Message);
             }
 
         }
@@ -828,7 +829,8 @@ namespace EMLConverterWizard
         /// <summary>
         /// Reconnects to Exchange, optionally impersonates UserName, and sets exchangeFolderInfo to
         /// the target folder for savePanelFileName. Every failure is swallowed, so after the call
-        /// exchangeFolderInfo may be unchanged or null.
+        /// exchangeFolderInfo may be unchanged or null. A failed reconnect is written to the error
+        /// log and leaves Client null.
         /// </summary>
         private void ResolveFolder(int cmbDestinationSelectedIndex , string UserName, ref ExchangeFolderInfo exchangeFolderInfo , string savePanelFileName , string Password , bool chkOverrideCredentialsIsChecked , bool chkSecure, bool rbMailFolderIsChecked, bool rbSecure, bool rbFolderIsChecked, bool rbUsersAndMailFoldersIsChecked)
         {
@@ -1135,9 +1137,10 @@ namespace EMLConverterWizard
                 }
 
             }
-            catch
+            catch (Exception ex)
             {
-
+                Client = null;
+                AppendErrorLine(ex.Message);
             }
         }
 

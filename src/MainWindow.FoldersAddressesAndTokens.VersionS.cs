@@ -38,7 +38,8 @@ namespace EMLConverterWizard
         /// Reconnects the EWS client with a freshly refreshed token and may switch MailboxInfo to
         /// an impersonated mailbox. It then sets rExchFolder to the destination folder, creating
         /// that folder when needed. Every stage swallows its exceptions. Whenever a step throws
-        /// before rExchFolder is assigned, the caller keeps the value it passed in.
+        /// before rExchFolder is assigned, the caller keeps the value it passed in. A failed
+        /// reconnect is logged and leaves Client null.
         /// </summary>
         private void ResolveTargetFolder(int iEWS1Imp2Auto3Pop, string sExchImpUserName,
             ref ExchangeFolderInfo rExchFolder, string sExchDestOrgFolderName, string sExchDestTargFolderName,
@@ -298,8 +299,10 @@ namespace EMLConverterWizard
                 {
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                Client = null;
+                AppendLineToLog(ex.Message);
             }
         }
 

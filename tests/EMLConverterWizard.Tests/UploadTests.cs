@@ -196,6 +196,11 @@ namespace EMLConverterWizard.Tests
                 wizard.StartOnline(32, "Carol");
                 wizard.WaitForWorker();
                 Assert.True(wizard.Control<TextBox>("userNameBox").Enabled);
+                // A reconnect whose token refresh fails (no Microsoft sign-in here) leaves no
+                // disposed client behind for the next file.
+                wizard.Set("Client", Aspose.Email.Clients.Exchange.WebService.EWSClient.GetEWSClient(string.Empty, "carol@example.test", string.Empty));
+                wizard.Call("ConnectToExchange");
+                Assert.Null(wizard.Get<object>("Client"));
             }
             Assert.Contains("carol@example.test/Carol", EwsMailboxes());
             // The message itself is not uploaded on Linux: ConvertMailboxes2 cuts every source
